@@ -1,0 +1,843 @@
+using System;
+using System.EnterpriseServices;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace VISA64Interop
+{
+    /// <summary>
+    /// Event state lives in instance fields. It only means something while the same component
+    /// instance is active, because synchronization and just-in-time activation are managed by COM+.
+    /// </summary>
+    [Guid("9FB0E2B0-8E56-4093-B55E-C01AA4C81DF7")]
+    [ComVisible(true)]
+    [EventTrackingEnabled(true)]
+    [Transaction(TransactionOption.Required)]
+    [MustRunInClientContext(false)]
+    [JustInTimeActivation(true)]
+    [Synchronization(SynchronizationOption.Required)]
+    public class VISA64InteropLibrary : ServicedComponent, IVISA64InteropLib
+    {
+        /// <summary>
+        /// This delegate is handed to native code as a callback. It must keep pointing at
+        /// EventsHandler for as long as any handler installed through it is still active.
+        /// </summary>
+        private VISA64InteropLibrary.EventHandlerProcs MainEventHandlerProc;
+        private bool m_EventReceived;
+        private uint m_vi;
+        private uint m_EventType;
+        private uint m_Context;
+        private uint m_UserHandle;
+
+        public VISA64InteropLibrary()
+        {
+            // The delegate is created once and kept in a field, so the same instance is passed to
+            // both install and uninstall, and it stays reachable for as long as this object lives.
+            // A delegate created inline at the call could be collected while the native library
+            // still holds its callback pointer.
+            MainEventHandlerProc = EventsHandler;
+        }
+
+        public int SetEventReceived(bool flag)
+        {
+            this.m_EventReceived = flag;
+            return 0;
+        }
+
+        /// <summary>
+        /// Returns all the values stored by the last EventsHandler call in one call. The flag is
+        /// not reset here; clearing it is the caller's job.
+        /// </summary>
+        public int GetEventReceived(out bool flag, out uint vi, out uint EventType, out uint Context, out uint UserHandle)
+        {
+            flag = this.m_EventReceived;
+            vi = this.m_vi;
+            EventType = this.m_EventType;
+            Context = this.m_Context;
+            UserHandle = this.m_UserHandle;
+            return 0;
+        }
+
+        /// <summary>
+        /// This is the callback the native library invokes. It keeps only the most recent event, so
+        /// a later event overwrites the fields of an earlier one that nobody has read yet. Callers
+        /// poll GetEventReceived and clear the flag with SetEventReceived(false).
+        /// </summary>
+        public virtual void EventsHandler(uint vi, uint EventType, uint Context, uint UserHandle)
+        {
+            this.m_vi = vi;
+            this.m_EventType = EventType;
+            this.m_Context = Context;
+            this.m_UserHandle = UserHandle;
+            // The event details are stored first and the flag is raised last, so a poller that
+            // sees true finds fields from this event or from a later one.
+            this.SetEventReceived(true);
+        }
+
+        // Resource Manager Functions
+        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int viOpenDefaultRM(out uint Session);
+
+        /// <summary>
+        /// Every wrapper below returns the VISA status unchanged. Negative values are errors, 0 is
+        /// success, and positive values are completion codes with extra information.
+        /// </summary>
+        public int OpenDefaultRM(out uint Session)
+        {
+            int status = VISA64InteropLibrary.viOpenDefaultRM(out Session);
+            return status;
+        }
+
+        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int viOpen(uint RMSession, string Resource, uint AccessMode, uint Timeout, out uint Session);
+
+        /// <summary>
+        /// Session is valid only when the status is not negative. It must later be released with
+        /// Close.
+        /// </summary>
+        public int Open(uint RMSession, string Resource, uint AccessMode, uint Timeout, out uint Session)
+        {
+            int status = VISA64InteropLibrary.viOpen(RMSession, Resource, AccessMode, Timeout, out Session);
+            return status;
+        }
+
+        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int viWrite(uint Session, string InputBuffer, uint Count, out uint ReturnCount);
+
+        /// <summary>
+        /// Count is the number of bytes the native side reads from InputBuffer. Keep it no larger
+        /// than the marshaled string, for example 5 for "*IDN?".
+        /// </summary>
+        public int Write(uint Session, string InputBuffer, uint Count, out uint ReturnCount)
+        {
+            int status = VISA64InteropLibrary.viWrite(Session, InputBuffer, Count, out ReturnCount);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll", CallingConvention = CallingConvention.Cdecl)]
+        public unsafe static extern int viRead(uint Session, byte* pOutData, uint Count, out uint ReturnCount);
+
+        /// <summary>
+        /// Reads up to Count bytes and returns them as a string along with the native status. Count
+        /// 0 allocates an empty array, and fixed then yields a null pointer.
+        /// </summary>
+        public unsafe int Read(uint Session, out string OutputBuffer, uint Count, out uint ReturnCount)
+        {
+            int status = 0;
+            uint readCount = 0;
+            StringBuilder output = new StringBuilder();
+            Byte[] data = new Byte[Count];
+            try
+            {
+                // Pinning stops the garbage collector from moving the array while the native call
+                // writes into it. The pin ends when the block exits.
+                fixed (Byte* outData = data)
+                {
+                    status = VISA64InteropLibrary.viRead(Session, outData, Count, out readCount);
+                }
+
+                // Only the readCount bytes actually received are used. Each byte becomes the char
+                // with the same code, so 0x41 gives 'A' and 0xB5 gives U+00B5, and no byte is
+                // replaced.
+                for (int i = 0; i < readCount; i++)
+                {
+                    char x = (char)data[i];
+                    output.Append(x);
+                }
+            }
+            catch { }
+
+            // If the native call throws, the output is whatever was collected before the throw,
+            // and the status is the value held at that point.
+            OutputBuffer = output.ToString();
+            ReturnCount = readCount;
+            return status;
+        }
+
+        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
+        public static extern int viClose(uint Session);
+
+        /// <summary>
+        /// Closing the resource-manager session from OpenDefaultRM also closes the sessions opened
+        /// through it.
+        /// </summary>
+        public int Close(uint Session)
+        {
+            int status = VISA64InteropLibrary.viClose(Session);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viSetAttribute(uint Session, uint AttributeName, uint AttrributeState);
+        public int SetAttribute(uint Session, uint AttributeName, uint AttributeState)
+        {
+            int status = VISA64InteropLibrary.viSetAttribute(Session, AttributeName, AttributeState);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viGetAttribute(uint Session, uint AttributeName, out uint AttrState);
+        public int GetAttribute(uint Session, uint AttributeName, out uint pAttributeState)
+        {
+            int status = VISA64InteropLibrary.viGetAttribute(Session, AttributeName, out pAttributeState);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viLock(uint Session, uint AccessMode, uint Timeout, string KeyID, string AccessKeyID);
+        public int VisaLock(uint Session, uint AccessMode, uint Timeout, string KeyID, string AccessKeyID)
+        {
+            int status = VISA64InteropLibrary.viLock(Session, AccessMode, Timeout, KeyID, null);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viUnlock(uint Session);
+        public int VisaUnlock(uint Session)
+        {
+            int status = VISA64InteropLibrary.viUnlock(Session);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viUsbControlOut(uint vi, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, string buf);
+        public int UsbControlOut(uint Session, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, string InputBuffer)
+        {
+            int status = VISA64InteropLibrary.viUsbControlOut(Session, bmRequestType, bRequest, wValue, wIndex, wLength, InputBuffer);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viUsbControlIn(uint vi, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, byte* pbuf, out ushort retCnt);
+        public unsafe int UsbControlIn(uint Session, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, out string OutputBuffer, out ushort retCnt)
+        {
+            int status = 0;
+            ushort cnt = 0;
+            // Calls to UsbControlIn on the same instance run one at a time.
+            lock (this)
+            {
+                // The buffer is never smaller than 1024 bytes. wLength 64 gives 1024 bytes, and
+                // wLength 4096 gives 4096. The native call is still told wLength.
+                Byte[] data = new Byte[Math.Max(1024, (int)wLength)];
+                try
+                {
+                    fixed (Byte* outData = data)
+                    {
+                        status = VISA64InteropLibrary.viUsbControlIn(Session, bmRequestType, bRequest, wValue, wIndex, wLength, outData, out cnt);
+                    }
+                }
+                catch { }
+                // The whole buffer is decoded, not just cnt bytes. With wLength 64 the string is
+                // 1024 chars long, ending in '\0' padding, and bytes above 0x7F become '?'. Use
+                // retCnt for the real length.
+                OutputBuffer = Encoding.ASCII.GetString(data);
+                retCnt = cnt;
+            }
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viAssertTrigger(uint Session, int Prototcol);
+        public int AssertTrigger(uint Session, int Prototcoln)
+        {
+            // The native call always receives protocol 0, whatever value the caller passes.
+            int status = VISA64InteropLibrary.viAssertTrigger(Session, 0);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viClear(uint Session);
+        public int Clear(uint Session)
+        {
+            int status = VISA64InteropLibrary.viClear(Session);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll", CharSet = CharSet.Ansi)]
+        private static extern int viFindRsrc(uint RMSession, string FindString, out uint Session, out uint ReturnCount, StringBuilder ResourceArray);
+        /// <summary>
+        /// Starts a resource search. The first match is returned here, and the returned Session is
+        /// the find list to pass to FindNext.
+        /// </summary>
+        public int FindRsrc(uint RMSession, string FindString, out uint Session, out uint ReturnCount, out string OutputBuffer)
+        {
+            int status;
+            // The marshaler gives the native call a buffer sized from this builder's capacity. It
+            // starts at 128 chars and may grow to at most 1024.
+            StringBuilder output = new StringBuilder(128, 1024);
+            status = VISA64InteropLibrary.viFindRsrc(RMSession, FindString, out Session, out ReturnCount, output);
+            // Any nonzero status gives an empty OutputBuffer. That includes positive VISA
+            // completion codes, which are not errors. Session and ReturnCount still come back from
+            // the native call.
+            if (status != 0)
+            {
+                OutputBuffer = "";
+                return status;
+            }
+            OutputBuffer = output.ToString();
+            return status;
+        }
+
+        // FindNext function 
+        [DllImport("VISA32.Dll")]
+        private static extern int viFindNext(uint Session, StringBuilder Resource);
+        /// <summary>
+        /// Returns the next match from the find list opened by FindRsrc. On any nonzero status
+        /// Resource is "", so an empty string also marks the end of the list.
+        /// </summary>
+        public int FindNext(uint Session, out string Resource)
+        {
+            int status;
+            StringBuilder output = new StringBuilder(128, 1024);
+            status = VISA64InteropLibrary.viFindNext(Session, output);
+            if (status == 0)
+            {
+                Resource = output.ToString();
+                return status;
+            }
+            else
+            {
+                Resource = "";
+                return status;
+            }
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viParseRsrc(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum);
+        public int ParseRsrc(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum)
+        {
+            int status;
+            status = VISA64InteropLibrary.viParseRsrc(rmSesn, rsrcName, out intfType, out intfNum);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viParseRsrcEx(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum, StringBuilder rsrcClass, StringBuilder expandedUnaliasedName, StringBuilder aliasIfExists);
+        public int ParseRsrcEx(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum, out string rsrcClass, out string expandedUnaliasedName, out string aliasIfExists)
+        {
+            int status;
+            // Each output buffer starts at 128 chars and can reach 1024.
+            StringBuilder _rsrcClass = new StringBuilder(128, 1024);
+            StringBuilder _expandedUnaliasedName = new StringBuilder(128, 1024);
+            StringBuilder _aliasIfExists = new StringBuilder(128, 1024);
+            status = VISA64InteropLibrary.viParseRsrcEx(rmSesn, rsrcName, out intfType, out intfNum, _rsrcClass, _expandedUnaliasedName, _aliasIfExists);
+            // The three strings are filled only on status 0. Otherwise all three are "", while
+            // intfType and intfNum keep whatever the native call wrote.
+            if (status == 0)
+            {
+                rsrcClass = _rsrcClass.ToString();
+                expandedUnaliasedName = _expandedUnaliasedName.ToString();
+                aliasIfExists = _aliasIfExists.ToString();
+                return status;
+            }
+            rsrcClass = "";
+            expandedUnaliasedName = "";
+            aliasIfExists = "";
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viStatusDesc(uint Session, int Status, byte* pOutData);
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viTerminate(uint Session, ushort degree, uint jobId);
+        public int Terminate(uint Session, ushort degree, uint jobId)
+        {
+            int status;
+            status = VISA64InteropLibrary.viTerminate(Session, degree, jobId);
+            return status;
+        }
+
+        #region Event Management Functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viEnableEvent(uint Session, uint eventType, ushort mechanism, uint context);
+        public int EnableEvent(uint Session, uint eventType, ushort mechanism, uint context)
+        {
+            int status;
+            // The native call always receives 0 as its context, whatever value the caller passes.
+            status = VISA64InteropLibrary.viEnableEvent(Session, eventType, mechanism, 0);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viDisableEvent(uint Session, uint eventType, ushort mechanism);
+        public int DisableEvent(uint Session, uint eventType, ushort mechanism)
+        {
+            int status;
+            status = VISA64InteropLibrary.viDisableEvent(Session, eventType, mechanism);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viDiscardEvents(uint Session, uint eventType, ushort mechanism);
+        public int DiscardEvents(uint Session, uint eventType, ushort mechanism)
+        {
+            int status;
+            status = VISA64InteropLibrary.viDiscardEvents(Session, eventType, mechanism);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viWaitOnEvent(uint Session, uint eventType, uint timeout, out uint outEventType, out uint outContext);
+        /// <summary>
+        /// outEventType and outContext are written by the native call. A nonzero outContext should
+        /// be closed with Close when it is no longer needed.
+        /// </summary>
+        public int WaitOnEvent(uint Session, uint eventType, uint timeout, out uint outEventType, out uint outContext)
+        {
+            int status;
+            status = VISA64InteropLibrary.viWaitOnEvent(Session, eventType, timeout, out outEventType, out outContext);
+            return status;
+        }
+
+        private delegate void EventHandlerProcs(uint vi, uint EventType, uint Context, uint UserHandle);
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viInstallHandler(uint Session, uint EventType, VISA64InteropLibrary.EventHandlerProcs SrqReceived, uint UserHandle);
+        /// <summary>
+        /// Registers this component's event recorder for EventType on the session. UserHandle comes
+        /// back unchanged in the recorded event.
+        /// </summary>
+        public int InstallHandler(uint Session, uint EventType, IntPtr SrqReceived, uint UserHandle)
+        {
+            int status = 0;
+            // The native library is always given this instance's MainEventHandlerProc, so events
+            // are reported through EventsHandler and read back with GetEventReceived.
+            status = VISA64InteropLibrary.viInstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viUninstallHandler(uint session, uint EventType, VISA64InteropLibrary.EventHandlerProcs SrqReceived, uint UserHandle);
+        public int UnInstallHandler(uint Session, uint EventType, IntPtr Handler, uint UserHandle)
+        {
+            int status = 0;
+            // The same delegate object that was installed is passed here, so the native library
+            // can match it to the registered handler.
+            status = VISA64InteropLibrary.viUninstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
+            return status;
+        }
+        #endregion
+
+        #region Asynchronous Functions
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viReadAsync(uint Session, byte* pOutData, uint Count, out uint jobId);
+        /// <summary>
+        /// The returned string is the buffer contents at the moment the call returns. Its length is
+        /// always Count, and bytes are decoded as ASCII.
+        /// </summary>
+        public unsafe int ReadAsync(uint Session, out string pOutData, uint Count, out uint jobId)
+        {
+            int status = 0;
+            Byte[] data = new Byte[Count];
+            uint jid = 0;
+            try
+            {
+                fixed (Byte* outData = data)
+                {
+                    // Count tells the native call the buffer size, so it must not exceed
+                    // data.Length. Here both are always equal.
+                    status = VISA64InteropLibrary.viReadAsync(Session, outData, Count, out jid);
+                }
+            }
+            catch { }
+            // Bytes above 0x7F decode to '?', and unfilled positions show up as '\0'.
+            pOutData = Encoding.ASCII.GetString(data);
+            jobId = jid;
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viReadToFile(uint Session, string fileName, uint Count, out uint retCnt);
+        public int ReadToFile(uint Session, string fileName, uint Count, out uint retCnt)
+        {
+            int status = 0;
+            // The file is written by the native library, and fileName is passed as given.
+            status = VISA64InteropLibrary.viReadToFile(Session, fileName, Count, out retCnt);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        public static extern int viWriteAsync(uint Session, string InputBuffer, uint Count, out uint jobId);
+        public int WriteAsync(uint Session, string InputBuffer, uint Count, out uint jobId)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viWriteAsync(Session, InputBuffer, Count, out jobId);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        public static extern int viWriteFromFile(uint Session, string fileName, uint Count, out uint retCnt);
+        public int WriteFromFile(uint Session, string fileName, uint Count, out uint retCnt)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viWriteFromFile(Session, fileName, Count, out retCnt);
+            return status;
+        }
+        #endregion
+
+        #region Status Functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viReadSTB(uint Session, out ushort Status);
+        public int ReadSTB(uint Session, out ushort Status)
+        {
+            // Status carries the device's status byte in its low eight bits.
+            int status = 0;
+            status = VISA64InteropLibrary.viReadSTB(Session, out Status);
+            return status;
+        }
+        #endregion
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viFlush(uint Session, ushort mask);
+        public int Flush(uint Session, ushort mask)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viFlush(Session, mask);
+            return status;
+        }
+
+        #region Low-Level I/O Functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viIn8(uint Session, ushort space, uint offset, out byte val8);
+        public int In8(uint Session, ushort space, uint offset, out byte val8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viIn8(Session, space, offset, out val8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viOut8(uint Session, ushort space, uint offset, byte val8);
+        public int Out8(uint Session, ushort space, uint offset, byte val8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viOut8(Session, space, offset, val8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viIn16(uint Session, ushort space, uint offset, out ushort val16);
+        public int In16(uint Session, ushort space, uint offset, out ushort val16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viIn16(Session, space, offset, out val16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viOut16(uint Session, ushort space, uint offset, ushort val16);
+        public int Out16(uint Session, ushort space, uint offset, ushort val16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viOut16(Session, space, offset, val16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viIn32(uint Session, ushort space, uint offset, out uint val32);
+        public int In32(uint Session, ushort space, uint offset, out uint val32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viIn32(Session, space, offset, out val32);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viOut32(uint Session, ushort space, uint offset, uint val32);
+        public int Out32(uint Session, ushort space, uint offset, uint val32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viOut32(Session, space, offset, val32);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveIn8(uint Session, ushort space, uint offset, uint length, out byte buf8);
+        public int MoveIn8(uint Session, ushort space, uint offset, uint length, out byte buf8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveIn8(Session, space, offset, length, out buf8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveOut8(uint Session, ushort space, uint offset, uint length, out byte buf8);
+        public int MoveOut8(uint Session, ushort space, uint offset, uint length, out byte buf8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveOut8(Session, space, offset, length, out buf8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveIn16(uint Session, ushort space, uint offset, uint length, out ushort buf16);
+        public int MoveIn16(uint Session, ushort space, uint offset, uint length, out ushort buf16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveIn16(Session, space, offset, length, out buf16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveOut16(uint Session, ushort space, uint offset, uint length, out ushort buf16);
+        public int MoveOut16(uint Session, ushort space, uint offset, uint length, out ushort buf16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveOut16(Session, space, offset, length, out buf16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveIn32(uint Session, ushort space, uint offset, uint length, out uint buf32);
+        public int MoveIn32(uint Session, ushort space, uint offset, uint length, out uint buf32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveIn32(Session, space, offset, length, out buf32);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveOut32(uint Session, ushort space, uint offset, uint length, out uint buf32);
+        public int MoveOut32(uint Session, ushort space, uint offset, uint length, out uint buf32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveOut32(Session, space, offset, length, out buf32);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMove(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength);
+        public int Move(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMove(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMoveAsync(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength, out uint jobId);
+        public int MoveAsync(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength, out uint jobId)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMoveAsync(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength, out jobId);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMapAddress(uint Session, ushort mapSpace, uint mapOffset, uint mapSize, ushort access, IntPtr suggested, out IntPtr address);
+        /// <summary>
+        /// The returned address is used by the Peek and Poke wrappers. It stays usable only until
+        /// UnmapAddress is called for the session.
+        /// </summary>
+        public int MapAddress(uint Session, ushort mapSpace, uint mapOffset, uint mapSize, ushort access, IntPtr suggested, out IntPtr address)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMapAddress(Session, mapSpace, mapOffset, mapSize, access, suggested, out address);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viUnmapAddress(uint Session);
+        public int UnmapAddress(uint Session)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viUnmapAddress(Session);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPeek8(uint Session, void* address, out byte val8);
+        /// <summary>
+        /// The IntPtr is converted to a raw pointer without any check. It must come from MapAddress
+        /// on the same session.
+        /// </summary>
+        public unsafe int Peek8(uint Session, IntPtr address, out byte val8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPeek8(Session, address.ToPointer(), out val8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPoke8(uint Session, void* address, byte val8);
+        public unsafe int Poke8(uint Session, IntPtr address, byte val8)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPoke8(Session, address.ToPointer(), val8);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPeek16(uint Session, void* address, out ushort val16);
+        public unsafe int Peek16(uint Session, IntPtr address, out ushort val16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPeek16(Session, address.ToPointer(), out val16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPoke16(uint Session, void* address, ushort val16);
+        public unsafe int Poke16(uint Session, IntPtr address, ushort val16)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPoke16(Session, address.ToPointer(), val16);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPeek32(uint Session, void* address, out uint val32);
+        public unsafe int Peek32(uint Session, IntPtr address, out uint val32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPeek32(Session, address.ToPointer(), out val32);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private unsafe static extern int viPoke32(uint Session, void* address, uint val32);
+        public unsafe int Poke32(uint Session, IntPtr address, uint val32)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viPoke32(Session, address.ToPointer(), val32);
+            return status;
+        }
+        #endregion
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMemAlloc(uint Session, uint size, out uint offset);
+        /// <summary>
+        /// offset is valid only on success and is the value expected later by memory-free calls on
+        /// the session.
+        /// </summary>
+        public int MemAlloc(uint Session, uint size, out uint offset)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMemAlloc(Session, size, out offset);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMemFree(uint Session, uint size);
+        public int MemFree(uint Session, uint size)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMemFree(Session, size);
+            return status;
+        }
+
+        #region Controller Functions
+        // Controller-specific functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viGpibControlREN(uint Session, ushort mode);
+        public int GpibControlREN(uint Session, ushort mode)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viGpibControlREN(Session, mode);
+            return status;
+        }
+
+        // IEEE 488 Controller-specific functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viGpibControlATN(uint Session, ushort mode);
+        public int GpibControlATN(uint Session, ushort mode)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viGpibControlATN(Session, mode);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viGpibSendIFC(uint Session);
+        public int GpibSendIFC(uint Session)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viGpibSendIFC(Session);
+            return status;
+        }
+        #endregion
+
+        #region GPIB Primitive Functions
+        // GPIB command functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viGpibCommand(uint Session, string cmd, uint cnt, out uint retCnt);
+        public int GpibCommand(uint Session, string cmd, uint cnt, out uint retCnt)
+        {
+            int status = 0;
+            // cnt is the number of command bytes the native side takes from cmd.
+            status = VISA64InteropLibrary.viGpibCommand(Session, cmd, cnt, out retCnt);
+            return status;
+        }
+
+        // GPIB extended functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viGpibPassControl(uint Session, ushort primAddr, ushort secAddr);
+        /// <summary>
+        /// primAddr and secAddr are passed as given to the native call.
+        /// </summary>
+        public int GpibPassControl(uint Session, ushort primAddr, ushort secAddr)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viGpibPassControl(Session, primAddr, secAddr);
+            return status;
+        }
+        #endregion
+
+        #region VXI Primitive Functions
+        // VXI command/query specific functions 
+        [DllImport("VISA32.Dll")]
+        private static extern int viVxiCommandQuery(uint Session, ushort mode, uint cmd, out uint response);
+        /// <summary>
+        /// response is valid only when the status is not negative.
+        /// </summary>
+        public int VxiCommandQuery(uint Session, ushort mode, uint cmd, out uint response)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viVxiCommandQuery(Session, mode, cmd, out response);
+            return status;
+        }
+        #endregion
+
+        #region Utility Functions
+        [DllImport("VISA32.Dll")]
+        private static extern int viAssertUtilSignal(uint Session, ushort line);
+        public int AssertUtilSignal(uint Session, ushort line)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viAssertUtilSignal(Session, line);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viAssertIntrSignal(uint Session, ushort mode, uint statusID);
+        public int AssertIntrSignal(uint Session, ushort mode, uint statusID)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viAssertIntrSignal(Session, mode, statusID);
+            return status;
+        }
+
+        [DllImport("VISA32.Dll")]
+        private static extern int viMapTrigger(uint Session, ushort trigSrc, ushort trigDest, ushort mode);
+        public int MapTrigger(uint Session, ushort trigSrc, ushort trigDest, ushort mode)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viMapTrigger(Session, trigSrc, trigDest, mode);
+            return status;
+        }
+
+        /// <summary>
+        /// trigSrc and trigDest should match an earlier MapTrigger on this session.
+        /// </summary>
+        [DllImport("VISA32.Dll")]
+        private static extern int viUnmapTrigger(uint Session, ushort trigSrc, ushort trigDest);
+        public int UnmapTrigger(uint Session, ushort trigSrc, ushort trigDest)
+        {
+            int status = 0;
+            status = VISA64InteropLibrary.viUnmapTrigger(Session, trigSrc, trigDest);
+            return status;
+        }
+        #endregion
+    }
+}
