@@ -1,5 +1,4 @@
 using System;
-using Ivi.Visa.Interop;
 using System.Runtime.InteropServices;
 using System.EnterpriseServices;
 using System.Threading;

@@ -338,6 +338,19 @@ namespace VISA64Interop
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viStatusDesc(uint Session, int Status, byte* pOutData);
+        public unsafe int StatusDesc(uint Session, int Status, out string outBuf)
+        {
+            int status = 0;
+            // VISA writes a NUL-terminated text of at most 256 bytes.
+            Byte[] data = new Byte[256];
+            fixed (Byte* outData = data)
+            {
+                status = VISA64InteropLibrary.viStatusDesc(Session, Status, outData);
+            }
+            int length = Array.IndexOf(data, (byte)0);
+            outBuf = Encoding.ASCII.GetString(data, 0, length < 0 ? data.Length : length);
+            return status;
+        }
 
         [DllImport("VISA32.Dll")]
         private static extern int viTerminate(uint Session, ushort degree, uint jobId);
