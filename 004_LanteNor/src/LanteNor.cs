@@ -1,5 +1,5 @@
 /*
- * Declares delegate types only; nothing here raises or subscribes to them.
+ * Declares delegate types and their argument classes; nothing here raises or subscribes to them.
  */
 using System;
 
@@ -11,5 +11,13 @@ namespace LanteNor {
     /// <summary>
     /// Unlike the two above, it passes raw values instead of a sender and an args object.
     /// </summary>
-    public delegate void BeltaraVISAEventHandler(VISA vi, BeltaraVISADefs.EventTypes EventType, uint Context, uint UserHandle);
+    public delegate void BeltaraVISAEventHandler(VISA vi, TekVISADefs.EventTypes EventType, uint Context, uint UserHandle);
+
+    public class BeltaraVISAEventArgs : EventArgs
+    {
+    }
+
+    public class BeltaraVISAErrorArgs : EventArgs
+    {
+    }
 }
