@@ -54,7 +54,7 @@ namespace Tests
         {
             VISA visa = new VISA();
             Assert.True(visa.FindResources("?*", out ArrayList resources));
-            Assert.Equal(new[] { "GPIB0::1::INSTR", "ASRL1::INSTR", "TCPIP0::LOCALHOST::INST0::INSTR", "USB0::0X1234::0X5678::SN0001::INSTR", "VXI0::1::INSTR" }, resources.ToArray());
+            Assert.Equal(new[] { "GPIB0::1::INSTR", "ASRL1::INSTR", "TCPIP0::localhost::inst0::INSTR", "USB0::0x1234::0x5678::SN0001::INSTR", "VXI0::1::INSTR" }, resources.ToArray());
             visa.Dispose();
         }
 

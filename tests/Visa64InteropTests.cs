@@ -60,7 +60,7 @@ namespace Tests
             Assert.Equal(VI_SUCCESS, lib.FindNext(list, out string second));
             Assert.Equal("ASRL1::INSTR", second);
             Assert.Equal(VI_SUCCESS, lib.ParseRsrcEx(rm, "tcpip::localhost::inst0", out ushort type, out ushort num, out string cls, out string name, out string alias));
-            Assert.Equal((6, 0, "INSTR", "TCPIP0::LOCALHOST::INST0::INSTR"), (type, num, cls, name));
+            Assert.Equal((6, 0, "INSTR", "TCPIP0::localhost::inst0::INSTR"), (type, num, cls, name));
             Assert.Equal(VI_ERROR_RSRC_NFOUND, lib.FindRsrc(rm, "GPIB7?*", out list, out count, out first));
             Assert.Equal("", first);
             lib.Close(rm);

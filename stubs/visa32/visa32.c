@@ -161,7 +161,7 @@ static int intf_of(const char *s, int *len)
 }
 
 /* Splits "GPIB0::1::INSTR" into interface, number, the middle part and the class; writes the
- * expanded upper-case name. Returns 0 when the name is not a resource name. */
+ * expanded name. Returns 0 when the name is not a resource name. */
 static int parse_name(const char *name, int *intf, int *num, char *cls, char *expanded)
 {
     int len;
@@ -181,7 +181,6 @@ static int parse_name(const char *name, int *intf, int *num, char *cls, char *ex
     if (*intf != INTF_ASRL && rest[0] == 0) return 0;
     static const char *names[] = {"", "GPIB", "VXI", "", "ASRL", "", "TCPIP", "USB"};
     sprintf(expanded, "%s%d%s::%s", names[*intf], *num, rest, cls);
-    for (char *c = expanded; *c; c++) *c = (char)toupper((unsigned char)*c);
     return 1;
 }
 
