@@ -159,7 +159,7 @@ namespace LanteNor
         /// <summary>
         /// Reads an attribute of up to four bytes; shorter ones fill the low bytes of a zeroed value.
         /// </summary>
-        private bool GetAttribute(Attributes attribute, out uint value)
+        public bool GetAttribute(Attributes attribute, out uint value)
         {
             uint state = 0;
             bool ok = m_Session != 0 && Call(() => m_Library.GetAttribute(m_Session, (uint)attribute, out state));

@@ -9,7 +9,7 @@
 using System;
 using LanteNor;
 using System.Collections;
-using LanteNor.TekVISADefs;
+using static LanteNor.TekVISADefs;
 
 
 namespace TalkerListener
