@@ -146,8 +146,6 @@ namespace TalkerListener
             new VisaAttribMetadataTableEntry("VI_ATTR_USB_SERIAL_NUM",          TekVISADefs.Attributes.VI_ATTR_USB_SERIAL_NUM,      VisaAttributeDataType.VisaType_Str,      VISA_ATTRIB_F_GLOB_RO),
             new VisaAttribMetadataTableEntry("VI_ATTR_USB_INTFC_NUM",           TekVISADefs.Attributes.VI_ATTR_USB_INTFC_NUM,       VisaAttributeDataType.VisaType_Int16,    VISA_ATTRIB_F_GLOB_RO),
             new VisaAttribMetadataTableEntry("VI_ATTR_USB_PROTOCOL",            TekVISADefs.Attributes.VI_ATTR_USB_PROTOCOL,        VisaAttributeDataType.VisaType_Int16,    VISA_ATTRIB_F_GLOB_RO),
-            new VisaAttribMetadataTableEntry("VI_ATTR_TCPIP_KEEPALIVE",         TekVISADefs.Attributes.VI_ATTR_TCPIP_KEEPALIVE,     VisaAttributeDataType.VisaType_UInt16,   0),
-            new VisaAttribMetadataTableEntry("VI_ATTR_TCPIP_NODELAY",           TekVISADefs.Attributes.VI_ATTR_TCPIP_NODELAY,       VisaAttributeDataType.VisaType_UInt16,   0),
         };
 
         public uint VISA_TIMEOUT_ATTRIB_INDEX = 8;

@@ -108,8 +108,9 @@ namespace TalkerListener
 		}
 
 		/// <summary>
-		/// 41 rows grouped by interface: generic interface and resource attributes first, then
-		/// serial (ASRL), GPIB, END and termination-character settings, TCP/IP and USB. A row's
+		/// 43 rows grouped by interface: generic interface and resource attributes first, then
+		/// serial (ASRL), GPIB, END and termination-character settings, TCP/IP and USB, then the two
+		/// TCP/IP socket options. A row's
 		/// position is its array index, so inserting or reordering rows shifts the index of every
 		/// later row.
 		/// </summary>
@@ -155,7 +156,9 @@ namespace TalkerListener
 			new VisaAttribMetadataTableEntry("VI_ATTR_TCPIP_PORT", TekVISADefs.Attributes.VI_ATTR_TCPIP_PORT, VisaAttributeDataType.VisaType_UInt16, VISA_ATTRIB_F_GLOB_RO),
 			new VisaAttribMetadataTableEntry("VI_ATTR_USB_SERIAL_NUM", TekVISADefs.Attributes.VI_ATTR_USB_SERIAL_NUM, VisaAttributeDataType.VisaType_Str, VISA_ATTRIB_F_GLOB_RO),
 			new VisaAttribMetadataTableEntry("VI_ATTR_USB_INTFC_NUM", TekVISADefs.Attributes.VI_ATTR_USB_INTFC_NUM, VisaAttributeDataType.VisaType_Int16, VISA_ATTRIB_F_GLOB_RO),
-			new VisaAttribMetadataTableEntry("VI_ATTR_USB_PROTOCOL", TekVISADefs.Attributes.VI_ATTR_USB_PROTOCOL, VisaAttributeDataType.VisaType_Int16, VISA_ATTRIB_F_GLOB_RO)
+			new VisaAttribMetadataTableEntry("VI_ATTR_USB_PROTOCOL", TekVISADefs.Attributes.VI_ATTR_USB_PROTOCOL, VisaAttributeDataType.VisaType_Int16, VISA_ATTRIB_F_GLOB_RO),
+			new VisaAttribMetadataTableEntry("VI_ATTR_TCPIP_KEEPALIVE",         TekVISADefs.Attributes.VI_ATTR_TCPIP_KEEPALIVE,     VisaAttributeDataType.VisaType_UInt16,   0),
+			new VisaAttribMetadataTableEntry("VI_ATTR_TCPIP_NODELAY",           TekVISADefs.Attributes.VI_ATTR_TCPIP_NODELAY,       VisaAttributeDataType.VisaType_UInt16,   0),
 		};
 
 		/// <summary>
