@@ -389,9 +389,8 @@ namespace TalkerListener
 		}
 		
 		/// <summary>
-		/// The flags are compared for exact equality, not tested bit by bit. Only 1 gives "All
-		/// Sessions", only 2 gives read-only, and only 3 gives both. Any other value, for example
-		/// 0x13, leaves "This Session" and "Read Write".
+		/// Exactly 1 gives "All Sessions" and exactly 2 gives read-only; any value with both the
+		/// global and read-only bits, for example 3, 0x13 or 0x07, gives both.
 		/// </summary>
 		private void ComboBoxAttribute_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
@@ -437,9 +436,9 @@ namespace TalkerListener
 				}
 				this.pictureBoxSetAttribute.Enabled = true; 
 			}
-			// Runs last so that the combined global read-only value overrides the read-write state
-			// set by the else branch above.
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags.Equals((ushort)VISA_ATTRIB_F_GLOB_RO)) 
+			// Runs last so that global read-only entries (both bits set, whatever other bits they
+			// carry) override the read-write state set by the else branch above.
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOB_RO) == VISA_ATTRIB_F_GLOB_RO) 
 			{
 				this.LabelScope.Text = strAllSession;
 				this.LabelAccess.Text = strAccessReadOnly;

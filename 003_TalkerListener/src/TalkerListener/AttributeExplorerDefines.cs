@@ -73,7 +73,7 @@ namespace TalkerListener
 		/// <summary>
 		/// Instance field rather than const, so its value can differ between objects.
 		/// </summary>
-		public uint VISA_TIMEOUT_ATTRIB_INDEX = 8;
+		public uint VISA_TIMEOUT_ATTRIB_INDEX = 9;
 
 		/// <summary>
 		/// One metadata row. It is a value type with public fields, so copying an element out of

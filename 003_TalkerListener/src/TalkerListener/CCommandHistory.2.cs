@@ -27,7 +27,6 @@ namespace TalkerListener
 			WriteCommand,		// Write command - Instrument control command.
 			QueryCommand,		// Query command - command ending with '?'
 		}
-		public event NotifyThreadCompletion CompletionEvent;
 		private TalkerListenerForm m_parentForm;
 
 		private CInstrument m_objInstrument;
@@ -595,10 +594,6 @@ namespace TalkerListener
 			}
 			this.m_parentForm.SetPictureBoxLoopToIdle();
 			this.m_bLooping = false;
-			if (CompletionEvent != null) 
-			{
-				CompletionEvent();
-			}
 		}
 
 		public bool GetLoopStatus()
@@ -606,10 +601,6 @@ namespace TalkerListener
 			return (this.m_bStopLoop);
 		}
 
-		public void SetloopStatus(bool bStatus)
-		{
-			this.m_bStopLoop = bStatus;
-		}
 		
 
 		/// <summary>

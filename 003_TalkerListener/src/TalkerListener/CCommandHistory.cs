@@ -83,6 +83,10 @@ namespace TalkerListener
         /// </summary>
         bool m_bStopLoop = false;
         /// <summary>
+        /// Raised on the loop thread when HandleLoopExecution ends.
+        /// </summary>
+        public event NotifyThreadCompletion CompletionEvent;
+        /// <summary>
         /// When false, HandleCommandHistoryAfterSelect ignores selection changes and leaves the
         /// command box and buttons as they are.
         /// </summary>
@@ -714,76 +718,99 @@ namespace TalkerListener
         /// </summary>
         private void HandleLoopExecution()
         {
-            m_parentForm.SetPictureBoxLoopToActive();
+            // The tree, the instrument and the display belong to the form's thread, so this thread
+            // only decides when to run: each pass runs on the form's thread through Invoke.
+            int nCommandType = 0;
+            m_parentForm.Invoke((MethodInvoker)delegate
+            {
+                m_parentForm.SetPictureBoxLoopToActive();
 
-            m_bStopLoop = false;
+                m_bStopLoop = false;
 
 
-            // The node type is read once, before the loop, so the whole run treats the starting
-            // node as either a script or a single command.
-            int nCommandType = CUtility.GetNodeType(GetSelectedNode());
+                // The node type is read once, before the loop, so the whole run treats the starting
+                // node as either a script or a single command.
+                nCommandType = CUtility.GetNodeType(GetSelectedNode());
+            });
             int nLoopCount = 0;
             m_bLooping = true;
 
             while (!m_bStopLoop)
             {
-                // One pass over a script: the header is swapped for its first child, then each
-                // child is sent in order. Every query reply is read, whatever the auto-query
-                // option.
-                if (nCommandType == (int)NodeType.ScriptHeader)
+                m_parentForm.Invoke((MethodInvoker)delegate
                 {
-                    string strScriptName = GetSelectedNode().Text;
-
-                    do
+                    // One pass over a script: the header is swapped for its first child, then each
+                    // child is sent in order. Every query reply is read, whatever the auto-query
+                    // option.
+                    if (nCommandType == (int)NodeType.ScriptHeader)
                     {
-                        TraverseToRightNode();
+                        string strScriptName = GetSelectedNode().Text;
 
+                        do
+                        {
+                            TraverseToRightNode();
+
+                            CheckForDelay(GetSelectedNode().Text);
+
+                            SendCommand(GetSelectedNode().Text);
+
+                            // Moves to the next sibling, or back to the header after the last child.
+                            // The pass ends when the selected text equals the header's text, so a
+                            // child with the same text as the script name also ends it.
+                            if (GetSelectedNode().NextNode != null)
+                            {
+                                SetSelectedNode(GetSelectedNode().NextNode);
+                            }
+                            else if (GetSelectedNode().Parent != null)
+                            {
+                                SetSelectedNode(GetSelectedNode().Parent);
+                                m_parentForm.SetLoopCountText(nLoopCount + 1); //One loop has been completed but m_nLoopCount has not been updated
+
+                            }
+
+                        } while (GetSelectedNode().Text.Equals(strScriptName) == false);
+                    }
+                    else
+                    {
+                        // A single command is sent again on every pass, and the selection does not
+                        // change.
                         CheckForDelay(GetSelectedNode().Text);
 
                         SendCommand(GetSelectedNode().Text);
 
-                        // Moves to the next sibling, or back to the header after the last child.
-                        // The pass ends when the selected text equals the header's text, so a
-                        // child with the same text as the script name also ends it.
-                        if (GetSelectedNode().NextNode != null)
-                        {
-                            SetSelectedNode(GetSelectedNode().NextNode);
-                        }
-                        else if (GetSelectedNode().Parent != null)
-                        {
-                            SetSelectedNode(GetSelectedNode().Parent);
-                            m_parentForm.SetLoopCountText(nLoopCount + 1); //One loop has been completed but m_nLoopCount has not been updated
-
-                        }
-
-                    } while (GetSelectedNode().Text.Equals(strScriptName) == false);
-                }
-                else
-                {
-                    // A single command is sent again on every pass, and the selection does not
-                    // change.
-                    CheckForDelay(GetSelectedNode().Text);
-
-                    SendCommand(GetSelectedNode().Text);
-
-                    m_parentForm.SetLoopCountText(nLoopCount + 1); //One loop has been completed but m_nLoopCount has not been updated
-                }
+                        m_parentForm.SetLoopCountText(nLoopCount + 1); //One loop has been completed but m_nLoopCount has not been updated
+                    }
+                });
 
                 // The stop flag is only checked here, between passes. Example: stopping during the
                 // second pass of a script lets that pass finish, and the count shown is 2.
                 nLoopCount++;
+                // A short pause between passes leaves the form's thread time for the user's input.
+                System.Threading.Thread.Sleep(10);
             }
-            m_parentForm.SetPictureBoxLoopToIdle();
-            m_bLooping = false;
+            m_parentForm.Invoke((MethodInvoker)delegate
+            {
+                m_parentForm.SetPictureBoxLoopToIdle();
+                m_bLooping = false;
+                if (CompletionEvent != null) 
+                {
+                    CompletionEvent();
+                }
+            });
+        }
+
+        public void SetloopStatus(bool bStatus)
+        {
+            this.m_bStopLoop = bStatus;
         }
 
         internal bool Loop()
         {
-            // Works as a toggle. With no thread, or after a stop was asked for, it starts a new
-            // loop thread from the current selection; otherwise it asks the running loop to stop.
-            // Example: the first call starts, the second sets the flag, and a third starts again
-            // because the flag is still true.
-            if ((m_pollerThread == null) || (m_bStopLoop == true))
+            // Works as a toggle. With no loop thread running it starts one from the current
+            // selection; otherwise it asks the running loop to stop, or, when a stop was already
+            // asked for and the pass has not ended yet, to go on. Example: the first call starts,
+            // the second sets the flag, and a third clears it again, so one thread keeps looping.
+            if ((m_pollerThread == null) || (m_pollerThread.IsAlive == false))
             {
                 if (GetSelectedNode() == null)
                 {
@@ -795,7 +822,7 @@ namespace TalkerListener
             }
             else
             {
-                m_bStopLoop = true; //val as input to the thread kicked in when a case of looping
+                m_bStopLoop = !m_bStopLoop; //val as input to the thread kicked in when a case of looping
             }
 
             return true;

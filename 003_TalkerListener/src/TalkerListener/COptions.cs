@@ -459,27 +459,33 @@ namespace TalkerListener
 
 		private void pictureBoxOK_Click(object sender, System.EventArgs e)
 		{
-			this.StoreValue();
-			this.DialogResult = DialogResult.OK;
-			Close();
+			if (this.StoreValue())
+			{
+				this.DialogResult = DialogResult.OK;
+				Close();
+			}
 		}
 
 		/// <summary>
-		/// ushort.Parse accepts 0 to 65535. "70000", an empty box or "-1" throws, shows the
-		/// message, and then none of the parent's fields are written.
+		/// The list size must be 1 to 65535. "0", "70000", an empty box or "-1" shows the
+		/// message, none of the parent's fields are written, and false keeps the dialog open.
 		/// </summary>
-		private void StoreValue()
+		private bool StoreValue()
 		{
 			bool bOutOfRange = false;
 
 			try
 			{
 				this.m_nMaxListSize = ushort.Parse(this.textBoxMaxListSize.Text);
+				bOutOfRange = this.m_nMaxListSize == 0;
 			}
 			catch
 			{
-				MessageBox.Show("Not a Valid List Size");
 				bOutOfRange = true;
+			}
+			if (bOutOfRange)
+			{
+				MessageBox.Show("Not a Valid List Size");
 			}
 
 			if(!bOutOfRange)
@@ -501,6 +507,7 @@ namespace TalkerListener
 					this.m_parentForm.m_strTermCharOption = "\n";
 				}
 			}
+			return !bOutOfRange;
 		}
 
 		private void pictureBoxCancel_Click(object sender, System.EventArgs e)
@@ -562,11 +569,10 @@ namespace TalkerListener
 
 		protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, System.Windows.Forms.Keys keyData)
 		{
-			// The check always builds its candidate from the timeout box's text and selection,
-			// whichever control has focus. Returning true swallows the keystroke, so an invalid
-			// paste never reaches the control.
-			if(keyData == (Keys.Control | Keys.V)
-				|| keyData == (Keys.Shift | Keys.Insert))
+			// A paste into the timeout box is checked against the box's text and selection.
+			// Returning true swallows the keystroke, so an invalid paste never reaches the control.
+			if((keyData == (Keys.Control | Keys.V)
+				|| keyData == (Keys.Shift | Keys.Insert)) && this.textBoxTimeout.Focused)
 			{
 				IDataObject clipObj = Clipboard.GetDataObject();
 				string strTemp = this.textBoxTimeout.Text.Substring(0, this.textBoxTimeout.SelectionStart) + (string)clipObj.GetData(DataFormats.Text) +
@@ -580,9 +586,11 @@ namespace TalkerListener
 			// Return ENTER key as OK button
 			else if(keyData == ((Keys)Keys.Enter))
 			{
-				this.StoreValue();
-				this.DialogResult = DialogResult.OK;
-				Close();
+				if (this.StoreValue())
+				{
+					this.DialogResult = DialogResult.OK;
+					Close();
+				}
 			}
 			// Return ESC key as Cancel button
 			else if(keyData == ((Keys)Keys.Escape))

@@ -1341,27 +1341,6 @@ namespace TalkerListener
 
 		private void menuItemExit_Click(object sender, System.EventArgs e)
 		{
-			// While a poller thread exists and GetLoopStatus is false, cleanup is deferred.
-			// SetloopStatus(true) is called and FinalClean is hooked to CompletionEvent. Otherwise
-			// cleanup runs at once.
-			if(treeViewCommandHistory.m_pollerThread != null && (false == treeViewCommandHistory.GetLoopStatus()))
-			{
-				treeViewCommandHistory.SetloopStatus(true);
-				treeViewCommandHistory.CompletionEvent += new NotifyThreadCompletion(FinalClean);
-			}
-			else
-			{
-				FinalClean();
-			}
-		}
-		public void FinalClean()
-		{
-			// The session is closed before the VISA resource manager, and then the instrument is
-			// dropped. Application.Exit follows last.
-			m_objInstrument.SessionClose();
-			m_objInstrument.VISAClose();
-			m_objInstrument = null;
-			Application.Exit();
 		}
 		private void menuItemCopy_Click(object sender, System.EventArgs e)
 		{

@@ -1403,13 +1403,35 @@ namespace TalkerListener
       /// </summary>
       private void menuItemExit_Click(object sender, System.EventArgs e)
       {
+         // While a loop runs, cleanup is deferred: SetloopStatus(true) stops it after its pass
+         // and FinalClean is hooked to CompletionEvent; the window stays open until then.
+         // Otherwise cleanup runs at once.
+         if(treeViewCommandHistory.m_bLooping)
+         {
+            treeViewCommandHistory.SetloopStatus(true);
+            treeViewCommandHistory.CompletionEvent += new NotifyThreadCompletion(FinalClean);
+            if (e is CancelEventArgs)
+            {
+               ((CancelEventArgs)e).Cancel = true;
+            }
+         }
+         else
+         {
+            FinalClean();
+         }
+      }
+      public void FinalClean()
+      {
+         // The session is closed before the VISA resource manager, and then the instrument is
+         // dropped. Application.Exit follows last; it closes the window, which comes back here
+         // with the instrument already dropped and so does nothing more.
          if ( m_objInstrument != null )
          {
             m_objInstrument.SessionClose();
             m_objInstrument.VISAClose();
             m_objInstrument = null;
+            Application.Exit();
          }
-         Application.Exit();
       }
       /// <summary>
       /// Edit menu items forward to the call monitor's own menu handlers, so both menus act through
@@ -1641,9 +1663,9 @@ namespace TalkerListener
             this.Cursor = Cursors.WaitCursor;
             // just refresh the list. the global session handle will be in
             // the closed state if at all
-            // get the current resource name
+            // get the selected row's resource name
             string strResourceName = "";
-            listViewInstrumentList.GetResourceName( out strResourceName );
+            listViewInstrumentList.GetSelectedResource( out strResourceName );
             listViewInstrumentList.RefreshList( strResourceName );
             // restore default cursor
             this.Cursor = Cursors.Default;
