@@ -11,16 +11,47 @@ namespace Tests
     {
         const BindingFlags ANY = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-        public static T Field<T>(object owner, string name) => (T)owner.GetType().GetField(name, ANY).GetValue(owner);
+        static FieldInfo FieldOf(object owner, string name)
+        {
+            for (System.Type type = owner.GetType(); type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, ANY | BindingFlags.DeclaredOnly);
+                if (field != null)
+                    return field;
+            }
+            return null;
+        }
+
+        public static T Field<T>(object owner, string name) => (T)FieldOf(owner, name).GetValue(owner);
 
         public static object Call(object owner, string name, params object[] args) => owner.GetType().GetMethod(name, ANY).Invoke(owner, args);
 
-        public static void Set(object owner, string name, object value) => owner.GetType().GetField(name, ANY).SetValue(owner, value);
+        public static void Set(object owner, string name, object value) => FieldOf(owner, name).SetValue(owner, value);
 
         /// <summary>
         /// Closes the next message box that opens, and keeps the text it showed in Shown.
         /// </summary>
         public static string Shown;
+
+        /// <summary>
+        /// Answers the next file dialog that opens with the given file name, as a user would type it.
+        /// </summary>
+        public static void AnswerNextFileDialog(string fileName)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
+                if (form != null)
+                {
+                    timer.Stop();
+                    object dialog = Field<object>(form, "owner");
+                    Field<ComboBox>(dialog, "fileNameComboBox").Text = fileName;
+                    Field<Button>(dialog, "openSaveButton").PerformClick();
+                }
+            };
+            timer.Start();
+        }
 
         public static void DismissNextMessageBox()
         {

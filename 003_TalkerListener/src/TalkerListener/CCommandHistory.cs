@@ -92,12 +92,11 @@ namespace TalkerListener
         /// </summary>
         internal bool m_bExecuteScript = true;
         /// <summary>
-        /// True while HandleLoopExecution runs; it keeps CheckForDelay from moving the selection,
-        /// because the loop moves the selection itself.
+        /// True while HandleLoopExecution runs its passes.
         /// </summary>
         public bool m_bLooping = false;
         /// <summary>
-        /// When true it also keeps CheckForDelay from moving the selection after a delay.
+        /// True while the form's Write sends the command box's text.
         /// </summary>
         internal bool m_bWriteorQuery = false;
         /// <summary>
@@ -648,9 +647,10 @@ namespace TalkerListener
                 // then the end wraps the selection back to A.
                 TraverseToRightNode();
 
-                CheckForDelay(GetSelectedNode().Text);
-
-                SendCommandWithCheckForAutoQuery(GetSelectedNode().Text);
+                if (CheckForDelay(GetSelectedNode().Text) == false)
+                {
+                    SendCommandWithCheckForAutoQuery(GetSelectedNode().Text);
+                }
 
             } while (SelectNextNode() != false);
         }
@@ -683,8 +683,7 @@ namespace TalkerListener
 
             string strCommand = GetSelectedNode().Text;
 
-            // For a DELAY entry the step ends after the sleep, with the selection already moved
-            // past the entry by CheckForDelay.
+            // For a DELAY entry the step ends after the sleep; the next step moves on from it.
             bRet = CheckForDelay(strCommand);
             if (bRet)
             {
@@ -750,9 +749,10 @@ namespace TalkerListener
                         {
                             TraverseToRightNode();
 
-                            CheckForDelay(GetSelectedNode().Text);
-
-                            SendCommand(GetSelectedNode().Text);
+                            if (CheckForDelay(GetSelectedNode().Text) == false)
+                            {
+                                SendCommand(GetSelectedNode().Text);
+                            }
 
                             // Moves to the next sibling, or back to the header after the last child.
                             // The pass ends when the selected text equals the header's text, so a
@@ -774,9 +774,10 @@ namespace TalkerListener
                     {
                         // A single command is sent again on every pass, and the selection does not
                         // change.
-                        CheckForDelay(GetSelectedNode().Text);
-
-                        SendCommand(GetSelectedNode().Text);
+                        if (CheckForDelay(GetSelectedNode().Text) == false)
+                        {
+                            SendCommand(GetSelectedNode().Text);
+                        }
 
                         m_parentForm.SetLoopCountText(nLoopCount + 1); //One loop has been completed but m_nLoopCount has not been updated
                     }
@@ -1081,7 +1082,7 @@ namespace TalkerListener
         {
             // Single commands and script children give their own text. A script header gives a
             // header line and then one line per child, each ending in CRLF. For header 'S1' with
-            // '*RST' and '*IDN?' the result is 'Talker Listener Script:S1 \r\n*RST\r\n*IDN?\r\n'.
+            // '*RST' and '*IDN?' the result is 'Talker Listener Script:S1\r\n*RST\r\n*IDN?\r\n'.
             // A header without children, or any other node type, gives an empty string.
             int nNodeType = CUtility.GetNodeType(treeNode);
             string strScriptData = "";
@@ -1098,7 +1099,7 @@ namespace TalkerListener
 
                     if (count != 0)
                     {
-                        strScriptData = "Talker Listener Script:" + treeNode.Text + " \r\n";
+                        strScriptData = "Talker Listener Script:" + treeNode.Text + "\r\n";
 
                         for (int i = 0; i < count; i++)
                         {
@@ -1295,7 +1296,10 @@ namespace TalkerListener
             {
                 case (int)NodeType.SingleCommand:
                 case (int)NodeType.CommandInScript:
-                    SendCommandWithCheckForAutoQuery(GetSelectedNode().Text);
+                    if (CheckForDelay(GetSelectedNode().Text) == false)
+                    {
+                        SendCommandWithCheckForAutoQuery(GetSelectedNode().Text);
+                    }
                     break;
 
                 case (int)NodeType.ScriptHeader:
@@ -1337,6 +1341,11 @@ namespace TalkerListener
             Point targetPoint = new Point(e.X, e.Y);
             targetPoint = PointToClient(targetPoint);
             TreeNode targetNode = GetNodeAt(targetPoint);
+            // A drop on the empty area below the nodes has no target and moves nothing.
+            if (targetNode == null)
+            {
+                return;
+            }
 
             int nTargetNodeIndex = -1;
             int nParentIndex = -1;
@@ -1386,22 +1395,15 @@ namespace TalkerListener
             string strDelayTime = strOrgCommand.Substring(nCommandIndex, nLength - nCommandIndex);
             strDelayTime = strDelayTime.Trim();
 
-            // The argument is in whole seconds. Example: 'delay 3' gives the substring ' 3',
-            // trimmed to '3', and sleeps 3000 ms. An argument that is not an integer makes
-            // int.Parse throw.
-            int nDelayTime = int.Parse(strDelayTime) * 1000;
+            // The argument is in seconds. Example: 'delay 1.5' gives the substring ' 1.5', trimmed
+            // to '1.5', and sleeps 1500 ms. An argument that is not a number makes double.Parse
+            // throw.
+            int nDelayTime = (int)(double.Parse(strDelayTime, System.Globalization.CultureInfo.InvariantCulture) * 1000);
 
             System.Threading.Thread.Sleep(nDelayTime);
 
-            // Outside a loop, and when m_bWriteorQuery is false, the delay entry is stepped over
-            // so the selection lands on the next command to send.
-            if ((m_bLooping == false) && (m_bWriteorQuery == false))
-            {
-                SelectNextNode();
-                TraverseToRightNode();
-            }
-
-            // True tells callers that the entry was a delay and has already been handled.
+            // True tells callers that the entry was a delay and has already been handled, so
+            // they send nothing for it; the selection stays on the entry.
             return true;
         }
     #endregion

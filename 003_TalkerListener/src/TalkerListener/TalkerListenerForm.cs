@@ -1186,7 +1186,7 @@ namespace TalkerListener
       private void menuItemOpen_Click(object sender, System.EventArgs e)
       {
          OpenFileDialog openFileDialog = new OpenFileDialog();
-         openFileDialog.DefaultExt = "doc";
+         openFileDialog.DefaultExt = "txt";
          openFileDialog.Filter = "Talker Listener Scripts (*.txt)|*.txt" + "|All Files(*.*)|*.*";
          openFileDialog.ShowDialog();
          
@@ -1196,7 +1196,7 @@ namespace TalkerListener
          {
             foreach (string strFileName in openFileDialog.FileNames)
             {            
-               System.IO.FileStream fStream = new System.IO.FileStream(strFileName, FileMode.Open);
+               System.IO.FileStream fStream = new System.IO.FileStream(strFileName, FileMode.Open, FileAccess.Read);
                System.IO.StreamReader rdFile = new System.IO.StreamReader(fStream);
                string strByteIn = rdFile.ReadLine();
                // The first line must pass CUtility.IsValidScriptFile. The script name is
@@ -1241,7 +1241,7 @@ namespace TalkerListener
       {
          SaveFileDialog fileDialog = new SaveFileDialog();
          fileDialog.Filter = "Talker Listener Scripts (*.txt)|*.txt";
-         fileDialog.FilterIndex = 2;
+         fileDialog.FilterIndex = 1;
          fileDialog.RestoreDirectory = true;
 
          if (fileDialog.ShowDialog() == DialogResult.OK)
@@ -2220,8 +2220,10 @@ namespace TalkerListener
       }
       private void treeViewCommandHistory_ItemDrag(object sender, System.Windows.Forms.ItemDragEventArgs e)
       {
-         // Set the drag node and initiate the DragDrop
-         System.Windows.Forms.TreeNode node = treeViewCommandHistory.SelectedNode; 
+         // Set the drag node and initiate the DragDrop; the dragged node becomes the selected
+         // node, which the drop moves.
+         System.Windows.Forms.TreeNode node = (System.Windows.Forms.TreeNode)e.Item;
+         treeViewCommandHistory.SelectedNode = node;
          // Only nodes without children can be dragged, not script parents such as those built by
          // menuItemOpen_Click. The node's text is the drag data.
          if (node.GetNodeCount(false)== 0)
