@@ -53,16 +53,21 @@ namespace Tests
             timer.Start();
         }
 
-        public static void DismissNextMessageBox()
+        public static void DismissNextMessageBox() => CloseNext("MessageBoxForm", box => Field<string>(box, "msgbox_text"));
+
+        /// <summary>
+        /// Closes the next form of the given type name that opens; Shown keeps what describe tells of it.
+        /// </summary>
+        public static void CloseNext(string typeName, System.Func<Form, string> describe)
         {
             Shown = null;
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"));
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName);
                 if (box != null)
                 {
-                    Shown = Field<string>(box, "msgbox_text");
+                    Shown = describe(box);
                     timer.Stop();
                     box.Close();
                 }

@@ -267,15 +267,15 @@ namespace TalkerListener
 
 		/// <summary>
 		/// Appends one row built from the staged fields and always returns true. Once the row count
-		/// has reached the parent's MAX_ITEM_COUNT, one row is removed first so the count stays at
-		/// the limit. With a limit of 100 and 100 rows, index 100 - 100 = 0 is removed, and adding
-		/// the new row brings the count back to 100.
+		/// has reached the parent's MAX_ITEM_COUNT, the oldest rows are removed first so the count
+		/// stays at the limit. With a limit lowered to 10 and 100 rows, rows 0 to 90 are removed,
+		/// and adding the new row brings the count back to 10.
 		/// </summary>
 		internal bool UpdateData()
 		{
-			if(Items.Count >= m_parentForm.MAX_ITEM_COUNT)
+			while(Items.Count >= m_parentForm.MAX_ITEM_COUNT)
 			{	// To prevent the overflow.
-				Items[Items.Count - m_parentForm.MAX_ITEM_COUNT].Remove();
+				Items[0].Remove();
 			}
 
 			// Date / Time

@@ -24,10 +24,10 @@ namespace TalkerListener
             string strTimeStamp = dt.ToShortDateString() + " " + dt.ToShortTimeString();
             if (bMilliSeconds)
             {
-                // Seconds are not padded but milliseconds are padded to four digits, so 5 s 42 ms
-                // appends " 5.0042".
-                strTimeStamp += " " + dt.Second.ToString() 
-                    + "." + dt.Millisecond.ToString().PadLeft(4, '0');
+                // Seconds are padded to two digits and milliseconds to three, so 5 s 42 ms
+                // appends " 05.042".
+                strTimeStamp += " " + dt.Second.ToString().PadLeft(2, '0') 
+                    + "." + dt.Millisecond.ToString().PadLeft(3, '0');
             }
             return strTimeStamp;
         }

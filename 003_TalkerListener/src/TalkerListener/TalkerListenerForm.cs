@@ -1377,8 +1377,8 @@ namespace TalkerListener
       /// <summary>
       /// Splits the first line off strDataIn and returns the rest through strDataOut; an empty
       /// input returns null, which is what ends printing. For "ab" CR LF "cd" CR LF, the newline is
-      /// at index 3, so the line is Substring(0, 2) = "ab", leaving out the character before the
-      /// newline, and the rest is "cd" CR LF.
+      /// at index 3, so the line is "ab" with the CR before the newline dropped, and the rest is
+      /// "cd" CR LF; a line that ends in a bare LF keeps all its characters.
       /// </summary>
       private string GetLine(string strDataIn, out string strDataOut)
       {
@@ -1392,7 +1392,7 @@ namespace TalkerListener
       
          if (nIndex != -1)
          {
-            strLine = strDataIn.Substring(0, nIndex - 1);
+            strLine = strDataIn.Substring(0, nIndex).TrimEnd('\r');
             strDataOut = strDataIn.Remove(0, nIndex + 1);
          }         
          return strLine;
