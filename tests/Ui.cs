@@ -58,7 +58,16 @@ namespace Tests
         /// <summary>
         /// Closes the next form of the given type name that opens; Shown keeps what describe tells of it.
         /// </summary>
-        public static void CloseNext(string typeName, System.Func<Form, string> describe)
+        public static void CloseNext(string typeName, System.Func<Form, string> describe) => OnNext(typeName, box =>
+        {
+            Shown = describe(box);
+            box.Close();
+        });
+
+        /// <summary>
+        /// Acts on the next form of the given type name that opens, as a user would on a dialog.
+        /// </summary>
+        public static void OnNext(string typeName, System.Action<Form> act)
         {
             Shown = null;
             Timer timer = new Timer { Interval = 50 };
@@ -67,12 +76,21 @@ namespace Tests
                 Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == typeName);
                 if (box != null)
                 {
-                    Shown = describe(box);
                     timer.Stop();
-                    box.Close();
+                    act(box);
                 }
             };
             timer.Start();
+        }
+
+        /// <summary>
+        /// Runs the form's message loop until done or ten seconds have passed.
+        /// </summary>
+        public static void Pump(System.Func<bool> done)
+        {
+            System.DateTime until = System.DateTime.Now.AddSeconds(10);
+            while (!done() && System.DateTime.Now < until)
+                Application.DoEvents();
         }
     }
 }

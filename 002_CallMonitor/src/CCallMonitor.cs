@@ -36,9 +36,15 @@ namespace CallMonitor
         {
             m_strCommandData = strCommandData;
         }
+        /// <summary>
+        /// Numbers the rows in the order they are appended.
+        /// </summary>
+        long m_nRowNumber;
+
         internal bool AppendList(string strDateTime, string strDuration, string strCommand, Color DisplayColor)
         {
             ListViewItem item = new ListViewItem(strDateTime);
+            item.Tag = m_nRowNumber++;
             item.ForeColor = DisplayColor;
             // This makes the row's ForeColor apply to every cell, so the whole row shows in the
             // chosen colour.
@@ -53,6 +59,22 @@ namespace CallMonitor
             this.Refresh();
             return true;
         }
+        /// <summary>
+        /// The row appended first among those still listed.
+        /// </summary>
+        internal ListViewItem OldestItem()
+        {
+            ListViewItem oldest = this.Items[0];
+            foreach (ListViewItem item in this.Items)
+            {
+                if ((long)item.Tag < (long)oldest.Tag)
+                {
+                    oldest = item;
+                }
+            }
+            return oldest;
+        }
+
         internal void CopyAll2Clipboard()
         {
             string strCallMonitorData = "";

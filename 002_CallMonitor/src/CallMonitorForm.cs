@@ -75,7 +75,7 @@ namespace CallMonitor
 		/// </summary>
 		private string m_strDuration, m_strCommand;
 		private bool m_bRegistryKeyCreated = false;
-		public string m_strLogFilename;
+		public string m_strLogFilename = strLogFilePath;
 		/// <summary>
 		/// Tracks whether logging was switched on through the Log To File toggle. The Options
 		/// handler compares it with m_bLogToFile.
@@ -94,7 +94,7 @@ namespace CallMonitor
 		/// <summary>
 		/// Colour passed to AppendList for every new row.
 		/// </summary>
-		public Color m_DisplayColor;
+		public Color m_DisplayColor = SystemColors.WindowText;
 		public bool m_bLogToFile = false;
 		/// <summary>
 		/// Log writer. WriteToLogFile and the Ctrl+L shortcut open it, and the toggle and Options
@@ -106,7 +106,7 @@ namespace CallMonitor
 		/// Row limit for the list, enforced in ExecuteCommand. It stays zero until the Options
 		/// dialog returns OK.
 		/// </summary>
-		public ushort MAX_ITEM_COUNT;
+		public ushort MAX_ITEM_COUNT = 1024;
 
 		public CallMonitorForm()
 		{
@@ -115,6 +115,12 @@ namespace CallMonitor
 			//
 			InitializeComponent();
 
+			// Each VISA call traced by the resource manager reaches ExecuteCommand, on this form's
+			// thread.
+			VisaRMShared = new Visa.VisaRMClass();
+			VisaRMShared.GetCallbackInstance(ref IVisaCallback);
+			CommandProc = new Visa._IVisaRMCallbacksEvents_ExecuteCommandProcEventHandler(ExecuteCommand);
+			IVisaCallback.ExecuteCommandProc += CommandProc;
 		}
 
 		/// <summary>
@@ -530,9 +536,9 @@ namespace CallMonitor
 		{
 			DateTime currTime = DateTime.Now;
 			string strCurrTime = currTime.ToShortDateString() + " " + currTime.ToShortTimeString();
-			// Seconds are not padded, but milliseconds are padded to four digits. For example, 5 s
-			// and 42 ms give "5.0042".
-			strCurrTime = strCurrTime + " " + currTime.Second.ToString() + "." + currTime.Millisecond.ToString().PadLeft(4,'0');
+			// Seconds are padded to two digits and milliseconds to three. For example, 5 s and
+			// 42 ms give "05.042".
+			strCurrTime = strCurrTime + " " + currTime.Second.ToString().PadLeft(2,'0') + "." + currTime.Millisecond.ToString().PadLeft(3,'0');
 			return strCurrTime;
 		}
 
@@ -546,9 +552,11 @@ namespace CallMonitor
 			// delimiters stay in the command.
 			strReceivedTokens = CommandString.Split(delimiter,2);
 			int count = 0;
+			// A string with no delimiter is all command and has no duration.
+			m_strDuration = "";
 			foreach(string strToken in strReceivedTokens)
 			{
-				if(count==0)
+				if(count==0 && strReceivedTokens.Length > 1)
 				{
 					m_strDuration = strToken;
 				}
@@ -559,11 +567,12 @@ namespace CallMonitor
 				count++;
 			}
 
-			// With MAX_ITEM_COUNT 100 and 100 rows, index 0 is removed, so the oldest row is
-			// dropped before the new one is appended.
-			if(listViewCallMonitor.Items.Count >= MAX_ITEM_COUNT)
+			// With MAX_ITEM_COUNT 100 and 100 rows, the oldest row is dropped before the new one is
+			// appended; after the limit was lowered, as many oldest rows as needed. The oldest row
+			// is the one appended first, wherever a sort has put it.
+			while(listViewCallMonitor.Items.Count >= MAX_ITEM_COUNT)
 			{
-				listViewCallMonitor.Items[(listViewCallMonitor.Items.Count - (int)MAX_ITEM_COUNT)].Remove();
+				listViewCallMonitor.OldestItem().Remove();
 			}
 
 			listViewCallMonitor.AppendList(GetCurrentTime(), m_strDuration, m_strCommand, m_DisplayColor);
@@ -581,6 +590,11 @@ namespace CallMonitor
 		{
 			RegistryKey regKey = Registry.CurrentUser;
 			RegistryKey subKey = regKey.OpenSubKey("Software\\Zalrotor\\BeltaraVisa\\Preferences", true);
+			if(subKey == null)
+			{
+				subKey = regKey.CreateSubKey("Software\\Zalrotor\\BeltaraVisa\\Preferences");
+				m_bRegistryKeyCreated = true;
+			}
 
 			// This sets the StartCallMonitor value under the HKCU Preferences key to "1".
 			// OpenSubKey is given writable access so that SetValue can write it.
@@ -931,10 +945,9 @@ namespace CallMonitor
 			}
 
 			// If more lines exist, print another page.
-			if(line != null)
+			if(line != null && m_strCallMonitorData.Length > 0)
 			{
-				// line is non-null only when the loop ended on the page limit rather than on
-				// exhausted data.
+				// The loop ended on the page limit with data left for the next page.
 				ev.HasMorePages = true;
 			}
 			else
@@ -961,9 +974,9 @@ namespace CallMonitor
 
 			if( location != -1)
 			{
-				// Drops the character just before the newline, which is the \r of a CRLF pair. For
-				// example, "a\r\nb\r\n" returns "a" and leaves "b\r\n".
-				strReturnVal = strDataIn.Substring(0, location-1);
+				// Drops the \r of a CRLF pair; a bare \n ends the line too. For example,
+				// "a\r\nb\r\n" returns "a" and leaves "b\r\n".
+				strReturnVal = strDataIn.Substring(0, location).TrimEnd('\r');
 				strDataOut = strDataIn.Remove(0, location+1);
 			}
 
@@ -1126,7 +1139,7 @@ namespace CallMonitor
 				fp.Close();
 			}
 
-			fp = File.AppendText(strLogFilePath);
+			fp = File.AppendText(m_strLogFilename);
 
 			if(fp!=null)
 			{
@@ -1206,7 +1219,7 @@ namespace CallMonitor
 						menuItemLogToFile.Checked = true;
 						m_bLogToFile = true;
 						// Unlike the menu toggle, this path opens the log writer immediately.
-						fp = File.AppendText(strLogFilePath);
+						fp = File.AppendText(m_strLogFilename);
 						m_bfpCreated = true;
 					}
 					else

@@ -282,8 +282,10 @@ namespace CallMonitor
 
 		private void pictureBoxASCIIcolor_Click(object sender, System.EventArgs e)
 		{
-			DisplaycolorDialog.ShowDialog();
-			pictureBoxASCIIcolor.BackColor = DisplaycolorDialog.Color;
+			if(DisplaycolorDialog.ShowDialog() == DialogResult.OK)
+			{
+				pictureBoxASCIIcolor.BackColor = DisplaycolorDialog.Color;
+			}
 		}
 
 		private void pictureBoxOK_Click(object sender, System.EventArgs e)
