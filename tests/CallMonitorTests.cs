@@ -39,11 +39,6 @@ namespace Tests
 
         static string[] Commands(CallMonitorForm form) => form.listViewCallMonitor.Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToArray();
 
-        static void Key(Control control, Keys keys)
-        {
-            Message message = new Message();
-            Ui.Call(control, "ProcessCmdKey", message, keys);
-        }
 
         static string StartCallMonitor()
         {
@@ -95,22 +90,22 @@ namespace Tests
                 form.ExecuteCommand("0.1 viOpen (A)");
                 form.ExecuteCommand("0.2 viClose (B)");
                 Clipboard.SetText("before");
-                Key(form, Keys.Control | Keys.A);
+                Ui.Key(form, Keys.Control | Keys.A);
                 Assert.Equal("before", Clipboard.GetText());
                 Ui.Call(form, "menuItemStopCapture_Click", form, EventArgs.Empty);
                 string[] rows = form.listViewCallMonitor.Items.Cast<ListViewItem>().Select(i => string.Concat(i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text + " \t ")) + "\r\n").ToArray();
-                Key(form, Keys.Control | Keys.A);
+                Ui.Key(form, Keys.Control | Keys.A);
                 Assert.Equal(string.Concat(rows), Clipboard.GetText());
-                Key(form, Keys.Control | Keys.D);
+                Ui.Key(form, Keys.Control | Keys.D);
                 Assert.Equal("viOpen (A)\r\nviClose (B)\r\n", Clipboard.GetText());
                 form.listViewCallMonitor.Items[1].Selected = true;
-                Key(form, Keys.Control | Keys.S);
+                Ui.Key(form, Keys.Control | Keys.S);
                 Assert.Equal(rows[1], Clipboard.GetText());
                 Ui.Call(form, "menuItemCopy_Click", form, EventArgs.Empty);
                 Assert.Equal(string.Concat(rows), Clipboard.GetText());
                 Ui.Call(form, "menuItemContextMenuCopyParameters_Click", form, EventArgs.Empty);
                 Assert.Equal("viOpen (A)\r\nviClose (B)\r\n", Clipboard.GetText());
-                Key(form, Keys.Delete);
+                Ui.Key(form, Keys.Delete);
                 Assert.Empty(form.listViewCallMonitor.Items);
                 form.ExecuteCommand("0.3 viRead (C)");
                 Ui.Call(form, "menuItemClear_Click", form, EventArgs.Empty);
@@ -192,10 +187,10 @@ namespace Tests
                 Assert.Matches(@"^Time: .* Duration: 0\.7 Command: viWrite \(L\)$", File.ReadAllLines(log).Last());
 
                 Ui.Call(form, "menuItemStopCapture_Click", form, EventArgs.Empty);
-                Key(form, Keys.Control | Keys.L);
+                Ui.Key(form, Keys.Control | Keys.L);
                 form.ExecuteCommand("0.8 viRead (M)");
                 Assert.DoesNotContain(File.ReadAllLines(log), l => l.Contains("viRead (M)"));
-                Key(form, Keys.Control | Keys.L);
+                Ui.Key(form, Keys.Control | Keys.L);
                 form.ExecuteCommand("0.9 viRead (N)");
                 Assert.Contains(File.ReadAllLines(log), l => l.Contains("viRead (N)"));
                 form.fp?.Close();
@@ -236,9 +231,7 @@ namespace Tests
             using (CallMonitorForm form = Start())
             {
                 Ui.Call(form, "menuItemHelp_Click", form, EventArgs.Empty);
-                DateTime until = DateTime.Now.AddSeconds(10);
-                while (File.ReadAllText(log).Length == 0 && DateTime.Now < until)
-                    Thread.Sleep(50);
+                Ui.Pump(() => File.ReadAllText(log).Length > 0);
                 Assert.Equal("help C:/VXIPNP/WinNT/BeltaraVISA/Bin/Call_Monitor.chm\n", File.ReadAllText(log));
                 Ui.CloseNext("About", about => about.Controls[0].Text);
                 Ui.Call(form, "menuItemAbout_Click", form, EventArgs.Empty);

@@ -11,12 +11,6 @@ namespace Tests
 {
     public class TalkerListenerHistoryTests
     {
-        static TalkerListenerForm Open()
-        {
-            TalkerListenerForm form = new TalkerListenerForm("GPIB0::1::INSTR");
-            form.Show();
-            return form;
-        }
 
         static void Write(TalkerListenerForm form, string command)
         {
@@ -29,16 +23,11 @@ namespace Tests
         static string[] Sent(TalkerListenerForm form) =>
             form.listViewCallMonitor.Items.Cast<ListViewItem>().Where(i => i.SubItems[4].Text == "Write").Select(i => i.SubItems[3].Text).ToArray();
 
-        static void Key(Control control, Keys keys)
-        {
-            Message message = new Message();
-            Ui.Call(control, "ProcessCmdKey", message, keys);
-        }
 
         [Fact]
         public void WrittenCommandsAreAddedInsertedAndNotRepeated()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 Write(form, "*IDN?");
@@ -58,28 +47,28 @@ namespace Tests
         [Fact]
         public void ClipboardKeysCutCopyPasteAndClear()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 Write(form, "A");
                 Write(form, "B");
                 history.SelectedNode = history.Nodes[0];
-                Key(history, Keys.Control | Keys.C);
+                Ui.Key(history, Keys.Control | Keys.C);
                 Assert.Equal("A", Clipboard.GetText());
-                Key(history, Keys.Control | Keys.X);
+                Ui.Key(history, Keys.Control | Keys.X);
                 Assert.Equal(new[] { "B" }, Top(form));
                 history.SelectedNode = history.Nodes[0];
-                Key(history, Keys.Control | Keys.V);
+                Ui.Key(history, Keys.Control | Keys.V);
                 Assert.Equal(new[] { "B", "A" }, Top(form));
-                Key(history, Keys.Delete);
-                Assert.Equal(1, history.Nodes.Count);
+                Ui.Key(history, Keys.Delete);
+                Assert.Single(history.Nodes);
             }
         }
 
         [Fact]
         public void DragMovesTheDraggedNodeAndADropOnEmptySpaceDoesNothing()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 Write(form, "A");
@@ -98,7 +87,7 @@ namespace Tests
         [Fact]
         public void RunAndSingleStepWaitOnDelaysAndSendNone()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 foreach (string command in new[] { "*IDN?", "DELAY 0.2", "DELAY 0.1", "*RST", "DELAY 0.15" })
@@ -120,7 +109,7 @@ namespace Tests
         [Fact]
         public void LoopStartsStopsCountsAndStartsAgain()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 history.AddCommandToCommandHistory("*IDN?");
@@ -132,34 +121,27 @@ namespace Tests
                 history.SelectedNode = script;
                 Assert.True(history.Loop());
                 System.Threading.Thread first = history.m_pollerThread;
-                Pump(() => Sent(form).Length >= 2);
+                Ui.Pump(() => Sent(form).Length >= 2);
                 history.Loop();
                 history.Loop();
                 Assert.Same(first, history.m_pollerThread);
                 history.Loop();
-                Pump(() => !first.IsAlive);
+                Ui.Pump(() => !first.IsAlive);
                 Assert.False(first.IsAlive);
                 Assert.All(Sent(form), s => Assert.Equal("*RST", s));
                 Assert.Matches(@"Looping,N = \d+;", Ui.Field<TextBox>(form, "textBoxLoopCount").Text);
                 Assert.True(history.Loop());
                 Assert.NotSame(first, history.m_pollerThread);
                 history.Loop();
-                Pump(() => !history.m_pollerThread.IsAlive);
+                Ui.Pump(() => !history.m_pollerThread.IsAlive);
             }
-        }
-
-        static void Pump(Func<bool> done)
-        {
-            DateTime until = DateTime.Now.AddSeconds(10);
-            while (!done() && DateTime.Now < until)
-                Application.DoEvents();
         }
 
         [Fact]
         public void SavedScriptOpensAsTheSameScript()
         {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 CCommandHistory history = form.treeViewCommandHistory;
                 TreeNode script = new TreeNode(" <<Script7>>");
@@ -193,10 +175,10 @@ namespace Tests
             string log = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("VISA_STUB_LOG", log);
             Environment.SetEnvironmentVariable("PATH", Path.GetFullPath("../../../../stubs/bin") + ":" + Environment.GetEnvironmentVariable("PATH"));
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 Ui.Call(form, "menuItemNew_Click", form, EventArgs.Empty);
-                Pump(() => File.ReadAllText(log).Length > 0);
+                Ui.Pump(() => File.ReadAllText(log).Length > 0);
                 Assert.StartsWith("notepad", File.ReadAllText(log));
             }
             File.Delete(log);

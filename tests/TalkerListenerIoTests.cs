@@ -15,15 +15,6 @@ namespace Tests
         static string[][] Rows(TalkerListenerForm form) =>
             form.listViewCallMonitor.Items.Cast<ListViewItem>().Select(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()).ToArray();
 
-        /// <summary>
-        /// The form as the program shows it: the instrument list has its selection once shown.
-        /// </summary>
-        static TalkerListenerForm Open(string resource)
-        {
-            TalkerListenerForm form = new TalkerListenerForm(resource);
-            form.Show();
-            return form;
-        }
 
         static void Send(TalkerListenerForm form, string handler, string command = null)
         {
@@ -35,7 +26,7 @@ namespace Tests
         [Fact]
         public void QueryOpensTheSessionAndShowsEachCall()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 Send(form, "pictureBoxQuery_Click", "*IDN?");
                 string[][] rows = Rows(form);
@@ -50,7 +41,7 @@ namespace Tests
         [Fact]
         public void ReadWithNothingPendingShowsTheTimeoutInRed()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 Send(form, "pictureBoxRead_Click");
                 ListViewItem row = form.listViewCallMonitor.Items.Cast<ListViewItem>().Last();
@@ -64,7 +55,7 @@ namespace Tests
         [Fact]
         public void HexAndAsciiAddsTheHexRow()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 Ui.Field<RadioButton>(form, "buttonHexASCII").PerformClick();
                 Send(form, "pictureBoxWrite_Click", "*RST");
@@ -76,7 +67,7 @@ namespace Tests
         [Fact]
         public void UpdateKeepsTheSelectedRowAndResetReopensIt()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 Send(form, "pictureBoxWrite_Click", "*RST");
                 form.listViewInstrumentList.SelectResource("ASRL1::INSTR");
@@ -91,7 +82,7 @@ namespace Tests
         [Fact]
         public void SessionReopensWhenTheResourceChangesAndSerialSettingsAreRestored()
         {
-            using (TalkerListenerForm form = Open("ASRL1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("ASRL1::INSTR"))
             {
                 form.m_strTermCharOption = "\r";
                 Send(form, "pictureBoxWrite_Click", "*RST");
@@ -112,7 +103,7 @@ namespace Tests
         [Fact]
         public void OptionsKeepOrDiscardTheirValuesAndApplyAtTheNextOpen()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 using (COptions options = new COptions(form))
                 {
@@ -144,7 +135,7 @@ namespace Tests
         [Fact]
         public void OptionsRefuseAListSizeOutOfRange()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             using (COptions options = new COptions(form))
             {
                 Ui.Call(options, "Options_Load", options, EventArgs.Empty);
@@ -160,7 +151,7 @@ namespace Tests
         [Fact]
         public void AttributeExplorerGetsAndSetsAndKeepsReadOnlyOnesFixed()
         {
-            using (TalkerListenerForm form = Open("GPIB0::1::INSTR"))
+            using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
                 Send(form, "pictureBoxWrite_Click", "*RST");
                 using (AttributeExplorer explorer = new AttributeExplorer(form))
@@ -193,17 +184,14 @@ namespace Tests
         [Fact]
         public void ExitClosesTheSessionAlsoWhileALoopRuns()
         {
-            TalkerListenerForm form = Open("GPIB0::1::INSTR");
+            TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR");
             Send(form, "pictureBoxWrite_Click", "*RST");
             Assert.True(form.treeViewCommandHistory.Loop());
-            DateTime until = DateTime.Now.AddSeconds(5);
-            while (!form.treeViewCommandHistory.m_bLooping && DateTime.Now < until)
-                Application.DoEvents();
+            Ui.Pump(() => form.treeViewCommandHistory.m_bLooping);
             CancelEventArgs closing = new CancelEventArgs();
             Ui.Call(form, "FormCloseCleanup", form, closing);
             Assert.True(closing.Cancel);
-            while (form.treeViewCommandHistory.m_pollerThread.IsAlive && DateTime.Now < until)
-                Application.DoEvents();
+            Ui.Pump(() => !form.treeViewCommandHistory.m_pollerThread.IsAlive);
             Assert.False(form.treeViewCommandHistory.m_pollerThread.IsAlive);
             Assert.Null(form.m_objInstrument);
             form.Dispose();

@@ -11,12 +11,6 @@ namespace Tests
 {
     public class TalkerListenerMonitorTests
     {
-        static TalkerListenerForm Open()
-        {
-            TalkerListenerForm form = new TalkerListenerForm("GPIB0::1::INSTR");
-            form.Show();
-            return form;
-        }
 
         static void Query(TalkerListenerForm form, string command)
         {
@@ -26,28 +20,23 @@ namespace Tests
 
         static string[] Data(TalkerListenerForm form) => form.listViewCallMonitor.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
 
-        static void Key(Control control, Keys keys)
-        {
-            Message message = new Message();
-            Ui.Call(control, "ProcessCmdKey", message, keys);
-        }
 
         [Fact]
         public void CopyKeysAndEditMenuPutTheRowsOnTheClipboard()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 Query(form, "*IDN?");
                 CCallMonitor monitor = form.listViewCallMonitor;
                 string[] rows = monitor.Items.Cast<ListViewItem>().Select(i => string.Concat(i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text + " \t ")) + "\r\n").ToArray();
-                Key(monitor, Keys.Control | Keys.A);
+                Ui.Key(monitor, Keys.Control | Keys.A);
                 Assert.Equal(string.Concat(rows), Clipboard.GetText());
-                Key(monitor, Keys.Control | Keys.D);
+                Ui.Key(monitor, Keys.Control | Keys.D);
                 Assert.Equal("GPIB0::1::INSTR\r\n*IDN?\r\nVISA STAND-IN,GPIB0::1::INSTR,0,1.0\n\r\n", Clipboard.GetText());
-                Key(monitor, Keys.Control | Keys.C);
+                Ui.Key(monitor, Keys.Control | Keys.C);
                 Assert.Equal("*IDN?\r\n", Clipboard.GetText());
                 monitor.Items[2].Selected = true;
-                Key(monitor, Keys.Control | Keys.S);
+                Ui.Key(monitor, Keys.Control | Keys.S);
                 Assert.Equal(rows[2], Clipboard.GetText());
                 Ui.Call(form, "menuItemCopyCommandData_Click", form, EventArgs.Empty);
                 Assert.StartsWith("GPIB0::1::INSTR\r\n*IDN?", Clipboard.GetText());
@@ -57,14 +46,14 @@ namespace Tests
         [Fact]
         public void ClearIsRefusedWhileALoopRunsAndColumnClickSorts()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 Query(form, "*IDN?");
                 CCallMonitor monitor = form.listViewCallMonitor;
                 Ui.Call(monitor, "listViewCallMonitor_ColumnClick", monitor, new ColumnClickEventArgs(3));
                 Assert.Equal(new[] { "*IDN?", "GPIB0::1::INSTR", "VISA STAND-IN,GPIB0::1::INSTR,0,1.0\n" }, Data(form));
                 form.treeViewCommandHistory.m_bLooping = true;
-                Key(monitor, Keys.Delete);
+                Ui.Key(monitor, Keys.Delete);
                 Assert.Equal(3, monitor.Items.Count);
                 form.treeViewCommandHistory.m_bLooping = false;
                 Ui.Call(form, "menuItemClear_Click", form, EventArgs.Empty);
@@ -75,7 +64,7 @@ namespace Tests
         [Fact]
         public void ListSizeKeepsTheNewestRowsAfterItWasLowered()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             {
                 Query(form, "A?");
                 Query(form, "B?");
@@ -89,7 +78,7 @@ namespace Tests
         [Fact]
         public void PrintPagesCarryEveryLineWhole()
         {
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             using (Bitmap page = new Bitmap(400, 400))
             using (Graphics graphics = Graphics.FromImage(page))
             {
@@ -116,16 +105,14 @@ namespace Tests
             string log = Path.GetTempFileName();
             Environment.SetEnvironmentVariable("VISA_STUB_LOG", log);
             Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", Path.GetFullPath("../../../../stubs/bin/helpviewer"));
-            using (TalkerListenerForm form = Open())
+            using (TalkerListenerForm form = Ui.OpenTalkerListener())
             using (COptions options = new COptions(form))
             {
                 Ui.Call(form, "menuItemHelp_Click", form, EventArgs.Empty);
                 Ui.Call(form, "menuItemCustomerSupport_Click", form, EventArgs.Empty);
                 Ui.Call(form, "menuItemLoop_Click", form, EventArgs.Empty);
                 Ui.Call(options, "COptions_HelpRequested", options, new HelpEventArgs(Point.Empty));
-                DateTime until = DateTime.Now.AddSeconds(10);
-                while (File.ReadAllLines(log).Length < 4 && DateTime.Now < until)
-                    System.Threading.Thread.Sleep(50);
+                Ui.Pump(() => File.ReadAllLines(log).Length == 4);
                 Assert.Equal(new[] {
                     "help C:/VXIPNP/WinNT/TekVISA/Bin/TalkerListener.chm",
                     "help C:/VXIPNP/WinNT/TekVISA/Bin/TalkerListener.chm::/Introduction/Contacting_Zalrotor.htm",

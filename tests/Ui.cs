@@ -26,6 +26,22 @@ namespace Tests
 
         public static object Call(object owner, string name, params object[] args) => owner.GetType().GetMethod(name, ANY).Invoke(owner, args);
 
+        public static void Key(Control control, Keys keys)
+        {
+            Message message = new Message();
+            Call(control, "ProcessCmdKey", message, keys);
+        }
+
+        /// <summary>
+        /// TalkerListener as the program shows it: the instrument list has its selection once shown.
+        /// </summary>
+        public static TalkerListener.TalkerListenerForm OpenTalkerListener(string resource = "GPIB0::1::INSTR")
+        {
+            TalkerListener.TalkerListenerForm form = new TalkerListener.TalkerListenerForm(resource);
+            form.Show();
+            return form;
+        }
+
         public static void Set(object owner, string name, object value) => FieldOf(owner, name).SetValue(owner, value);
 
         /// <summary>
