@@ -430,7 +430,6 @@ ViStatus viGetAttribute(ViSession vi, uint32_t id, void *out)
         case 0x3FFF0004u: v = r->lock_owner ? 1 : 0; break;
         case 0x3FFF00ACu: v = (uint32_t)s->outlen; break;
         case 0x3FFF0172u: case 0x3FFF00D5u: v = (uint32_t)atoi(strstr(r->name, "::") + 2); break;
-        case 0x3FFF0181u: v = s->val[i]; break;
         }
         if (attrs[i].size == 0) strcpy((char *)out, str);
         else memcpy(out, &v, (size_t)attrs[i].size);
