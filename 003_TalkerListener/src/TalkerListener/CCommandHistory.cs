@@ -83,7 +83,7 @@ namespace TalkerListener
         /// </summary>
         bool m_bStopLoop = false;
         /// <summary>
-        /// Raised on the loop thread when HandleLoopExecution ends.
+        /// Raised on the form's thread when HandleLoopExecution ends.
         /// </summary>
         public event NotifyThreadCompletion CompletionEvent;
         /// <summary>

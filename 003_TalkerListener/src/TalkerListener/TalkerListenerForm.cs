@@ -1147,9 +1147,9 @@ namespace TalkerListener
          }
       }
       /// <summary>
-      /// Closing the window runs the same shutdown as File &gt; Exit. Because menuItemExit_Click
-      /// nulls m_objInstrument after closing it, a second pass through this path skips the
-      /// instrument close.
+      /// Closing the window runs the same shutdown as File &gt; Exit. Because FinalClean nulls
+      /// m_objInstrument after closing it, a second pass through this path skips the instrument
+      /// close; during a loop the window stays open until the loop's pass has ended.
       /// </summary>
       private void FormCloseCleanup(object sender,System.ComponentModel.CancelEventArgs e)
       {
@@ -1398,8 +1398,9 @@ namespace TalkerListener
          return strLine;
       }
       /// <summary>
-      /// Closes the instrument session, then the VISA resource, then drops the reference, so a
-      /// later call does nothing to the instrument before Application.Exit.
+      /// Through FinalClean, closes the instrument session, then the VISA resource, then drops the
+      /// reference, so a later call does nothing to the instrument; during a loop, once its pass
+      /// has ended.
       /// </summary>
       private void menuItemExit_Click(object sender, System.EventArgs e)
       {
