@@ -159,7 +159,7 @@ namespace Tests
             using (Graphics graphics = Graphics.FromImage(page))
             {
                 float lineHeight = new Font("Arial", 10).GetHeight(graphics);
-                Rectangle margins = new Rectangle(0, 0, 300, (int)(lineHeight * 2) + 1);
+                Rectangle margins = new Rectangle(0, 0, 300, (int)(lineHeight * 2));
                 Ui.Set(form, "m_strCallMonitorData", "one\r\ntwo\n");
                 PrintPageEventArgs args = new PrintPageEventArgs(graphics, margins, margins, new PageSettings());
                 Ui.Call(form, "PrintDocument_PrintPage", form, args);

@@ -111,6 +111,11 @@ namespace Tests
                     Ui.Field<TextBox>(options, "textBoxTimeout").Text = "3";
                     Ui.Field<RadioButton>(options, "radioButtonCR").Checked = true;
                     Ui.Field<TextBox>(options, "textBoxMaxListSize").Text = "50";
+                    PictureBox swatch = Ui.Field<PictureBox>(options, "pictureBoxASCIIcolor");
+                    Color before = swatch.BackColor;
+                    Ui.OnNext("DialogForm", dialog => dialog.Close());
+                    Ui.Call(options, "pictureBoxASCIIcolor_Click", options, EventArgs.Empty);
+                    Assert.Equal(before, swatch.BackColor);
                     Ui.Call(options, "pictureBoxCancel_Click", options, EventArgs.Empty);
                     Assert.Equal(DialogResult.Cancel, options.DialogResult);
                 }

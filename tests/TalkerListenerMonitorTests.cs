@@ -96,6 +96,12 @@ namespace Tests
                 PrintPageEventArgs second = new PrintPageEventArgs(graphics, margins, margins, new PageSettings());
                 Ui.Call(form, "PrintDocument_PrintPage", form, second);
                 Assert.False(second.HasMorePages);
+
+                Ui.Set(form, "m_strCallMonitorData", "one\r\ntwo\r\n");
+                Rectangle twoLines = new Rectangle(0, 0, 300, (int)(lineHeight * 2));
+                PrintPageEventArgs full = new PrintPageEventArgs(graphics, twoLines, twoLines, new PageSettings());
+                Ui.Call(form, "PrintDocument_PrintPage", form, full);
+                Assert.False(full.HasMorePages);
             }
         }
 

@@ -447,14 +447,18 @@ namespace TalkerListener
 		private void pictureBoxASCIIcolor_Click(object sender, System.EventArgs e)
 		{
 			// The swatch's BackColor, not the dialog, is what StoreValue passes to the parent.
-			this.ASCIIcolorDialog.ShowDialog();
-			this.pictureBoxASCIIcolor.BackColor = this.ASCIIcolorDialog.Color;
+			if (this.ASCIIcolorDialog.ShowDialog() == DialogResult.OK)
+			{
+				this.pictureBoxASCIIcolor.BackColor = this.ASCIIcolorDialog.Color;
+			}
 		}
 
 		private void pictureBoxHEXcolor_Click(object sender, System.EventArgs e)
 		{
-			this.HEXcolorDialog.ShowDialog();
-			this.pictureBoxHEXcolor.BackColor = this.HEXcolorDialog.Color;
+			if (this.HEXcolorDialog.ShowDialog() == DialogResult.OK)
+			{
+				this.pictureBoxHEXcolor.BackColor = this.HEXcolorDialog.Color;
+			}
 		}
 
 		private void pictureBoxOK_Click(object sender, System.EventArgs e)

@@ -1368,8 +1368,8 @@ namespace TalkerListener
          }
 
          // A non-null strLine means the loop stopped because the page filled, so another page is
-         // requested. A null value means GetLine found the buffer empty.
-         if (strLine != null)
+         // requested when data is left. A null value means GetLine found the buffer empty.
+         if (strLine != null && m_strCallMonitorData.Length > 0)
             ev.HasMorePages = true;
          else
             ev.HasMorePages = false;
