@@ -65,6 +65,27 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Presses and clicks whatever the form has at the centre of Done, as a mouse click reaches it.
+        /// </summary>
+        static void ClickDone(Form form)
+        {
+            form.Show();
+            PictureBox done = Control<PictureBox>(form, "DonPrefPicBox");
+            Control target = form.GetChildAtPoint(new System.Drawing.Point(done.Left + done.Width / 2, done.Top + done.Height / 2));
+            Ui.Call(target, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, done.Width / 2, done.Height / 2, 0));
+            Ui.Call(target, "OnClick", System.EventArgs.Empty);
+            Ui.Pump(() => form.IsDisposed);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void DoneClosesBothDialogs()
+        {
+            ClickDone(new Preferences());
+            ClickDone(new CLocalHelp());
+        }
+
         [Fact]
         public void LocalHelpStoresTheLanguageAndShowsItAgain()
         {

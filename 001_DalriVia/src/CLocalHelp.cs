@@ -63,6 +63,8 @@ namespace DalriVia
             this.SCDoneLabel.BackColor = Color.Transparent;
             this.SCDoneLabel.ForeColor = Color.White;
             this.SCDoneLabel.Name = "SCDoneLabel";
+            this.SCDoneLabel.Click += new EventHandler(this.DonPrefPicBox_Click);
+            this.SCDoneLabel.MouseDown += new MouseEventHandler(this.DonPrefPicBox_MouseDown);
             this.DonPrefPicBox.BackColor = Color.Transparent;
             manager.ApplyResources(this.DonPrefPicBox, "DonPrefPicBox");
             this.DonPrefPicBox.Name = "DonPrefPicBox";

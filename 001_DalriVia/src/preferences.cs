@@ -249,6 +249,8 @@ namespace DalriVia
 			this.SCDoneLabel.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("SCDoneLabel.TextAlign")));
 			this.PrefTootTip.SetToolTip(this.SCDoneLabel, resources.GetString("SCDoneLabel.ToolTip"));
 			this.SCDoneLabel.Visible = ((bool)(resources.GetObject("SCDoneLabel.Visible")));
+			this.SCDoneLabel.Click += new System.EventHandler(this.DonPrefPicBox_Click);
+			this.SCDoneLabel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DonPrefPicBox_MouseDown);
 			// 
 			// PrefTootTip
 			// 
