@@ -114,6 +114,27 @@ namespace Tests
         }
 
         [Fact]
+        public void ContextMenuOpensWithItsItemsEnabledOnlyWhileStopped()
+        {
+            using (CallMonitorForm form = Start())
+            {
+                form.ExecuteCommand("0.1 viOpen (A)");
+                ContextMenu menu = form.listViewCallMonitor.ContextMenu;
+                bool[] Opened()
+                {
+                    Ui.Call(menu, "OnPopup", EventArgs.Empty);
+                    return menu.MenuItems.Cast<MenuItem>().Select(i => i.Enabled).ToArray();
+                }
+                Assert.Equal(new[] { false, false, false, false }, Opened());
+                Ui.Call(form, "menuItemStopCapture_Click", form, EventArgs.Empty);
+                form.listViewCallMonitor.Items[0].Selected = true;
+                Assert.Equal(new[] { true, true, true, true }, Opened());
+                Ui.Call(form, "menuItemStartCapture_Click", form, EventArgs.Empty);
+                Assert.Equal(new[] { false, false, false, false }, Opened());
+            }
+        }
+
+        [Fact]
         public void RowLimitDropsTheOldestRowsAfterLoweringAndSorting()
         {
             using (CallMonitorForm form = Start())

@@ -43,7 +43,10 @@ namespace Tests
         {
             using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
+                int nDrawn = -1;
+                Ui.Field<StatusBar>(form, "statusBar").DrawItem += (sender, e) => nDrawn = CTalkerListenerDefines.s_nErrorCode;
                 Send(form, "pictureBoxRead_Click");
+                Assert.Equal(11, nDrawn);
                 ListViewItem row = form.listViewCallMonitor.Items.Cast<ListViewItem>().Last();
                 Assert.Equal("Error-Read", row.SubItems[4].Text);
                 Assert.StartsWith("VI_ERROR_TMO", row.SubItems[3].Text);
@@ -105,16 +108,17 @@ namespace Tests
         {
             using (TalkerListenerForm form = Ui.OpenTalkerListener("GPIB0::1::INSTR"))
             {
+                form.m_objHexColorOption = Color.Green;
                 using (COptions options = new COptions(form))
                 {
                     Ui.Call(options, "Options_Load", options, EventArgs.Empty);
                     Ui.Field<TextBox>(options, "textBoxTimeout").Text = "3";
                     Ui.Field<RadioButton>(options, "radioButtonCR").Checked = true;
                     Ui.Field<TextBox>(options, "textBoxMaxListSize").Text = "50";
-                    PictureBox swatch = Ui.Field<PictureBox>(options, "pictureBoxASCIIcolor");
+                    PictureBox swatch = Ui.Field<PictureBox>(options, "pictureBoxHEXcolor");
                     Color before = swatch.BackColor;
                     Ui.OnNext("DialogForm", dialog => dialog.Close());
-                    Ui.Call(options, "pictureBoxASCIIcolor_Click", options, EventArgs.Empty);
+                    Ui.Call(options, "pictureBoxHEXcolor_Click", options, EventArgs.Empty);
                     Assert.Equal(before, swatch.BackColor);
                     Ui.Call(options, "pictureBoxCancel_Click", options, EventArgs.Empty);
                     Assert.Equal(DialogResult.Cancel, options.DialogResult);

@@ -103,8 +103,8 @@ namespace CallMonitor
 		public StreamWriter fp = null;
 		private System.Windows.Forms.MenuItem menuItemLogToFile;
 		/// <summary>
-		/// Row limit for the list, enforced in ExecuteCommand. It stays zero until the Options
-		/// dialog returns OK.
+		/// Row limit for the list, enforced in ExecuteCommand. It starts at 1024; the Options
+		/// dialog sets it when it returns OK.
 		/// </summary>
 		public ushort MAX_ITEM_COUNT = 1024;
 
@@ -231,7 +231,6 @@ namespace CallMonitor
 			this.listViewCallMonitor.TabIndex = 0;
 			this.listViewCallMonitor.View = System.Windows.Forms.View.Details;
 			this.listViewCallMonitor.ContextMenuChanged += new System.EventHandler(this.listViewCallMonitor_ContextMenuChanged);
-			this.listViewCallMonitor.MouseUp += new System.Windows.Forms.MouseEventHandler(this.listViewCallMonitor_MouseUp);
 			// 
 			// Timestamp
 			// 
@@ -250,6 +249,7 @@ namespace CallMonitor
 			// 
 			// callMonitorContextMenu
 			// 
+			this.callMonitorContextMenu.Popup += new System.EventHandler(this.callMonitorContextMenu_Popup);
 			this.callMonitorContextMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																									this.menuItemContextMenuCopyAll,
 																									this.menuItemContextMenuCopyParameters,
@@ -745,28 +745,32 @@ namespace CallMonitor
 			menuItemContextMenuClear_Click(sender, e);
 		}
 
-		private void listViewCallMonitor_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
+		private void callMonitorContextMenu_Popup(object sender, System.EventArgs e)
 		{
-			if(e.Button.Equals(MouseButtons.Right)==true)
+			// The context items are enabled only with rows present and capture stopped, each
+			// time the menu opens. Copy Selected also requires a selection.
+			if((listViewCallMonitor.Items.Count > 0)&&(m_bState == false))
 			{
-				// The context items are enabled only on a right click with rows present and
-				// capture stopped. Copy Selected also requires a selection.
-				if((listViewCallMonitor.Items.Count > 0)&&(m_bState == false))
+				menuItemContextMenuCopyAll.Enabled = true;
+				menuItemContextMenuCopyParameters.Enabled = true;
+
+				if(listViewCallMonitor.SelectedItems.Count > 0)
 				{
-					menuItemContextMenuCopyAll.Enabled = true;
-					menuItemContextMenuCopyParameters.Enabled = true;
-
-					if(listViewCallMonitor.SelectedItems.Count > 0)
-					{
-						menuItemContextMenuCopySelected.Enabled = true;
-					}
-					else
-					{
-						menuItemContextMenuCopySelected.Enabled = false;
-					}
-
-					menuItemContextMenuClear.Enabled = true;
+					menuItemContextMenuCopySelected.Enabled = true;
 				}
+				else
+				{
+					menuItemContextMenuCopySelected.Enabled = false;
+				}
+
+				menuItemContextMenuClear.Enabled = true;
+			}
+			else
+			{
+				menuItemContextMenuCopyAll.Enabled = false;
+				menuItemContextMenuCopyParameters.Enabled = false;
+				menuItemContextMenuCopySelected.Enabled = false;
+				menuItemContextMenuClear.Enabled = false;
 			}
 		}
 

@@ -15,31 +15,63 @@ namespace LanteNor
 {
     public class VISA : IDisposable
     {
+        /// <summary>
+        /// Status kept when the library cannot be loaded or a call into it throws.
+        /// </summary>
         private const int VI_ERROR_SYSTEM_ERROR = unchecked((int)0xBFFF0000);
-        private VISA64InteropLibrary m_Library;
-        private uint m_RMSession;
-        private uint m_Session;
-        private int m_Status;
+        private VISA64InteropLibrary m_objLibrary = null;
+        private uint m_nRMSession = 0;
+        private uint m_nSession = 0;
+        private int m_nStatus = 0;
+        private string m_strLocation;
 
         /// <summary>
-        /// What the caller is doing, for its own messages.
+        /// String attributes are read straight from the VISA library, which the interop library
+        /// offers only as numbers.
         /// </summary>
-        public string Location { get; set; }
-
-        public uint Session { get { return m_Session; } }
-
-        public int Status { get { return m_Status; } }
+        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int viGetAttribute(uint nSession, uint nAttribute, byte[] aryValue);
 
         public VISA()
         {
             try
             {
-                m_Library = new VISA64InteropLibrary();
+                m_objLibrary = new VISA64InteropLibrary();
             }
             catch (Exception)
             {
-                m_Status = VI_ERROR_SYSTEM_ERROR;
+                m_nStatus = VI_ERROR_SYSTEM_ERROR;
             }
+        }
+
+        /// <summary>
+        /// What the caller is doing, for its own messages.
+        /// </summary>
+        public string Location
+        {
+            get { return m_strLocation; }
+            set { m_strLocation = value; }
+        }
+
+        public uint Session
+        {
+            get { return m_nSession; }
+        }
+
+        public int Status
+        {
+            get { return m_nStatus; }
+        }
+
+        /// <summary>
+        /// Keeps the status of one call; warnings are positive, so any status from 0 up succeeds.
+        /// Each call into the library is wrapped so that one that throws (no library, or no C
+        /// library behind it) keeps VI_ERROR_SYSTEM_ERROR instead.
+        /// </summary>
+        private bool KeepStatus(int nStatus)
+        {
+            m_nStatus = nStatus;
+            return (m_nStatus >= 0);
         }
 
         /// <summary>
@@ -47,66 +79,109 @@ namespace LanteNor
         /// </summary>
         private bool OpenResourceManager()
         {
-            if (m_RMSession != 0)
+            bool bRet = true;
+
+            if (m_nRMSession == 0)
             {
-                return true;
+                try
+                {
+                    bRet = KeepStatus(m_objLibrary.OpenDefaultRM(out m_nRMSession));
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
             }
-            return Call(() => m_Library.OpenDefaultRM(out m_RMSession));
+            return bRet;
         }
 
-        /// <summary>
-        /// Runs one library call and keeps its status; a call that throws gives VI_ERROR_SYSTEM_ERROR.
-        /// </summary>
-        private bool Call(Func<int> call)
+        public bool FindResources(string strPattern, out ArrayList aryResources)
         {
-            try
-            {
-                m_Status = m_Library == null ? VI_ERROR_SYSTEM_ERROR : call();
-            }
-            catch (Exception)
-            {
-                m_Status = VI_ERROR_SYSTEM_ERROR;
-            }
-            return m_Status >= 0;
-        }
+            aryResources = new ArrayList();
+            uint nFindList = 0;
+            uint nCount = 0;
+            string strResource = "";
+            bool bRet = OpenResourceManager();
 
-        public bool FindResources(string pattern, out ArrayList resources)
-        {
-            resources = new ArrayList();
-            uint findList = 0, count = 0;
-            string resource = "";
-            if (!OpenResourceManager() || !Call(() => m_Library.FindRsrc(m_RMSession, pattern, out findList, out count, out resource)))
+            if (bRet)
             {
-                return false;
+                try
+                {
+                    bRet = KeepStatus(m_objLibrary.FindRsrc(m_nRMSession, strPattern, out nFindList, out nCount, out strResource));
+                    if (bRet)
+                    {
+                        // The first match comes with the count; FindNext gives the others.
+                        aryResources.Add(strResource);
+                        for (uint nIndex = 1; nIndex < nCount; nIndex++)
+                        {
+                            if (KeepStatus(m_objLibrary.FindNext(nFindList, out strResource)) == false)
+                            {
+                                break;
+                            }
+                            aryResources.Add(strResource);
+                        }
+                        KeepStatus(m_objLibrary.Close(nFindList));
+                    }
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
             }
-            resources.Add(resource);
-            for (uint index = 1; index < count && Call(() => m_Library.FindNext(findList, out resource)); index++)
-            {
-                resources.Add(resource);
-            }
-            Call(() => m_Library.Close(findList));
-            return true;
+            return bRet;
         }
 
         /// <summary>
         /// Opens a session on the resource, closing the one open before.
         /// </summary>
-        public bool Open(string resourceName)
+        public bool Open(string strResourceName)
         {
             CloseSession();
-            uint session = 0;
-            bool opened = OpenResourceManager() && Call(() => m_Library.Open(m_RMSession, resourceName, 0, 0, out session));
-            m_Session = opened ? session : 0;
-            return opened;
+            uint nSession = 0;
+            bool bRet = OpenResourceManager();
+
+            if (bRet)
+            {
+                try
+                {
+                    bRet = KeepStatus(m_objLibrary.Open(m_nRMSession, strResourceName, 0, 0, out nSession));
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
+            }
+
+            if (bRet)
+            {
+                m_nSession = nSession;
+            }
+            return bRet;
+        }
+
+        /// <summary>
+        /// Closes a session, find list or resource manager handle.
+        /// </summary>
+        private void CloseHandle(uint nHandle)
+        {
+            try
+            {
+                KeepStatus(m_objLibrary.Close(nHandle));
+            }
+            catch (Exception)
+            {
+                KeepStatus(VI_ERROR_SYSTEM_ERROR);
+            }
         }
 
         private void CloseSession()
         {
-            if (m_Session != 0)
+            // The handle is forgotten before it is closed, so a second close does nothing.
+            if (m_nSession != 0)
             {
-                uint session = m_Session;
-                m_Session = 0;
-                Call(() => m_Library.Close(session));
+                uint nSession = m_nSession;
+                m_nSession = 0;
+                CloseHandle(nSession);
             }
         }
 
@@ -116,11 +191,11 @@ namespace LanteNor
         public void Close()
         {
             CloseSession();
-            if (m_RMSession != 0)
+            if (m_nRMSession != 0)
             {
-                uint rm = m_RMSession;
-                m_RMSession = 0;
-                Call(() => m_Library.Close(rm));
+                uint nRMSession = m_nRMSession;
+                m_nRMSession = 0;
+                CloseHandle(nRMSession);
             }
         }
 
@@ -130,104 +205,193 @@ namespace LanteNor
         }
 
         /// <summary>
-        /// Reads at most count characters. Stopping at the termination character or at count is success.
+        /// Reads at most nCount characters. Stopping at the termination character or at nCount is
+        /// success.
         /// </summary>
-        public bool Read(int count, out int returnCount, out string data)
+        public bool Read(int nCount, out int nReturnCount, out string strData)
         {
-            uint read = 0;
-            string text = "";
-            bool ok = Call(() => m_Library.Read(m_Session, out text, (uint)count, out read));
-            returnCount = (int)read;
-            data = text;
-            return ok;
+            uint nRead = 0;
+            bool bRet = false;
+            strData = "";
+
+            try
+            {
+                bRet = KeepStatus(m_objLibrary.Read(m_nSession, out strData, (uint)nCount, out nRead));
+            }
+            catch (Exception)
+            {
+                bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+            }
+            nReturnCount = (int)nRead;
+            return bRet;
         }
 
-        public bool Write(string data)
+        public bool Write(string strData)
         {
-            uint written = 0;
-            return Call(() => m_Library.Write(m_Session, data, (uint)Encoding.ASCII.GetByteCount(data), out written));
-        }
+            uint nWritten = 0;
+            bool bRet = false;
 
-        public string StatusDesc(int status)
-        {
-            string text = "";
-            Call(() => m_Library.StatusDesc(m_Session != 0 ? m_Session : m_RMSession, status, out text));
-            m_Status = status;
-            return text;
+            try
+            {
+                bRet = KeepStatus(m_objLibrary.Write(m_nSession, strData, (uint)Encoding.ASCII.GetByteCount(strData), out nWritten));
+            }
+            catch (Exception)
+            {
+                bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+            }
+            return bRet;
         }
 
         /// <summary>
-        /// Reads an attribute of up to four bytes; shorter ones fill the low bytes of a zeroed value.
+        /// Gives the text of a status, asked of the open session or else of the resource manager.
+        /// The status asked about becomes the kept status.
         /// </summary>
-        public bool GetAttribute(Attributes attribute, out uint value)
+        public string StatusDesc(int nStatus)
         {
-            uint state = 0;
-            bool ok = m_Session != 0 && Call(() => m_Library.GetAttribute(m_Session, (uint)attribute, out state));
-            value = state;
-            return ok;
+            string strText = "";
+            uint nHandle = m_nSession;
+
+            if (nHandle == 0)
+            {
+                nHandle = m_nRMSession;
+            }
+
+            try
+            {
+                m_objLibrary.StatusDesc(nHandle, nStatus, out strText);
+            }
+            catch (Exception)
+            {
+                strText = "";
+            }
+            m_nStatus = nStatus;
+            return strText;
         }
 
-        public bool GetAttribute(Attributes attribute, out int value)
+        /// <summary>
+        /// Reads an attribute of up to four bytes; shorter ones fill the low bytes of a zeroed
+        /// value. The other number forms below convert from this one.
+        /// </summary>
+        public bool GetAttribute(Attributes eAttribute, out uint nValue)
         {
-            bool ok = GetAttribute(attribute, out uint state);
-            value = (int)state;
-            return ok;
+            bool bRet = false;
+            nValue = 0;
+
+            if (m_nSession != 0)
+            {
+                try
+                {
+                    bRet = KeepStatus(m_objLibrary.GetAttribute(m_nSession, (uint)eAttribute, out nValue));
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
+            }
+            return bRet;
         }
 
-        public bool GetAttribute(Attributes attribute, out ushort value)
+        public bool GetAttribute(Attributes eAttribute, out int nValue)
         {
-            bool ok = GetAttribute(attribute, out uint state);
-            value = (ushort)state;
-            return ok;
+            uint nState = 0;
+            bool bRet = GetAttribute(eAttribute, out nState);
+            nValue = (int)nState;
+            return bRet;
         }
 
-        public bool GetAttribute(Attributes attribute, out short value)
+        public bool GetAttribute(Attributes eAttribute, out ushort nValue)
         {
-            bool ok = GetAttribute(attribute, out uint state);
-            value = (short)state;
-            return ok;
+            uint nState = 0;
+            bool bRet = GetAttribute(eAttribute, out nState);
+            nValue = (ushort)nState;
+            return bRet;
         }
 
-        public bool GetAttribute(Attributes attribute, out byte value)
+        public bool GetAttribute(Attributes eAttribute, out short nValue)
         {
-            bool ok = GetAttribute(attribute, out uint state);
-            value = (byte)state;
-            return ok;
+            uint nState = 0;
+            bool bRet = GetAttribute(eAttribute, out nState);
+            nValue = (short)nState;
+            return bRet;
         }
 
-        [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int viGetAttribute(uint session, uint attribute, byte[] value);
+        public bool GetAttribute(Attributes eAttribute, out byte nValue)
+        {
+            uint nState = 0;
+            bool bRet = GetAttribute(eAttribute, out nState);
+            nValue = (byte)nState;
+            return bRet;
+        }
 
         /// <summary>
         /// Reads a string attribute into a buffer of at least 256 bytes.
         /// </summary>
-        public bool GetAttribute(Attributes attribute, int length, out string value)
+        public bool GetAttribute(Attributes eAttribute, int nLength, out string strValue)
         {
-            byte[] buffer = new byte[Math.Max(256, length)];
-            bool ok = m_Session != 0 && Call(() => viGetAttribute(m_Session, (uint)attribute, buffer));
-            int end = Array.IndexOf(buffer, (byte)0);
-            value = ok ? Encoding.ASCII.GetString(buffer, 0, end < 0 ? buffer.Length : end) : "";
-            return ok;
+            byte[] aryBuffer = new byte[Math.Max(256, nLength)];
+            bool bRet = false;
+            strValue = "";
+
+            if (m_nSession != 0)
+            {
+                try
+                {
+                    bRet = KeepStatus(viGetAttribute(m_nSession, (uint)eAttribute, aryBuffer));
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
+            }
+
+            if (bRet)
+            {
+                // The text ends at the first zero byte, or fills the buffer.
+                int nEnd = Array.IndexOf(aryBuffer, (byte)0);
+                if (nEnd < 0)
+                {
+                    nEnd = aryBuffer.Length;
+                }
+                strValue = Encoding.ASCII.GetString(aryBuffer, 0, nEnd);
+            }
+            return bRet;
         }
 
-        public bool SetAttribute(Attributes attribute, uint value)
+        /// <summary>
+        /// Sets an attribute on the open session; with no session it fails without a status. The
+        /// other forms below pass their value on as a number.
+        /// </summary>
+        public bool SetAttribute(Attributes eAttribute, uint nValue)
         {
-            return m_Session != 0 && Call(() => m_Library.SetAttribute(m_Session, (uint)attribute, value));
+            bool bRet = false;
+
+            if (m_nSession != 0)
+            {
+                try
+                {
+                    bRet = KeepStatus(m_objLibrary.SetAttribute(m_nSession, (uint)eAttribute, nValue));
+                }
+                catch (Exception)
+                {
+                    bRet = KeepStatus(VI_ERROR_SYSTEM_ERROR);
+                }
+            }
+            return bRet;
         }
 
-        public bool SetAttribute(Attributes attribute, int value)
+        public bool SetAttribute(Attributes eAttribute, int nValue)
         {
-            return SetAttribute(attribute, (uint)value);
+            return SetAttribute(eAttribute, (uint)nValue);
         }
 
-        public bool SetAttribute(Attributes attribute, byte value)
+        public bool SetAttribute(Attributes eAttribute, byte nValue)
         {
-            return SetAttribute(attribute, (uint)value);
+            return SetAttribute(eAttribute, (uint)nValue);
         }
 
-        public bool SetAttribute(Attributes attribute, Definitions value)
+        public bool SetAttribute(Attributes eAttribute, Definitions eValue)
         {
-            return SetAttribute(attribute, (uint)value);
+            return SetAttribute(eAttribute, (uint)eValue);
         }
     }
 }

@@ -216,17 +216,26 @@ static double now(void)
     return t.tv_sec + t.tv_nsec / 1e9;
 }
 
-/* Sends "<duration> <call text> = <status>" to the call-monitor port and returns st. */
+/* Sends "<duration> <call text> = <status>" to the call-monitor port and returns st. Control
+ * characters in the text (data read or written) go out as escapes (\n, \r, \t, \xHH), as a call
+ * trace shows them, so each call stays one line. */
 static ViStatus trace(double t0, ViStatus st, const char *fmt, ...)
 {
-    char line[1024];
-    int n = snprintf(line, sizeof line, "%.6f ", now() - t0);
+    char line[1024], out[4096];
+    int n = snprintf(line, sizeof line, "%.6f ", now() - t0), m = 0;
     va_list ap;
     va_start(ap, fmt);
     n += vsnprintf(line + n, sizeof line - n, fmt, ap);
     va_end(ap);
     if (n < (int)sizeof line) snprintf(line + n, sizeof line - n, " = 0x%08X", (uint32_t)st);
-    if (tracefd >= 0) sendto(tracefd, line, strlen(line), 0, (struct sockaddr *)&traceaddr, sizeof traceaddr);
+    for (const unsigned char *p = (const unsigned char *)line; *p; p++) {
+        if (*p == '\n') m += sprintf(out + m, "\\n");
+        else if (*p == '\r') m += sprintf(out + m, "\\r");
+        else if (*p == '\t') m += sprintf(out + m, "\\t");
+        else if (*p < 32 || *p == 127) m += sprintf(out + m, "\\x%02X", *p);
+        else out[m++] = (char)*p;
+    }
+    if (tracefd >= 0) sendto(tracefd, out, m, 0, (struct sockaddr *)&traceaddr, sizeof traceaddr);
     return st;
 }
 

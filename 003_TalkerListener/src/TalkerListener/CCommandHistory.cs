@@ -73,8 +73,8 @@ namespace TalkerListener
         TalkerListenerForm m_parentForm = null;
         CInstrument m_objInstrument = null;
         /// <summary>
-        /// Thread that runs HandleLoopExecution; Loop starts a new one whenever none exists or the
-        /// previous loop was told to stop.
+        /// Thread that runs HandleLoopExecution; Loop starts a new one only when none is alive, and
+        /// otherwise toggles m_bStopLoop for the running one.
         /// </summary>
         public System.Threading.Thread m_pollerThread = null;
         /// <summary>
@@ -96,7 +96,7 @@ namespace TalkerListener
         /// </summary>
         public bool m_bLooping = false;
         /// <summary>
-        /// True while the form's Write sends the command box's text.
+        /// Set while the form's Write sends the command box's text; nothing reads it.
         /// </summary>
         internal bool m_bWriteorQuery = false;
         /// <summary>
@@ -509,6 +509,7 @@ namespace TalkerListener
                 m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(10));
                 m_objInstrument.GetVISAStatus(out strStatus);
                 m_parentForm.listViewCallMonitor.SetColor(Color.Red);
+                m_parentForm.DisplayStatus();
             }
 
             m_parentForm.listViewCallMonitor.SetCommandData(strStatus);
@@ -575,6 +576,7 @@ namespace TalkerListener
                 m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(11));
                 m_objInstrument.GetVISAStatus(out strResult);
                 m_parentForm.listViewCallMonitor.SetColor(Color.Red);
+                m_parentForm.DisplayStatus();
             }
 
             m_parentForm.listViewCallMonitor.SetCommandData(strResult);

@@ -273,7 +273,9 @@ internal class CInstrumentList : System.Windows.Forms.ListView
     {
         // The list holds one selection (MultiSelect is off), also before its handle exists.
         foreach (ListViewItem item in this.Items)
+        {
             item.Selected = false;
+        }
         this.Items[nIndex].Selected = true;
         this.Items[nIndex].SubItems[0].BackColor = Color.Red;
         m_nPreviousIndex = nIndex;

@@ -171,7 +171,7 @@ namespace TalkerListener
       private Label labelReset;
       /// <summary>
       /// Created in Init, returned by GetInstrument, and closed and then set to null by
-      /// menuItemExit_Click.
+      /// FinalClean, which Exit runs at once or, during a loop, when the loop ends.
       /// </summary>
       internal CInstrument m_objInstrument;
 
@@ -1715,8 +1715,8 @@ namespace TalkerListener
          string strCommand = textBoxCommand.Text;
          if ( strCommand.Length > 0 )
          {
-            // m_bWriteorQuery is true only for the length of this send. When CheckForDelay returns
-            // true, nothing is sent here.
+            // m_bWriteorQuery is set for the length of this send (nothing reads it). When
+            // CheckForDelay returns true, nothing is sent here.
             treeViewCommandHistory.m_bWriteorQuery = true;
             if(treeViewCommandHistory.CheckForDelay(strCommand) == false)
             {
