@@ -1,6 +1,6 @@
 /*
  * VISA constants used by the wrapper's callers: attribute ids, the definitions they compare
- * against and the event types. The values are those of the VISA specification.
+ * against and the event type. The values are those of the VISA specification.
  */
 namespace LanteNor
 {
@@ -59,10 +59,11 @@ namespace LanteNor
             VI_INTF_ASRL = 4
         }
 
+        /// <summary>
+        /// Named only as a type, by the BeltaraVISAEventHandler delegate; no member is used.
+        /// </summary>
         public enum EventTypes : uint
         {
-            VI_EVENT_IO_COMPLETION = 0x3FFF2009,
-            VI_EVENT_SERVICE_REQ = 0x3FFF200B
         }
     }
 }
