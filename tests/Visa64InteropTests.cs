@@ -149,7 +149,9 @@ namespace Tests
             uint vi = Open("VXI0::1::INSTR");
             Assert.Equal(VI_SUCCESS, lib.Out32(vi, 1, 0x40, 0xDEADBEEF));
             Assert.Equal(VI_SUCCESS, lib.In32(vi, 1, 0x40, out uint d));
-            Assert.Equal(VI_SUCCESS, lib.MoveIn32(vi, 1, 0x40, 1, out uint moved));
+            Assert.Equal(VI_SUCCESS, lib.MoveOut32(vi, 1, 0x44, 2, new uint[] { 7, 8 }));
+            Assert.Equal(VI_SUCCESS, lib.MoveIn32(vi, 1, 0x40, 3, out uint[] moved));
+            Assert.Equal(new uint[] { 0xDEADBEEF, 7, 8 }, moved);
             Assert.Equal(VI_SUCCESS, lib.Move(vi, 1, 0x80, 4, 1, 0x90, 4, 1));
             Assert.Equal(VI_SUCCESS_SYNC, lib.MoveAsync(vi, 1, 0x10, 1, 1, 0x11, 1, 1, out uint job));
             Assert.Equal(VI_SUCCESS, lib.MapAddress(vi, 1, 0x40, 0x100, 0, IntPtr.Zero, out IntPtr address));

@@ -104,17 +104,17 @@ namespace VISA64Interop
 
         int Out32(uint Session, UInt16 space, uint offset, uint val32);
 
-        int MoveIn8(uint Session, UInt16 space, uint offset, uint length, out byte buf8);
+        int MoveIn8(uint Session, UInt16 space, uint offset, uint length, out byte[] buf8);
 
-        int MoveOut8(uint Session, UInt16 space, uint offset, uint length, out byte buf8);
+        int MoveOut8(uint Session, UInt16 space, uint offset, uint length, byte[] buf8);
 
-        int MoveIn16(uint Session, UInt16 space, uint offset, uint length, out UInt16 buf16);
+        int MoveIn16(uint Session, UInt16 space, uint offset, uint length, out UInt16[] buf16);
 
-        int MoveOut16(uint Session, UInt16 space, uint offset, uint length, out UInt16 buf16);
+        int MoveOut16(uint Session, UInt16 space, uint offset, uint length, UInt16[] buf16);
 
-        int MoveIn32(uint Session, UInt16 space, uint offset, uint length, out uint buf32);
+        int MoveIn32(uint Session, UInt16 space, uint offset, uint length, out uint[] buf32);
 
-        int MoveOut32(uint Session, UInt16 space, uint offset, uint length, out uint buf32);
+        int MoveOut32(uint Session, UInt16 space, uint offset, uint length, uint[] buf32);
 
         int Move(uint Session, UInt16 srcSpace, uint srcOffset, UInt16 srcWidth, UInt16 destSpace, uint destOffset, UInt16 destWidth, uint srcLength);
 

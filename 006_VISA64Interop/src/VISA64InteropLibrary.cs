@@ -28,6 +28,12 @@ namespace VISA64Interop
         private uint m_EventType;
         private uint m_Context;
         private uint m_UserHandle;
+        /// <summary>
+        /// Buffers of asynchronous jobs still queued, by job id, with each job's session: the
+        /// native library uses them until the job ends (Terminate, or Close of the session).
+        /// </summary>
+        private System.Collections.Generic.Dictionary<uint, IntPtr> m_PendingBuffers = new System.Collections.Generic.Dictionary<uint, IntPtr>();
+        private System.Collections.Generic.Dictionary<uint, uint> m_PendingSessions = new System.Collections.Generic.Dictionary<uint, uint>();
 
         public VISA64InteropLibrary()
         {
@@ -63,7 +69,7 @@ namespace VISA64Interop
         /// a later event overwrites the fields of an earlier one that nobody has read yet. Callers
         /// poll GetEventReceived and clear the flag with SetEventReceived(false).
         /// </summary>
-        public virtual void EventsHandler(uint vi, uint EventType, uint Context, uint UserHandle)
+        public virtual int EventsHandler(uint vi, uint EventType, uint Context, uint UserHandle)
         {
             this.m_vi = vi;
             this.m_EventType = EventType;
@@ -72,6 +78,8 @@ namespace VISA64Interop
             // The event details are stored first and the flag is raised last, so a poller that
             // sees true finds fields from this event or from a later one.
             this.SetEventReceived(true);
+            // VI_SUCCESS tells the native library the event was handled.
+            return 0;
         }
 
         // Resource Manager Functions
@@ -164,7 +172,41 @@ namespace VISA64Interop
         public int Close(uint Session)
         {
             int status = VISA64InteropLibrary.viClose(Session);
+            foreach (uint jobId in new System.Collections.Generic.List<uint>(m_PendingSessions.Keys))
+            {
+                if (m_PendingSessions[jobId] == Session)
+                {
+                    EndJob(jobId);
+                }
+            }
             return status;
+        }
+
+        /// <summary>
+        /// Keeps a queued job's buffer until the job ends (status VI_SUCCESS means queued), and
+        /// frees it otherwise.
+        /// </summary>
+        private void KeepWhilePending(int status, uint Session, uint jobId, IntPtr buffer)
+        {
+            if (status == 0)
+            {
+                m_PendingBuffers[jobId] = buffer;
+                m_PendingSessions[jobId] = Session;
+            }
+            else
+            {
+                Marshal.FreeHGlobal(buffer);
+            }
+        }
+
+        private void EndJob(uint jobId)
+        {
+            if (m_PendingBuffers.ContainsKey(jobId))
+            {
+                Marshal.FreeHGlobal(m_PendingBuffers[jobId]);
+                m_PendingBuffers.Remove(jobId);
+                m_PendingSessions.Remove(jobId);
+            }
         }
 
         [DllImport("VISA32.Dll")]
@@ -240,8 +282,7 @@ namespace VISA64Interop
         private static extern int viAssertTrigger(uint Session, int Prototcol);
         public int AssertTrigger(uint Session, int Prototcoln)
         {
-            // The native call always receives protocol 0, whatever value the caller passes.
-            int status = VISA64InteropLibrary.viAssertTrigger(Session, 0);
+            int status = VISA64InteropLibrary.viAssertTrigger(Session, Prototcoln);
             return status;
         }
 
@@ -262,9 +303,9 @@ namespace VISA64Interop
         public int FindRsrc(uint RMSession, string FindString, out uint Session, out uint ReturnCount, out string OutputBuffer)
         {
             int status;
-            // The marshaler gives the native call a buffer sized from this builder's capacity. It
-            // starts at 128 chars and may grow to at most 1024.
-            StringBuilder output = new StringBuilder(128, 1024);
+            // The marshaler gives the native call a buffer sized from this builder's capacity: the
+            // 256 chars of VISA's descriptor buffer. It may grow to at most 1024.
+            StringBuilder output = new StringBuilder(256, 1024);
             status = VISA64InteropLibrary.viFindRsrc(RMSession, FindString, out Session, out ReturnCount, output);
             // Any nonzero status gives an empty OutputBuffer. That includes positive VISA
             // completion codes, which are not errors. Session and ReturnCount still come back from
@@ -288,7 +329,7 @@ namespace VISA64Interop
         public int FindNext(uint Session, out string Resource)
         {
             int status;
-            StringBuilder output = new StringBuilder(128, 1024);
+            StringBuilder output = new StringBuilder(256, 1024);
             status = VISA64InteropLibrary.viFindNext(Session, output);
             if (status == 0)
             {
@@ -316,10 +357,10 @@ namespace VISA64Interop
         public int ParseRsrcEx(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum, out string rsrcClass, out string expandedUnaliasedName, out string aliasIfExists)
         {
             int status;
-            // Each output buffer starts at 128 chars and can reach 1024.
-            StringBuilder _rsrcClass = new StringBuilder(128, 1024);
-            StringBuilder _expandedUnaliasedName = new StringBuilder(128, 1024);
-            StringBuilder _aliasIfExists = new StringBuilder(128, 1024);
+            // Each output buffer starts at VISA's 256 chars and can reach 1024.
+            StringBuilder _rsrcClass = new StringBuilder(256, 1024);
+            StringBuilder _expandedUnaliasedName = new StringBuilder(256, 1024);
+            StringBuilder _aliasIfExists = new StringBuilder(256, 1024);
             status = VISA64InteropLibrary.viParseRsrcEx(rmSesn, rsrcName, out intfType, out intfNum, _rsrcClass, _expandedUnaliasedName, _aliasIfExists);
             // The three strings are filled only on status 0. Otherwise all three are "", while
             // intfType and intfNum keep whatever the native call wrote.
@@ -358,6 +399,7 @@ namespace VISA64Interop
         {
             int status;
             status = VISA64InteropLibrary.viTerminate(Session, degree, jobId);
+            EndJob(jobId);
             return status;
         }
 
@@ -403,7 +445,7 @@ namespace VISA64Interop
             return status;
         }
 
-        private delegate void EventHandlerProcs(uint vi, uint EventType, uint Context, uint UserHandle);
+        private delegate int EventHandlerProcs(uint vi, uint EventType, uint Context, uint UserHandle);
 
         [DllImport("VISA32.Dll")]
         private static extern int viInstallHandler(uint Session, uint EventType, VISA64InteropLibrary.EventHandlerProcs SrqReceived, uint UserHandle);
@@ -437,23 +479,24 @@ namespace VISA64Interop
         private unsafe static extern int viReadAsync(uint Session, byte* pOutData, uint Count, out uint jobId);
         /// <summary>
         /// The returned string is the buffer contents at the moment the call returns. Its length is
-        /// always Count, and bytes are decoded as ASCII.
+        /// always Count, and bytes are decoded as ASCII. The buffer lies outside the managed heap
+        /// and stays while the job is queued.
         /// </summary>
         public unsafe int ReadAsync(uint Session, out string pOutData, uint Count, out uint jobId)
         {
             int status = 0;
             Byte[] data = new Byte[Count];
             uint jid = 0;
+            IntPtr buffer = Marshal.AllocHGlobal((int)Count);
             try
             {
-                fixed (Byte* outData = data)
-                {
-                    // Count tells the native call the buffer size, so it must not exceed
-                    // data.Length. Here both are always equal.
-                    status = VISA64InteropLibrary.viReadAsync(Session, outData, Count, out jid);
-                }
+                // Count tells the native call the buffer size, so it must not exceed the buffer's
+                // length. Here both are always equal.
+                status = VISA64InteropLibrary.viReadAsync(Session, (byte*)buffer.ToPointer(), Count, out jid);
+                Marshal.Copy(buffer, data, 0, (int)Count);
             }
             catch { }
+            KeepWhilePending(status, Session, jid, buffer);
             // Bytes above 0x7F decode to '?', and unfilled positions show up as '\0'.
             pOutData = Encoding.ASCII.GetString(data);
             jobId = jid;
@@ -471,11 +514,16 @@ namespace VISA64Interop
         }
 
         [DllImport("VISA32.Dll")]
-        public static extern int viWriteAsync(uint Session, string InputBuffer, uint Count, out uint jobId);
+        public static extern int viWriteAsync(uint Session, IntPtr InputBuffer, uint Count, out uint jobId);
+        /// <summary>
+        /// The text is copied outside the managed heap, where it stays while the job is queued.
+        /// </summary>
         public int WriteAsync(uint Session, string InputBuffer, uint Count, out uint jobId)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viWriteAsync(Session, InputBuffer, Count, out jobId);
+            IntPtr buffer = Marshal.StringToHGlobalAnsi(InputBuffer);
+            status = VISA64InteropLibrary.viWriteAsync(Session, buffer, Count, out jobId);
+            KeepWhilePending(status, Session, jobId, buffer);
             return status;
         }
 
@@ -566,56 +614,59 @@ namespace VISA64Interop
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveIn8(uint Session, ushort space, uint offset, uint length, out byte buf8);
-        public int MoveIn8(uint Session, ushort space, uint offset, uint length, out byte buf8)
+        private static extern int viMoveIn8(uint Session, ushort space, uint offset, uint length, [Out] byte[] buf8);
+        public int MoveIn8(uint Session, ushort space, uint offset, uint length, out byte[] buf8)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveIn8(Session, space, offset, length, out buf8);
+            buf8 = new byte[length];
+            status = VISA64InteropLibrary.viMoveIn8(Session, space, offset, length, buf8);
             return status;
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveOut8(uint Session, ushort space, uint offset, uint length, out byte buf8);
-        public int MoveOut8(uint Session, ushort space, uint offset, uint length, out byte buf8)
+        private static extern int viMoveOut8(uint Session, ushort space, uint offset, uint length, byte[] buf8);
+        public int MoveOut8(uint Session, ushort space, uint offset, uint length, byte[] buf8)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveOut8(Session, space, offset, length, out buf8);
+            status = VISA64InteropLibrary.viMoveOut8(Session, space, offset, length, buf8);
             return status;
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveIn16(uint Session, ushort space, uint offset, uint length, out ushort buf16);
-        public int MoveIn16(uint Session, ushort space, uint offset, uint length, out ushort buf16)
+        private static extern int viMoveIn16(uint Session, ushort space, uint offset, uint length, [Out] ushort[] buf16);
+        public int MoveIn16(uint Session, ushort space, uint offset, uint length, out ushort[] buf16)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveIn16(Session, space, offset, length, out buf16);
+            buf16 = new ushort[length];
+            status = VISA64InteropLibrary.viMoveIn16(Session, space, offset, length, buf16);
             return status;
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveOut16(uint Session, ushort space, uint offset, uint length, out ushort buf16);
-        public int MoveOut16(uint Session, ushort space, uint offset, uint length, out ushort buf16)
+        private static extern int viMoveOut16(uint Session, ushort space, uint offset, uint length, ushort[] buf16);
+        public int MoveOut16(uint Session, ushort space, uint offset, uint length, ushort[] buf16)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveOut16(Session, space, offset, length, out buf16);
+            status = VISA64InteropLibrary.viMoveOut16(Session, space, offset, length, buf16);
             return status;
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveIn32(uint Session, ushort space, uint offset, uint length, out uint buf32);
-        public int MoveIn32(uint Session, ushort space, uint offset, uint length, out uint buf32)
+        private static extern int viMoveIn32(uint Session, ushort space, uint offset, uint length, [Out] uint[] buf32);
+        public int MoveIn32(uint Session, ushort space, uint offset, uint length, out uint[] buf32)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveIn32(Session, space, offset, length, out buf32);
+            buf32 = new uint[length];
+            status = VISA64InteropLibrary.viMoveIn32(Session, space, offset, length, buf32);
             return status;
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viMoveOut32(uint Session, ushort space, uint offset, uint length, out uint buf32);
-        public int MoveOut32(uint Session, ushort space, uint offset, uint length, out uint buf32)
+        private static extern int viMoveOut32(uint Session, ushort space, uint offset, uint length, uint[] buf32);
+        public int MoveOut32(uint Session, ushort space, uint offset, uint length, uint[] buf32)
         {
             int status = 0;
-            status = VISA64InteropLibrary.viMoveOut32(Session, space, offset, length, out buf32);
+            status = VISA64InteropLibrary.viMoveOut32(Session, space, offset, length, buf32);
             return status;
         }
 
