@@ -198,7 +198,7 @@ namespace Tests
                 Ui.OnNext("Options", options =>
                 {
                     Ui.Field<CheckBox>(options, "checkBoxLogToFile").Checked = true;
-                    Ui.Set(options, "m_strLogFilename", log);
+                    Ui.Field<TextBox>(options, "textBoxLogFilePath").Text = log;
                     Ui.Field<TextBox>(options, "textBoxMaxListSize").Text = "500";
                     Ui.Call(options, "pictureBoxOK_Click", options, EventArgs.Empty);
                 });

@@ -53,8 +53,8 @@ namespace CallMonitor
             item.SubItems.Add(strCommand);
             this.Items.Add(item);
 
-            // This scrolls the list so the newest row added is shown.
-            this.Items[Items.Count - 1].EnsureVisible();
+            // This scrolls the list so the newest row added is shown, wherever a sort put it.
+            item.EnsureVisible();
             
             this.Refresh();
             return true;
@@ -78,7 +78,10 @@ namespace CallMonitor
         internal void CopyAll2Clipboard()
         {
             string strCallMonitorData = "";
-            CopyAll(out strCallMonitorData);
+            if (CopyAll(out strCallMonitorData))
+            {
+                Clipboard.SetDataObject(strCallMonitorData, true);
+            }
         }
 
 
@@ -142,6 +145,7 @@ namespace CallMonitor
             }
             else
             {
+                Clipboard.SetDataObject(strCommandData, true);
                 return true;
             }
         }
@@ -149,7 +153,10 @@ namespace CallMonitor
         internal void CopySelected2Clipboard()
         {
             string strCallMonitorData = "";
-            CopySelected(out strCallMonitorData);
+            if (CopySelected(out strCallMonitorData))
+            {
+                Clipboard.SetDataObject(strCallMonitorData, true);
+            }
         }
         internal bool CopySelected(out string strCallMonitorData)
         {

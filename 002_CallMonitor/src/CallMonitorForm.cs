@@ -144,6 +144,11 @@ namespace CallMonitor
 				{
 					components.Dispose();
 				}
+				// A log writer that Ctrl+L opened and no entry closed yet.
+				if(fp != null)
+				{
+					fp.Close();
+				}
 			}
 
 			// This part runs whether or not disposing is true, so the registry is updated on
@@ -944,7 +949,7 @@ namespace CallMonitor
 			{
 				strLocalData = m_strCallMonitorData;
 				yPos = topMargin + (count * numberFont.GetHeight(ev.Graphics));
-				ev.Graphics.DrawString (line, numberFont, Brushes.Black, leftMargin, yPos, new StringFormat());
+				ev.Graphics.DrawString (line, numberFont, Brushes.Black, leftMargin, yPos, StringFormat.GenericDefault);
 				count++;
 			}
 
@@ -958,6 +963,7 @@ namespace CallMonitor
 			{
 				ev.HasMorePages = false;
 			}
+			numberFont.Dispose();
 		}
 
 		/// <summary>

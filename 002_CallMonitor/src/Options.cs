@@ -28,8 +28,8 @@ namespace CallMonitor
 		private System.Windows.Forms.TextBox textBoxLogFilePath;
 		private System.Windows.Forms.Button buttonFileOpen;
 		/// <summary>
-		/// Pending log path, taken from the parent and updated by the save dialog; it reaches the
-		/// parent only when StoreValue succeeds with logging checked.
+		/// Pending log path, taken from the parent and updated by the save dialog or the text box;
+		/// it reaches the parent only when StoreValue succeeds with logging checked.
 		/// </summary>
 		public string m_strLogFilename;
 
@@ -330,6 +330,8 @@ namespace CallMonitor
 					m_parentForm.m_bLogToFile = true;
 					textBoxLogFilePath.Enabled = true;
 					buttonFileOpen.Enabled = true;
+					// The text box holds the path the save dialog chose or the one typed in.
+					m_strLogFilename = textBoxLogFilePath.Text;
 					m_parentForm.m_strLogFilename = m_strLogFilename;
 				}
 				else
@@ -414,6 +416,7 @@ namespace CallMonitor
 				textBoxLogFilePath.Text = saveAsDlg.FileName;
 				m_strLogFilename = textBoxLogFilePath.Text;
 			}
+			saveAsDlg.Dispose();
 		}
 	}
 }
