@@ -41,6 +41,10 @@ namespace Tests
                 history.SelectedNode = history.Nodes[2];
                 Ui.Call(form, "treeViewCommandHistory_DoubleClick", history, EventArgs.Empty);
                 Assert.Equal("*RST", Sent(form).Last());
+                Ui.Call(form, "pictureBoxQuery_MouseDown", form, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+                Ui.Field<TextBox>(form, "textBoxCommand").Text = "*OPC";
+                Ui.Call(form, "textBoxCommand_KeyUp", form, new KeyEventArgs(Keys.Return));
+                Assert.Equal("*OPC", Sent(form).Last());
             }
         }
 

@@ -72,6 +72,9 @@ namespace Tests
                 Query(form, "C?");
                 Assert.Equal(new[] { "B?\n", "C?", "C?\n" }, Data(form));
                 Assert.Matches(@" \d\d\.\d{3}$", form.listViewCallMonitor.Items[0].Text);
+                Ui.Call(form.listViewCallMonitor, "listViewCallMonitor_ColumnClick", form.listViewCallMonitor, new ColumnClickEventArgs(3));
+                Query(form, "A?");
+                Assert.Equal(new[] { "A?", "A?\n", "C?\n" }, Data(form).OrderBy(d => d, StringComparer.Ordinal));
             }
         }
 

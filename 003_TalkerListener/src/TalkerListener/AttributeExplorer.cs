@@ -389,13 +389,13 @@ namespace TalkerListener
 		}
 		
 		/// <summary>
-		/// Exactly 1 gives "All Sessions" and exactly 2 gives read-only; any value with both the
-		/// global and read-only bits, for example 3, 0x13 or 0x07, gives both.
+		/// The global bit gives "All Sessions" and the read-only bit gives read-only, whatever other
+		/// bits the flags carry; for example 3, 0x13 or 0x07 gives both.
 		/// </summary>
 		private void ComboBoxAttribute_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			//Scope
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags.Equals((ushort)1)) 
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOBAL) == VISA_ATTRIB_F_GLOBAL) 
 			{
 				this.LabelScope.Text = strAllSession;
 			}
@@ -404,8 +404,9 @@ namespace TalkerListener
 				this.LabelScope.Text = strThisSession;
 			}
 			// For writable entries, boolean attributes use the VI_TRUE/VI_FALSE radios and every
-			// other type uses the text box, whose caption shows the type description.
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags.Equals((ushort)2)) 
+			// other type uses the text box, whose caption shows the type description. Entries with
+			// both the global and read-only bits are handled last.
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOB_RO) == VISA_ATTRIB_F_READONLY) 
 			{
 				this.LabelAccess.Text = strAccessReadOnly;
 				this.pictureBoxSetAttribute.Enabled = false;
@@ -450,8 +451,8 @@ namespace TalkerListener
 		}
 
 		/// <summary>
-		/// Each type check is a separate if, and at most one matches. Int32, Int08 and Unknown
-		/// types match none, so the text box keeps its previous contents.
+		/// Each type check is a separate if, and at most one matches. Unknown types match none, so
+		/// the text box keeps its previous contents.
 		/// </summary>
 		private void pictureBoxGetAttribute_Click(object sender, System.EventArgs e)
 		{
@@ -505,6 +506,19 @@ namespace TalkerListener
 			{
 				Int32Data = 0;
 				Int32Data = m_parentForm.m_objInstrument.GetUint08VisaAttribute(
+					AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
+				this.textBoxGetAttribute.Text = Int32Data.ToString();
+			}
+			// Signed 32-bit and 8-bit readings keep their sign.
+			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_fDataType.ToString().Equals(VisaAttributeDataType.VisaType_Int32.ToString()))
+			{
+				Int32Data = (int)m_parentForm.m_objInstrument.GetUint32VisaAttribute(
+					AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
+				this.textBoxGetAttribute.Text = Int32Data.ToString();
+			}
+			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_fDataType.ToString().Equals(VisaAttributeDataType.VisaType_Int08.ToString()))
+			{
+				Int32Data = (sbyte)m_parentForm.m_objInstrument.GetUint08VisaAttribute(
 					AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
 				this.textBoxGetAttribute.Text = Int32Data.ToString();
 			}
@@ -569,10 +583,10 @@ namespace TalkerListener
 			{
 				if (IsValidInteger(this.textBoxNewAttributeValue.Text))
 				{
-					// int.Parse accepts a sign, and the cast to uint (unchecked by default) keeps
+					// long.Parse accepts a sign, and the cast to uint (unchecked by default) keeps
 					// the bit pattern, so "-1" is sent as 4294967295.
 					m_parentForm.m_objInstrument.SetUint32VisaAttribute(
-						AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib,(uint)int.Parse(textBoxNewAttributeValue.Text));
+						AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib,(uint)long.Parse(textBoxNewAttributeValue.Text));
 				}
 				else 
 				{
@@ -606,7 +620,7 @@ namespace TalkerListener
 				char keyVal = e.KeyChar;
 				if (!char.IsControl(keyVal))
 				{
-					// A space is refused outright because int.Parse tolerates leading and trailing
+					// A space is refused outright because long.Parse tolerates leading and trailing
 					// whitespace, which the check below would otherwise let through.
 					if (keyVal.ToString().Equals(" "))
 					{
@@ -632,8 +646,9 @@ namespace TalkerListener
 			}
 		}
 		/// <summary>
-		/// Returns true only when int.Parse succeeds. Empty text and text that overflows int or
-		/// isn't a number return false, and a null argument throws at the first Equals call.
+		/// Returns true only for a number from int.MinValue to uint.MaxValue. Empty text and text
+		/// that lies outside or isn't a number return false, and a null argument throws at the first
+		/// Equals call.
 		/// </summary>
 		internal static bool IsValidInteger(string val)
 		{
@@ -643,8 +658,8 @@ namespace TalkerListener
 			}
 			try 
 			{
-				int.Parse(val);
-				isValid=true;
+				long nValue = long.Parse(val);
+				isValid = (nValue >= int.MinValue) && (nValue <= uint.MaxValue);
 			} 
 			catch 
 			{

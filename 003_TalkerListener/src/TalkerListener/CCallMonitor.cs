@@ -74,6 +74,10 @@ namespace TalkerListener
 		private string m_strCommandType;
 
 		private Color m_objColor;		// ForeColor according to the response or the command or the query
+		/// <summary>
+		/// Numbers the rows in the order UpdateData adds them, so the oldest is known after a sort.
+		/// </summary>
+		private long m_nRowNumber;
 
 		private System.Windows.Forms.ColumnHeader DateTime;
 		private System.Windows.Forms.ColumnHeader Duration;
@@ -268,14 +272,22 @@ namespace TalkerListener
 		/// <summary>
 		/// Appends one row built from the staged fields and always returns true. Once the row count
 		/// has reached the parent's MAX_ITEM_COUNT, the oldest rows are removed first so the count
-		/// stays at the limit. With a limit lowered to 10 and 100 rows, rows 0 to 90 are removed,
-		/// and adding the new row brings the count back to 10.
+		/// stays at the limit. With a limit lowered to 10 and 100 rows, the 91 oldest rows are
+		/// removed, wherever a sort put them, and adding the new row brings the count back to 10.
 		/// </summary>
 		internal bool UpdateData()
 		{
 			while(Items.Count >= m_parentForm.MAX_ITEM_COUNT)
 			{	// To prevent the overflow.
-				Items[0].Remove();
+				ListViewItem oldestItem = Items[0];
+				foreach(ListViewItem item in Items)
+				{
+					if((long)item.Tag < (long)oldestItem.Tag)
+					{
+						oldestItem = item;
+					}
+				}
+				oldestItem.Remove();
 			}
 
 			// Date / Time
@@ -283,6 +295,7 @@ namespace TalkerListener
 			// Makes the item's ForeColor apply to every sub-item, so the whole row takes
 			// m_objColor.
 			listViewItem.UseItemStyleForSubItems = true;
+			listViewItem.Tag = m_nRowNumber++;
 
 			listViewItem.SubItems.Add(m_strDuration);
 			listViewItem.SubItems.Add(m_strSource);
@@ -291,9 +304,9 @@ namespace TalkerListener
 			listViewItem.ForeColor = m_objColor;
 			Items.Add(listViewItem);
 
-			// Scrolls the last item into view and repaints at once, so the new row is shown
-			// immediately.
-			Items[Items.Count-1].EnsureVisible();
+			// Scrolls the new item into view, wherever a sort put it, and repaints at once, so the
+			// new row is shown immediately.
+			listViewItem.EnsureVisible();
 			this.Refresh();
 
 			// Acts only when the menu state changes. It enables the items and notifies the parent

@@ -357,7 +357,7 @@ namespace TalkerListener
             {
                 int count = this.Nodes.Count;
 
-                for (int i = 0; i < count; i++)
+                for (int i = 0; (i < count) && (bRet == false); i++)
                 {
                     int nChildCount = this.Nodes[i].GetNodeCount(false);
                     if (nChildCount != 0)
@@ -369,9 +369,8 @@ namespace TalkerListener
                                 nParentIndex = i;
                                 nDestIndex = j;
                                 bRet = true;
-                                // This break leaves only the inner loop, so the outer loop goes
-                                // on, and a matching child in a later script overwrites both
-                                // indices.
+                                // The first matching child wins: this break leaves the inner
+                                // loop and bRet ends the outer one.
                                 break;
                             }
                         }
@@ -1353,7 +1352,7 @@ namespace TalkerListener
             int nParentIndex = -1;
 
             // The target's position is found by its text, so repeated texts resolve to the first
-            // top-level match, or else to the last matching script child.
+            // top-level match, or else to the first matching script child.
             IsCommandInCommandHistory(targetNode.Text, out nParentIndex, out nTargetNodeIndex);
 
             // A new node is built from the dragged text and inserted at the target's index, just

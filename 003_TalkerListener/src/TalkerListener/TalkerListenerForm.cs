@@ -1363,7 +1363,7 @@ namespace TalkerListener
             // margin.
             yPos = topMargin + (nCount * printFont.GetHeight(ev.Graphics));
             ev.Graphics.DrawString(strLine, printFont, Brushes.Black,
-               leftMargin, yPos, new StringFormat());
+               leftMargin, yPos, StringFormat.GenericDefault);
             nCount++;
          }
 
@@ -1373,6 +1373,7 @@ namespace TalkerListener
             ev.HasMorePages = true;
          else
             ev.HasMorePages = false;
+         printFont.Dispose();
       }
       /// <summary>
       /// Splits the first line off strDataIn and returns the rest through strDataOut; an empty
@@ -1503,7 +1504,8 @@ namespace TalkerListener
          }
       }
       /// <summary>
-      /// Starts Notepad, finds it again in the process list by Id to get its main window handle,
+      /// Starts Notepad, waits until it is ready for input, finds it again in the process list by
+      /// Id to get its main window handle,
       /// brings that window forward, waits half a second, and types a script header into it with
       /// SendKeys.
       /// </summary>
@@ -1515,6 +1517,8 @@ namespace TalkerListener
          // the script counter does not move.
          if ( NotepadProcess.Start() == true )
          {
+            // Notepad's main window exists once it waits for input.
+            NotepadProcess.WaitForInputIdle();
             int nProcessId = NotepadProcess.Id;
             string strProcName = Process.GetCurrentProcess().ProcessName;
             Process[] Processes = Process.GetProcesses();
@@ -1647,8 +1651,9 @@ namespace TalkerListener
          // operation
          if ( ( e.KeyValue == (int)Keys.Return ) && ( textBoxCommand.Text.Length > 0 ) )
          {
-            // Enter acts as a Write click, so it passes through the same gate and the same
-            // m_nMouseButton check in pictureBoxWrite_Click.
+            // Enter acts as a left click on Write, so it passes through the same gate in
+            // pictureBoxWrite_Click, whichever button last pressed an image button.
+            m_nMouseButton = 2;
             pictureBoxWrite_Click( sender, e );
          }
       }
