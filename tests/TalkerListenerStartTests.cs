@@ -26,6 +26,7 @@ namespace Tests
             {
                 form.Show();
                 Assert.Equal(new[] { "USB0::0x1234::0x5678::SN0001::INSTR" }, form.listViewInstrumentList.SelectedItems.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "USB0::0x1234::0x5678::SN0001::INSTR" }, form.listViewInstrumentList.Items.Cast<ListViewItem>().Where(i => i.BackColor == System.Drawing.Color.Red).Select(i => i.Text));
             }
         }
     }

@@ -398,13 +398,13 @@ namespace TalkerListener
 		private void ComboBoxAttribute_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// paint how this attribute can be accessed.
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags == VISA_ATTRIB_F_GLOBAL)
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOBAL) == VISA_ATTRIB_F_GLOBAL)
 				LabelScope.Text = strAllSession;
 			else
 				LabelScope.Text = strThisSession;
 
-			// Check if it's read only or read/write.
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags == VISA_ATTRIB_F_READONLY)
+			// Check if it's read only or read/write; global read-only entries are handled last.
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOB_RO) == VISA_ATTRIB_F_READONLY)
 			{
 				LabelAccess.Text = strAccessReadOnly;
 				// ok. it’s read only. disable SetAttribute and new value controls.
@@ -444,9 +444,9 @@ namespace TalkerListener
 				pictureBoxSetAttribute.Enabled = true;
 			}
 
-			// The VISA_ATTRIB_F_GLOB_RO is only for VI_ATTR_RSRC_CLASS and VI_ATTR_RSRC_IMPL_VERSION, 
-			// both global and read only.
-			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags ==  VISA_ATTRIB_F_GLOB_RO)
+			// Entries with both VISA_ATTRIB_F_GLOB_RO bits, whatever other bits they carry, are
+			// global and read only.
+			if ((AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags & VISA_ATTRIB_F_GLOB_RO) == VISA_ATTRIB_F_GLOB_RO)
 			{
 				LabelScope.Text = strAllSession;
 				LabelAccess.Text = strAccessReadOnly;
@@ -472,7 +472,7 @@ namespace TalkerListener
 				// Matches only the exact flag value 19 (GLOB_RO 3 | SHOW_IN_HEX 16).
 				if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags.ToString().Equals((VISA_ATTRIB_F_GLOB_RO | VISA_ATTRIB_F_SHOW_IN_HEX).ToString()))
 				{
-					textBoxGetAttribute.Text = uint32Value.ToString() + " Hex";
+					textBoxGetAttribute.Text = uint32Value.ToString("X") + " Hex";
 				}
 			    else
 				{
@@ -488,7 +488,7 @@ namespace TalkerListener
 				uint16Value = m_parentForm.m_objInstrument.GetUint16VisaAttribute(AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
 				if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_uFlags.ToString().Equals((VISA_ATTRIB_F_GLOB_RO | VISA_ATTRIB_F_SHOW_IN_HEX).ToString()))
 				{
-					textBoxGetAttribute.Text = uint16Value.ToString() + " Hex";
+					textBoxGetAttribute.Text = uint16Value.ToString("X") + " Hex";
 				}
 				else
 				{
@@ -531,7 +531,7 @@ namespace TalkerListener
 					switch (int16Value)
 					{
 						case -1:
-							textBoxGetAttribute.Text = "VI_STATE_UNKNOWN(1)";
+							textBoxGetAttribute.Text = "VI_STATE_UNKNOWN(-1)";
 							break;
 						case 0:
 							textBoxGetAttribute.Text = "VI_STATE_UNASSERTED(0)";

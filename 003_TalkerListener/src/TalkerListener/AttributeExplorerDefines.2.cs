@@ -148,7 +148,7 @@ namespace TalkerListener
             new VisaAttribMetadataTableEntry("VI_ATTR_USB_PROTOCOL",            TekVISADefs.Attributes.VI_ATTR_USB_PROTOCOL,        VisaAttributeDataType.VisaType_Int16,    VISA_ATTRIB_F_GLOB_RO),
         };
 
-        public uint VISA_TIMEOUT_ATTRIB_INDEX = 8;
+        public uint VISA_TIMEOUT_ATTRIB_INDEX = 9;
 
         /// <summary>
         /// Returns the Description of a defined enum member. A member without one falls back to its

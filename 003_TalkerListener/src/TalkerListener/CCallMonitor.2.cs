@@ -35,6 +35,8 @@ namespace TalkerListener
 		private string				m_strCommandData;
 		private string				m_strCommandType;
 		private Color				m_objColor;
+		// Numbers the rows in the order UpdateData adds them, so the oldest is known after a sort.
+		private long				m_nRowNumber;
 
 		private System.Windows.Forms.ColumnHeader DateTime;
 		private System.Windows.Forms.ColumnHeader Duration;
@@ -236,14 +238,22 @@ namespace TalkerListener
 		internal bool UpdateData()
 		{
 		
-			// At the limit, Count - MAX_ITEM_COUNT is 0, so the first row in the current order is
-			// dropped before the new one goes in. For example, with a limit of 500 and 500 rows,
-			// row 0 is removed and the count is back to 500 after the add.
+			// At the limit, the oldest row, wherever a sort put it, is dropped before the new one
+			// goes in. For example, with a limit of 500 and 500 rows, the count is back to 500
+			// after the add.
 			if (Items.Count >= m_parentForm.MAX_ITEM_COUNT)
 			{
 				// The row is removed before the add, so the count never rises above the limit
 				// while the count stays at or below it.
-				Items[Items.Count - m_parentForm.MAX_ITEM_COUNT].Remove();
+				ListViewItem objOldestItem = Items[0];
+				foreach (ListViewItem objItem in Items)
+				{
+					if ((long)objItem.Tag < (long)objOldestItem.Tag)
+					{
+						objOldestItem = objItem;
+					}
+				}
+				objOldestItem.Remove();
 			}
 
 			ListViewItem objListViewItem = new ListViewItem(m_strDateTime);
@@ -251,6 +261,7 @@ namespace TalkerListener
 			// With this true, the ForeColor set below colours every column of the row, not just
 			// the first.
 			objListViewItem.UseItemStyleForSubItems 	= true;
+			objListViewItem.Tag							= m_nRowNumber++;
 
 			//Add the entries for the DURATION, SOURCE, COMMAND_DATA & COMMAND_TYPE
 			objListViewItem.SubItems.Add(m_strDuration);
@@ -266,7 +277,7 @@ namespace TalkerListener
 			Items.Add(objListViewItem);
 			// Scrolls so the row just added is visible. After a column sort the list is ordered by
 			// that column, so the newest entry is not necessarily at the last index.
-			Items[Items.Count - 1].EnsureVisible();
+			objListViewItem.EnsureVisible();
 
 			this.Refresh();
 

@@ -482,9 +482,9 @@ namespace TalkerListener
 			{
 				this.TraverseToRightNode();
 				// Check if the command contains a delay.
-				// If yes, delay execution for that many seconds.
-				this.CheckForDelay(this.GetSelectedNode().Text);
-				this.SendCommandWithCheckForAutoQuery(this.GetSelectedNode().Text);
+				// If yes, delay execution for that many seconds; a delay line is not sent.
+				if (this.CheckForDelay(this.GetSelectedNode().Text) == false)
+					this.SendCommandWithCheckForAutoQuery(this.GetSelectedNode().Text);
 
 			} while(this.SelectNextNode());
 		}
@@ -516,8 +516,8 @@ namespace TalkerListener
 			// Check if the command contains a delay.
 			// If yes, delay execution for that many seconds.
 			bResult = this.CheckForDelay(curCommand);
-			// A delay line counts as the whole step: it sleeps and moves on without writing
-			// anything to the instrument.
+			// A delay line counts as the whole step: it sleeps without writing anything to the
+			// instrument, and the next step moves on from it.
 			if (bResult == true)
 			{
 				return (bResult);
@@ -544,10 +544,16 @@ namespace TalkerListener
 
 		private void HandleLoopExecution()
 		{
-			this.m_parentForm.SetPictureBoxLoopToActive();
-			this.m_bStopLoop = false;
+			// The tree, the instrument and the form belong to the form's thread, so this thread
+			// only decides when to run: each part that touches them runs there through Invoke.
+			int nNodeType = 0;
+			this.m_parentForm.Invoke((MethodInvoker)delegate
+			{
+				this.m_parentForm.SetPictureBoxLoopToActive();
+				this.m_bStopLoop = false;
 
-			int nNodeType = CUtility.GetNodeType(this.GetSelectedNode());
+				nNodeType = CUtility.GetNodeType(this.GetSelectedNode());
+			});
 			int nLoopCount = 0;
 			this.m_bLooping = true;
 			// The loop runs until m_bStopLoop is set from outside, through Loop or SetloopStatus;
@@ -557,43 +563,49 @@ namespace TalkerListener
 				if (this.m_bStopLoop == true)
 					break;
 
-				if (nNodeType == (int)NodeType.ScriptHeader)
+				this.m_parentForm.Invoke((MethodInvoker)delegate
 				{
-					string strStartCommand = this.GetSelectedNode().Text;
-					do
+					if (nNodeType == (int)NodeType.ScriptHeader)
 					{
-						this.TraverseToRightNode();
-						// Check if the command contains a delay.
-						// If yes, delay execution for that many seconds.
-						this.CheckForDelay(this.GetSelectedNode().Text);
-						this.SendCommand(this.GetSelectedNode().Text);
-						if (this.GetSelectedNode().NextNode != null)
-							this.SetSelectedNode(this.GetSelectedNode().NextNode);
-						else
+						string strStartCommand = this.GetSelectedNode().Text;
+						do
 						{
-							if (this.GetSelectedNode().Parent != null)
+							this.TraverseToRightNode();
+							// Check if the command contains a delay.
+							// If yes, delay execution for that many seconds; a delay line is not sent.
+							if (this.CheckForDelay(this.GetSelectedNode().Text) == false)
+								this.SendCommand(this.GetSelectedNode().Text);
+							if (this.GetSelectedNode().NextNode != null)
+								this.SetSelectedNode(this.GetSelectedNode().NextNode);
+							else
 							{
-								this.SetSelectedNode(this.GetSelectedNode().Parent);
-								// The loop count shown is incremented once per completed script
-								// pass, when the selection climbs back to the header.
-								this.m_parentForm.SetLoopCountText(nLoopCount + 1);
+								if (this.GetSelectedNode().Parent != null)
+								{
+									this.SetSelectedNode(this.GetSelectedNode().Parent);
+									// The loop count shown is incremented once per completed script
+									// pass, when the selection climbs back to the header.
+									this.m_parentForm.SetLoopCountText(nLoopCount + 1);
+								}
 							}
-						}
 
-					} while(!(this.GetSelectedNode().Text.Equals(strStartCommand)));
-				}
-				else
-				{
-					// Check if the command contains a delay.
-					// If yes, delay execution for that many seconds.
-					this.CheckForDelay(this.GetSelectedNode().Text);
-					this.SendCommand(this.GetSelectedNode().Text);
-					this.m_parentForm.SetLoopCountText(nLoopCount + 1);
-				}
+						} while(!(this.GetSelectedNode().Text.Equals(strStartCommand)));
+					}
+					else
+					{
+						// Check if the command contains a delay.
+						// If yes, delay execution for that many seconds; a delay line is not sent.
+						if (this.CheckForDelay(this.GetSelectedNode().Text) == false)
+							this.SendCommand(this.GetSelectedNode().Text);
+						this.m_parentForm.SetLoopCountText(nLoopCount + 1);
+					}
+				});
 				nLoopCount += 1;
 			}
-			this.m_parentForm.SetPictureBoxLoopToIdle();
-			this.m_bLooping = false;
+			this.m_parentForm.Invoke((MethodInvoker)delegate
+			{
+				this.m_parentForm.SetPictureBoxLoopToIdle();
+				this.m_bLooping = false;
+			});
 		}
 
 		public bool GetLoopStatus()
@@ -609,15 +621,15 @@ namespace TalkerListener
 		internal bool Loop()
 		{
 			bool bResult = false;
-			// A new worker is started when none exists or when the previous loop was told to stop;
-			// otherwise this call acts as the stop toggle. The single-step and run buttons stay
-			// disabled while the worker runs.
-			if (this.m_pollerThread == null || (this.m_bStopLoop == true))
+			// A new worker is started when none is running; otherwise this call acts as the stop
+			// toggle, and a second call before the pass ends lets the same worker go on. The
+			// single-step and run buttons stay disabled while the worker loops.
+			if (this.m_pollerThread == null || (this.m_pollerThread.IsAlive == false))
 			{
 				if (this.GetSelectedNode() == null)
 					return (bResult);
-				// The loop runs on a separate thread and touches the TreeView and the form
-				// directly from that thread.
+				// The loop runs on a separate thread, which reaches the TreeView and the form
+				// through the form's Invoke.
 				m_pollerThread = new Thread(new ThreadStart(HandleLoopExecution));
 				m_pollerThread.Start();
 				m_parentForm.pictureBoxSingleStep.Enabled = false;
@@ -626,9 +638,9 @@ namespace TalkerListener
 			}
 			else
 			{
-				m_bStopLoop = true;
-				m_parentForm.pictureBoxSingleStep.Enabled = true;
-				m_parentForm.pictureBoxRun.Enabled = true;
+				m_bStopLoop = !m_bStopLoop;
+				m_parentForm.pictureBoxSingleStep.Enabled = m_bStopLoop;
+				m_parentForm.pictureBoxRun.Enabled = m_bStopLoop;
 			}
 			bResult = true;
 			return (bResult);
@@ -682,7 +694,9 @@ namespace TalkerListener
 		/// </summary>
 		private void Clear()
 		{
-			// Assumes a node is selected; unlike Cut and Copy there is no selection check here.
+			// With nothing selected there is nothing to delete.
+			if (this.SelectedNode == null)
+				return;
 			this.SelectedNode.Remove();
 			if (this.GetNodeCount(false) == 0)
 			{
@@ -1077,8 +1091,12 @@ namespace TalkerListener
 			else if (keyData == (Keys.C | Keys.Control))		
 				Copy();
 			// Command History - Paste - Ctrl + V or Shift + Insert
+			// only while the Paste item is enabled, that is after a single command was cut or copied.
 			else if (keyData == (Keys.V | Keys.Control) || keyData == (Keys.Insert | Keys.Shift))	
-				Paste();
+			{
+				if (this.menuItemCommandHistoryPaste.Enabled)
+					Paste();
+			}
 			// Command History - Clear - Delete
 			else if (keyData == Keys.Delete)		
 				Clear();
@@ -1102,6 +1120,9 @@ namespace TalkerListener
 			Point pt = new Point(e.X, e.Y);
 			pt = PointToClient(pt);
 			TreeNode DestinationNode = this.GetNodeAt(pt);
+			// A drop on the empty area below the nodes has no target and moves nothing.
+			if (DestinationNode == null)
+				return;
 			
 			int nDestIndex = -1;
 			int nParentIndex = -1;
@@ -1146,19 +1167,11 @@ namespace TalkerListener
 			// Extract the amount of delay in seconds and sleep
 			string strDelay = strOrgCommand.Substring(nCommandLength, nLength - nCommandLength);
 			strDelay = strDelay.Trim();
-			// The delay word is read as whole seconds and multiplied to milliseconds, so "DELAY 3"
-			// sleeps 3000 ms. int.Parse throws on a non-integer such as "DELAY 1.5" or "DELAY x",
-			// and values above int.MaxValue / 1000 (2147483) overflow the product unchecked.
-			int nDelay = (int.Parse(strDelay) * 1000);
+			// The delay word is read as seconds and converted to milliseconds, so "DELAY 1.5"
+			// sleeps 1500 ms. double.Parse throws on a word that is not a number such as "DELAY x".
+			int nDelay = (int)(double.Parse(strDelay, System.Globalization.CultureInfo.InvariantCulture) * 1000);
 			Thread.Sleep(nDelay);
-			// The cursor is only advanced here for single stepping; while looping or during a
-			// direct write or query the caller moves the selection itself, and advancing here too
-			// would skip a command.
-			if((m_bLooping == false) && (m_bWriteorQuery == false))
-			{
-				this.SelectNextNode();
-				this.TraverseToRightNode();
-			}
+			// The selection stays on the delay line: each caller moves it on itself.
 			return (true);
 		}
 	}

@@ -1262,7 +1262,8 @@ namespace TalkerListener
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             // Handled shortcuts return true so the TreeView's default handling is skipped.
-            // Shift+Insert also pastes, and all other keys go to the base class.
+            // Shift+Insert also pastes, while the Paste item is enabled (a single command was cut
+            // or copied), and all other keys go to the base class.
             if (keyData == (Keys.Control | Keys.X))
             {
                 Cut();
@@ -1273,7 +1274,10 @@ namespace TalkerListener
             }
             else if ((keyData == (Keys.Control | Keys.V)) || (keyData == (Keys.Shift | Keys.Insert)))
             {
-                Paste();
+                if (menuItemCommandHistoryPaste.Enabled)
+                {
+                    Paste();
+                }
             }
             else if (keyData == Keys.Delete)
             {

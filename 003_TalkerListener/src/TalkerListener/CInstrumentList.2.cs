@@ -249,8 +249,7 @@ namespace TalkerListener
 			}
 			else
 			{
-				// The first item is selected for every non-matching entry before a match, so it
-				// can stay selected alongside the match or on its own when nothing matches.
+				// Only the match is selected; the first item is selected when no entry matches.
 				for(int i=0;i<this.Items.Count;i++)
 				{
 					if(Items[i].Text.Equals(strResName))
@@ -259,7 +258,7 @@ namespace TalkerListener
 						bRetVal=true;
 						break;
 					}
-					else
+					else if(i == this.Items.Count - 1)
 					{
 						SelectResourceInInstrumentList(0); //Select first resource of instrument
 					}
@@ -294,7 +293,7 @@ namespace TalkerListener
 				SessionClose();							
 				string strSelectedResource="";
 				GetSelectedResource(out strSelectedResource);
-				SessionOpen(strSelectedResource);
+				bRetVal = SessionOpen(strSelectedResource);
 			}
 			return bRetVal;
 		}	

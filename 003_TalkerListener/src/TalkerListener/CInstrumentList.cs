@@ -243,9 +243,9 @@ internal class CInstrumentList : System.Windows.Forms.ListView
             else
             {
 
-                // Each row passed before a match selects row 0 again, so with no match row 0 ends
-                // selected and false is returned; for example rows A, B, C and name C select row 0
-                // twice, then row 2, and return true.
+                // Only the matching row is selected and painted; with no match row 0 is selected
+                // once the last row has been passed, and false is returned. For example rows A, B, C
+                // and name C select row 2 and return true.
                 for (int i = 0; i < this.Items.Count; i++)
                 {
                     if (this.Items[i].Text.Equals(strResName))
@@ -254,7 +254,7 @@ internal class CInstrumentList : System.Windows.Forms.ListView
                         bRetVal = true;
                         break;
                     }
-                    else
+                    else if (i == this.Items.Count - 1)
                     {
                         this.SelectResourceInInstrumentList(0);
                     }
@@ -298,7 +298,7 @@ internal class CInstrumentList : System.Windows.Forms.ListView
             SessionClose();
             string strSelectedResource;
             this.GetSelectedResource(out strSelectedResource);
-            this.SessionOpen(strSelectedResource);
+            bRetVal = this.SessionOpen(strSelectedResource);
         } 
         return bRetVal;
     }

@@ -432,25 +432,27 @@ namespace TalkerListener
 
         private void pictureBoxASCIIcolor_Click(object sender, System.EventArgs e)
 		{
-			ASCIIcolorDialog.ShowDialog();
-			pictureBoxASCIIcolor.BackColor = ASCIIcolorDialog.Color;
+			if (ASCIIcolorDialog.ShowDialog() == DialogResult.OK)
+				pictureBoxASCIIcolor.BackColor = ASCIIcolorDialog.Color;
 		}
 
 		private void pictureBoxHEXcolor_Click(object sender, System.EventArgs e)
 		{
-			HEXcolorDialog.ShowDialog();
-			pictureBoxHEXcolor.BackColor = HEXcolorDialog.Color;
+			if (HEXcolorDialog.ShowDialog() == DialogResult.OK)
+				pictureBoxHEXcolor.BackColor = HEXcolorDialog.Color;
 		}
 
 		private void pictureBoxOK_Click(object sender, System.EventArgs e)
 		{
-			StoreValue();
-			DialogResult = DialogResult.OK;
-			Close();
+			if (StoreValue())
+			{
+				DialogResult = DialogResult.OK;
+				Close();
+			}
 		}
 
-		// Saves current Options setting to parent form.
-		private void StoreValue()
+		// Saves current Options setting to parent form; false keeps the dialog open.
+		private bool StoreValue()
 		{
 			bool bError = false;
 
@@ -484,7 +486,7 @@ namespace TalkerListener
 				else if (radioButtonLF.Checked == true)
 					m_parentForm.m_strTermCharOption = "\n";
 			}
-
+			return (bError == false);
 		}
 		
 		private void pictureBoxCancel_Click(object sender, System.EventArgs e)
@@ -567,9 +569,11 @@ namespace TalkerListener
 			}
 			else if (keyData == Keys.Enter)
 			{
-				StoreValue();
-				DialogResult = DialogResult.OK;
-				Close();
+				if (StoreValue())
+				{
+					DialogResult = DialogResult.OK;
+					Close();
+				}
 			}
 			else if (keyData == Keys.Escape)
 			{

@@ -1299,7 +1299,7 @@ namespace TalkerListener
 				strCurrentDataForPrint = m_strCallMonitorData;
 				yPos = ev.MarginBounds.Top + count * printFont.GetHeight(ev.Graphics);
 				ev.Graphics.DrawString (nextLine, printFont, Brushes.Black, xPos,
-					yPos, new StringFormat());
+					yPos, StringFormat.GenericDefault);
 				count ++;
 			}
 			// A non-null nextLine means the loop stopped because the page was full, so another
@@ -1312,6 +1312,7 @@ namespace TalkerListener
 			{
 				ev.HasMorePages = false;
 			}
+			printFont.Dispose();
 		}
 
 		private string GetLine(string strDataIn, out string strDataOut)
@@ -1407,6 +1408,8 @@ namespace TalkerListener
 			p.StartInfo.FileName = "notepad.exe";
 			if(p.Start())
 			{
+				// Notepad's main window exists once it waits for input.
+				p.WaitForInputIdle();
 				int nProcessId = p.Id;
 				string strCurrentProcName = System.Diagnostics.Process.GetCurrentProcess().ProcessName;
 				Process[] AllProcesses = System.Diagnostics.Process.GetProcesses();
@@ -1534,6 +1537,8 @@ namespace TalkerListener
 			{
 				if(textBoxCommand.Text.Length != 0)
 				{
+					// Enter acts as a left click on Write, whichever button last pressed an image button.
+					m_nMouseButton = 2;
 					pictureBoxWrite_Click(sender, e);
 				}
 			}
@@ -2065,7 +2070,9 @@ namespace TalkerListener
 
 		private void treeViewCommandHistory_ItemDrag(object sender, System.Windows.Forms.ItemDragEventArgs e)
 		{
-			TreeNode tn = treeViewCommandHistory.SelectedNode;
+			// The dragged node becomes the selected node, which the drop moves.
+			TreeNode tn = (TreeNode)e.Item;
+			treeViewCommandHistory.SelectedNode = tn;
 			//Make sure you are only allowed to drag the leaf node. Not the root node of the tree
 			//You cannot move the headline
 			if(tn.GetNodeCount(false) == 0)

@@ -21,10 +21,10 @@ namespace Vixi_Pnp_DotNet
             }
             catch (Exception e)
             {
-                
+                // A locator that cannot be opened gives no device.
+                m_objDevice = null;
             }
-            // If Initialize throws, the device from the previous successful call, or null before
-            // any, is returned.
+            // If Initialize throws, null is returned, never the device of an earlier locator.
             return m_objDevice;
         }
     }
