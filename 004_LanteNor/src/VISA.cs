@@ -120,7 +120,7 @@ namespace LanteNor
                             }
                             aryResources.Add(strResource);
                         }
-                        KeepStatus(m_objLibrary.Close(nFindList));
+                        CloseHandle(nFindList);
                     }
                 }
                 catch (Exception)

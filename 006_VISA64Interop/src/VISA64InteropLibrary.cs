@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.EnterpriseServices;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -32,8 +33,8 @@ namespace VISA64Interop
         /// Buffers of asynchronous jobs still queued, by job id, with each job's session: the
         /// native library uses them until the job ends (Terminate, or Close of the session).
         /// </summary>
-        private System.Collections.Generic.Dictionary<uint, IntPtr> m_PendingBuffers = new System.Collections.Generic.Dictionary<uint, IntPtr>();
-        private System.Collections.Generic.Dictionary<uint, uint> m_PendingSessions = new System.Collections.Generic.Dictionary<uint, uint>();
+        private Dictionary<uint, IntPtr> m_PendingBuffers = new Dictionary<uint, IntPtr>();
+        private Dictionary<uint, uint> m_PendingSessions = new Dictionary<uint, uint>();
 
         public VISA64InteropLibrary()
         {
@@ -172,7 +173,7 @@ namespace VISA64Interop
         public int Close(uint Session)
         {
             int status = VISA64InteropLibrary.viClose(Session);
-            foreach (uint jobId in new System.Collections.Generic.List<uint>(m_PendingSessions.Keys))
+            foreach (uint jobId in new List<uint>(m_PendingSessions.Keys))
             {
                 if (m_PendingSessions[jobId] == Session)
                 {
