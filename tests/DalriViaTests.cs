@@ -60,7 +60,7 @@ namespace Tests
             {
                 CheckBox box = Control<CheckBox>(preferences, "popUpCheckBox");
                 typeof(Preferences).GetMethod("popUpCheckBox_MouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(preferences, new object[] { box, System.EventArgs.Empty });
-                ToolTip tip = (ToolTip)typeof(Preferences).GetField("PrefTootTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preferences);
+                ToolTip tip = (ToolTip)typeof(Preferences).GetField("PrefToolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(preferences);
                 Assert.Equal("Show a popup message when an instrument is found or lost.", tip.GetToolTip(box));
             }
         }

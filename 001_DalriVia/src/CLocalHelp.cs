@@ -58,7 +58,7 @@ namespace DalriVia
             this.comboBox1 = new ComboBox();
             this.imageListForButtons = new ImageList(this.components);
             ((ISupportInitialize) this.DonPrefPicBox).BeginInit();
-            base.SuspendLayout();
+            this.SuspendLayout();
             manager.ApplyResources(this.SCDoneLabel, "SCDoneLabel");
             this.SCDoneLabel.BackColor = Color.Transparent;
             this.SCDoneLabel.ForeColor = Color.White;
@@ -75,8 +75,7 @@ namespace DalriVia
             this.comboBox1.DisplayMember = "(none)";
             this.comboBox1.DropDownWidth = 140;
             manager.ApplyResources(this.comboBox1, "comboBox1");
-            object[] items = new object[] { manager.GetString("comboBox1.Items"), manager.GetString("comboBox1.Items1"), manager.GetString("comboBox1.Items2"), manager.GetString("comboBox1.Items3") };
-            this.comboBox1.Items.AddRange(items);
+            this.comboBox1.Items.AddRange(new object[] { manager.GetString("comboBox1.Items"), manager.GetString("comboBox1.Items1"), manager.GetString("comboBox1.Items2"), manager.GetString("comboBox1.Items3") });
             this.comboBox1.Name = "comboBox1";
             this.comboBox1.SelectedIndexChanged += new EventHandler(this.comboBox1_SelectedIndexChanged);
             this.imageListForButtons.ImageStream = (ImageListStreamer) manager.GetObject("imageListForButtons.ImageStream");
@@ -88,13 +87,13 @@ namespace DalriVia
             this.Controls.Add(this.comboBox1);
             this.Controls.Add(this.SCDoneLabel);
             this.Controls.Add(this.DonPrefPicBox);
-            base.FormBorderStyle = FormBorderStyle.FixedSingle;
-            base.MaximizeBox = false;
-            base.Name = "CLocalHelp";
-            base.ShowInTaskbar = false;
+            this.FormBorderStyle = FormBorderStyle.FixedSingle;
+            this.MaximizeBox = false;
+            this.Name = "CLocalHelp";
+            this.ShowInTaskbar = false;
             ((ISupportInitialize) this.DonPrefPicBox).EndInit();
-            base.ResumeLayout(false);
-            base.PerformLayout();
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         private void setComboControl()
@@ -102,24 +101,20 @@ namespace DalriVia
             // Items are set after the SelectedIndexChanged handler is wired, so selecting one here
             // also writes the preference straight back, normalizing it to "0".."3".
             this.remAPI.TekVGetPreferences("VisaHelpLanguage", out this.localHelp);
-            string localHelp = this.localHelp;
-            if (localHelp != null)
+            switch (this.localHelp)
             {
-                switch (localHelp)
-                {
-                    case "0":
-                        this.comboBox1.SelectedItem = this.comboBox1.Items[0];
-                        return;
-                    case "1":
-                        this.comboBox1.SelectedItem = this.comboBox1.Items[1];
-                        return;
-                    case "2":
-                        this.comboBox1.SelectedItem = this.comboBox1.Items[2];
-                        return;
-                    case "3":
-                        this.comboBox1.SelectedItem = this.comboBox1.Items[3];
-                        return;
-                }
+                case "0":
+                    this.comboBox1.SelectedItem = this.comboBox1.Items[0];
+                    return;
+                case "1":
+                    this.comboBox1.SelectedItem = this.comboBox1.Items[1];
+                    return;
+                case "2":
+                    this.comboBox1.SelectedItem = this.comboBox1.Items[2];
+                    return;
+                case "3":
+                    this.comboBox1.SelectedItem = this.comboBox1.Items[3];
+                    return;
             }
             // A null or unrecognized preference falls back to the first language.
             this.comboBox1.SelectedItem = this.comboBox1.Items[0];
@@ -127,10 +122,9 @@ namespace DalriVia
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            int selectedIndex = this.comboBox1.SelectedIndex;
             // The index is stored as its decimal string, so the resource item order must stay in
             // step with the "0".."3" cases read at load.
-            this.remAPI.TekVSetPreferences("VisaHelpLanguage", selectedIndex.ToString());
+            this.remAPI.TekVSetPreferences("VisaHelpLanguage", this.comboBox1.SelectedIndex.ToString());
         }
     }
 }

@@ -19,7 +19,7 @@ namespace DalriVia
 		private System.Windows.Forms.CheckBox strtUpcheckBox;
 		private System.Windows.Forms.PictureBox DonPrefPicBox;
 		private System.Windows.Forms.Label SCDoneLabel;
-		private System.Windows.Forms.ToolTip PrefTootTip;
+		private System.Windows.Forms.ToolTip PrefToolTip;
 		private IContainer components;
 		private ImageList imageListForButtons;
 		public string strtUp;
@@ -68,45 +68,45 @@ namespace DalriVia
             this.strtUpcheckBox = new System.Windows.Forms.CheckBox();
             this.DonPrefPicBox = new System.Windows.Forms.PictureBox();
             this.SCDoneLabel = new System.Windows.Forms.Label();
-            this.PrefTootTip = new System.Windows.Forms.ToolTip(this.components);
+            this.PrefToolTip = new System.Windows.Forms.ToolTip(this.components);
             this.imageListForButtons = new System.Windows.Forms.ImageList(this.components);
             this.SuspendLayout();
             resources.ApplyResources(this.popUpCheckBox, "popUpCheckBox");
             this.popUpCheckBox.BackColor = Color.Transparent;
             this.popUpCheckBox.ForeColor = Color.White;
             this.popUpCheckBox.Name = "popUpCheckBox";
-            this.PrefTootTip.SetToolTip(this.popUpCheckBox, resources.GetString("popUpCheckBox.ToolTip"));
+            this.PrefToolTip.SetToolTip(this.popUpCheckBox, resources.GetString("popUpCheckBox.ToolTip"));
             this.popUpCheckBox.MouseHover += new System.EventHandler(this.popUpCheckBox_MouseHover);
             this.popUpCheckBox.CheckedChanged += new System.EventHandler(this.popUpCheckBox_CheckedChanged);
             resources.ApplyResources(this.detStatuscheckBox, "detStatuscheckBox");
 			this.detStatuscheckBox.BackColor = Color.Transparent;
 			this.detStatuscheckBox.ForeColor = Color.White;
             this.detStatuscheckBox.Name = "detStatuscheckBox";
-            this.PrefTootTip.SetToolTip(this.detStatuscheckBox, resources.GetString("detStatuscheckBox.ToolTip"));
+            this.PrefToolTip.SetToolTip(this.detStatuscheckBox, resources.GetString("detStatuscheckBox.ToolTip"));
 			this.detStatuscheckBox.MouseHover += new System.EventHandler(this.detStatuscheckBox_MouseHover);
             this.detStatuscheckBox.CheckedChanged += new System.EventHandler(this.detStatuscheckBox_CheckedChanged);
             resources.ApplyResources(this.strtUpcheckBox, "strtUpcheckBox");
 			this.strtUpcheckBox.BackColor = Color.Transparent;
 			this.strtUpcheckBox.ForeColor = Color.White;
             this.strtUpcheckBox.Name = "strtUpcheckBox";
-            this.PrefTootTip.SetToolTip(this.strtUpcheckBox, resources.GetString("strtUpcheckBox.ToolTip"));
+            this.PrefToolTip.SetToolTip(this.strtUpcheckBox, resources.GetString("strtUpcheckBox.ToolTip"));
 			this.strtUpcheckBox.MouseHover += new System.EventHandler(this.strtUpcheckBox_MouseHover);
             this.strtUpcheckBox.CheckedChanged += new System.EventHandler(this.strtUpcheckBox_CheckedChanged);
             resources.ApplyResources(this.DonPrefPicBox, "DonPrefPicBox");
             this.DonPrefPicBox.BackColor = Color.Transparent;
             this.DonPrefPicBox.Name = "DonPrefPicBox";
             this.DonPrefPicBox.TabStop = false;
-            this.PrefTootTip.SetToolTip(this.DonPrefPicBox, resources.GetString("DonPrefPicBox.ToolTip"));
+            this.PrefToolTip.SetToolTip(this.DonPrefPicBox, resources.GetString("DonPrefPicBox.ToolTip"));
             this.DonPrefPicBox.Click += new System.EventHandler(this.DonPrefPicBox_Click);
             this.DonPrefPicBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DonPrefPicBox_MouseDown);
             resources.ApplyResources(this.SCDoneLabel, "SCDoneLabel");
             this.SCDoneLabel.BackColor = Color.Transparent;
             this.SCDoneLabel.ForeColor = Color.White;
             this.SCDoneLabel.Name = "SCDoneLabel";
-            this.PrefTootTip.SetToolTip(this.SCDoneLabel, resources.GetString("SCDoneLabel.ToolTip"));
-			this.PrefTootTip.AutoPopDelay = 15000;
-			this.PrefTootTip.InitialDelay = 500;
-			this.PrefTootTip.ReshowDelay = 100;
+            this.PrefToolTip.SetToolTip(this.SCDoneLabel, resources.GetString("SCDoneLabel.ToolTip"));
+			this.PrefToolTip.AutoPopDelay = 15000;
+			this.PrefToolTip.InitialDelay = 500;
+			this.PrefToolTip.ReshowDelay = 100;
             this.imageListForButtons.ColorDepth = System.Windows.Forms.ColorDepth.Depth24Bit;
             this.imageListForButtons.ImageSize = ((System.Drawing.Size)(resources.GetObject("imageListForButtons.ImageSize")));
             this.imageListForButtons.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageListForButtons.ImageStream")));
@@ -128,34 +128,34 @@ namespace DalriVia
             this.Name = "Preferences";
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
-            this.PrefTootTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
+            this.PrefToolTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
             this.ResumeLayout(false);
 		}
 
         private void GetPreferences()
         {
-            CRemoteAPI commandLine = new CRemoteAPI();
-            commandLine.TekVGetPreferences("ScanOnStartup", out this.strtUp);
-            commandLine.TekVGetPreferences("DetailedStatus", out this.detStatPref);
-            commandLine.TekVGetPreferences("Popup", out this.popUpPref);
+            CRemoteAPI remApi = new CRemoteAPI();
+            remApi.TekVGetPreferences("ScanOnStartup", out this.strtUp);
+            remApi.TekVGetPreferences("DetailedStatus", out this.detStatPref);
+            remApi.TekVGetPreferences("Popup", out this.popUpPref);
         }
 
         private void SetPreferences()
         {
-            CRemoteAPI commandLine = new CRemoteAPI();
+            CRemoteAPI remApi = new CRemoteAPI();
             // A null value, such as a key the service never returned, is skipped rather than
             // written.
             if (this.strtUp != null)
             {
-                commandLine.TekVSetPreferences("ScanOnStartup", this.strtUp);
+                remApi.TekVSetPreferences("ScanOnStartup", this.strtUp);
             }
             if (this.detStatPref != null)
             {
-                commandLine.TekVSetPreferences("DetailedStatus", this.detStatPref);
+                remApi.TekVSetPreferences("DetailedStatus", this.detStatPref);
             }
             if (this.popUpPref != null)
             {
-                commandLine.TekVSetPreferences("Popup", this.popUpPref);
+                remApi.TekVSetPreferences("Popup", this.popUpPref);
             }
         }
 
@@ -250,17 +250,17 @@ namespace DalriVia
 		{
 			// The text from the message file replaces the resource tooltip that was set in
 			// InitializeComponent.
-			this.PrefTootTip.SetToolTip(this.strtUpcheckBox, this.mngXML.GetValueFromKey("STARTUP_MSG"));
+			this.PrefToolTip.SetToolTip(this.strtUpcheckBox, this.mngXML.GetValueFromKey("STARTUP_MSG"));
 		}
 
         private void popUpCheckBox_MouseHover(object sender, EventArgs e)
 		{
-			this.PrefTootTip.SetToolTip(this.popUpCheckBox, this.mngXML.GetValueFromKey("POPUP_MSG"));
+			this.PrefToolTip.SetToolTip(this.popUpCheckBox, this.mngXML.GetValueFromKey("POPUP_MSG"));
 		}
 
         private void detStatuscheckBox_MouseHover(object sender, EventArgs e)
 		{
-			this.PrefTootTip.SetToolTip(this.detStatuscheckBox, this.mngXML.GetValueFromKey("DETAIL_MSG"));
+			this.PrefToolTip.SetToolTip(this.detStatuscheckBox, this.mngXML.GetValueFromKey("DETAIL_MSG"));
 		}
 
         private void DonPrefPicBox_MouseDown(object sender, MouseEventArgs e)

@@ -34,7 +34,7 @@ namespace DalriVia
 		
 		//Buttons Tool Tip
 		private System.Windows.Forms.Label SCDoneLabel;
-		private System.Windows.Forms.ToolTip PrefTootTip; 
+		private System.Windows.Forms.ToolTip PrefToolTip; 
 		private System.ComponentModel.IContainer components;
 		/// <summary>
 		/// A value of "1" shows the box checked. Any other value, null included, shows it
@@ -106,7 +106,7 @@ namespace DalriVia
 			this.strtUpcheckBox = new System.Windows.Forms.CheckBox();
 			this.DonPrefPicBox = new System.Windows.Forms.PictureBox();
 			this.SCDoneLabel = new System.Windows.Forms.Label();
-			this.PrefTootTip = new System.Windows.Forms.ToolTip(this.components);
+			this.PrefToolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.imageListForButtons = new System.Windows.Forms.ImageList(this.components);
 			this.SuspendLayout();
 			// 
@@ -135,7 +135,7 @@ namespace DalriVia
 			this.popUpCheckBox.TabIndex = ((int)(resources.GetObject("popUpCheckBox.TabIndex")));
 			this.popUpCheckBox.Text = resources.GetString("popUpCheckBox.Text");
 			this.popUpCheckBox.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("popUpCheckBox.TextAlign")));
-			this.PrefTootTip.SetToolTip(this.popUpCheckBox, resources.GetString("popUpCheckBox.ToolTip"));
+			this.PrefToolTip.SetToolTip(this.popUpCheckBox, resources.GetString("popUpCheckBox.ToolTip"));
 			this.popUpCheckBox.Visible = ((bool)(resources.GetObject("popUpCheckBox.Visible")));
 			this.popUpCheckBox.MouseHover += new System.EventHandler(this.popUpCheckBox_MouseHover);
 			this.popUpCheckBox.CheckedChanged += new System.EventHandler(this.popUpCheckBox_CheckedChanged);
@@ -165,7 +165,7 @@ namespace DalriVia
 			this.detStatuscheckBox.TabIndex = ((int)(resources.GetObject("detStatuscheckBox.TabIndex")));
 			this.detStatuscheckBox.Text = resources.GetString("detStatuscheckBox.Text");
 			this.detStatuscheckBox.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("detStatuscheckBox.TextAlign")));
-			this.PrefTootTip.SetToolTip(this.detStatuscheckBox, resources.GetString("detStatuscheckBox.ToolTip"));
+			this.PrefToolTip.SetToolTip(this.detStatuscheckBox, resources.GetString("detStatuscheckBox.ToolTip"));
 			this.detStatuscheckBox.Visible = ((bool)(resources.GetObject("detStatuscheckBox.Visible")));
 			this.detStatuscheckBox.MouseHover += new System.EventHandler(this.detStatuscheckBox_MouseHover);
 			this.detStatuscheckBox.CheckedChanged += new System.EventHandler(this.detStatuscheckBox_CheckedChanged);
@@ -195,7 +195,7 @@ namespace DalriVia
 			this.strtUpcheckBox.TabIndex = ((int)(resources.GetObject("strtUpcheckBox.TabIndex")));
 			this.strtUpcheckBox.Text = resources.GetString("strtUpcheckBox.Text");
 			this.strtUpcheckBox.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("strtUpcheckBox.TextAlign")));
-			this.PrefTootTip.SetToolTip(this.strtUpcheckBox, resources.GetString("strtUpcheckBox.ToolTip"));
+			this.PrefToolTip.SetToolTip(this.strtUpcheckBox, resources.GetString("strtUpcheckBox.ToolTip"));
 			this.strtUpcheckBox.Visible = ((bool)(resources.GetObject("strtUpcheckBox.Visible")));
 			this.strtUpcheckBox.MouseHover += new System.EventHandler(this.strtUpcheckBox_MouseHover);
 			this.strtUpcheckBox.CheckedChanged += new System.EventHandler(this.strtUpcheckBox_CheckedChanged);
@@ -220,7 +220,7 @@ namespace DalriVia
 			this.DonPrefPicBox.TabIndex = ((int)(resources.GetObject("DonPrefPicBox.TabIndex")));
 			this.DonPrefPicBox.TabStop = false;
 			this.DonPrefPicBox.Text = resources.GetString("DonPrefPicBox.Text");
-			this.PrefTootTip.SetToolTip(this.DonPrefPicBox, resources.GetString("DonPrefPicBox.ToolTip"));
+			this.PrefToolTip.SetToolTip(this.DonPrefPicBox, resources.GetString("DonPrefPicBox.ToolTip"));
 			this.DonPrefPicBox.Visible = ((bool)(resources.GetObject("DonPrefPicBox.Visible")));
 			this.DonPrefPicBox.Click += new System.EventHandler(this.DonPrefPicBox_Click);
 			this.DonPrefPicBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DonPrefPicBox_MouseDown);
@@ -247,16 +247,16 @@ namespace DalriVia
 			this.SCDoneLabel.TabIndex = ((int)(resources.GetObject("SCDoneLabel.TabIndex")));
 			this.SCDoneLabel.Text = resources.GetString("SCDoneLabel.Text");
 			this.SCDoneLabel.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("SCDoneLabel.TextAlign")));
-			this.PrefTootTip.SetToolTip(this.SCDoneLabel, resources.GetString("SCDoneLabel.ToolTip"));
+			this.PrefToolTip.SetToolTip(this.SCDoneLabel, resources.GetString("SCDoneLabel.ToolTip"));
 			this.SCDoneLabel.Visible = ((bool)(resources.GetObject("SCDoneLabel.Visible")));
 			this.SCDoneLabel.Click += new System.EventHandler(this.DonPrefPicBox_Click);
 			this.SCDoneLabel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.DonPrefPicBox_MouseDown);
 			// 
-			// PrefTootTip
+			// PrefToolTip
 			// 
-			this.PrefTootTip.AutoPopDelay = 15000;
-			this.PrefTootTip.InitialDelay = 500;
-			this.PrefTootTip.ReshowDelay = 100;
+			this.PrefToolTip.AutoPopDelay = 15000;
+			this.PrefToolTip.InitialDelay = 500;
+			this.PrefToolTip.ReshowDelay = 100;
 			// 
 			// imageListForButtons
 			// 
@@ -299,7 +299,7 @@ namespace DalriVia
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.StartPosition = ((System.Windows.Forms.FormStartPosition)(resources.GetObject("$this.StartPosition")));
 			this.Text = resources.GetString("$this.Text");
-			this.PrefTootTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
+			this.PrefToolTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
 			this.ResumeLayout(false);
 
 		}
@@ -485,7 +485,7 @@ namespace DalriVia
 		private void strtUpcheckBox_MouseHover(object sender, System.EventArgs e)
 		{
 			// Replaces the resource tooltip on every hover with the XML text for this key.
-			PrefTootTip.SetToolTip(strtUpcheckBox,mngXML.GetValueFromKey("STARTUP_MSG"));
+			PrefToolTip.SetToolTip(strtUpcheckBox,mngXML.GetValueFromKey("STARTUP_MSG"));
 		}
 
 		/// <summary>
@@ -494,7 +494,7 @@ namespace DalriVia
 		private void popUpCheckBox_MouseHover(object sender, System.EventArgs e)
 		{
 			// Same as above, using the popup message key.
-			PrefTootTip.SetToolTip(popUpCheckBox,mngXML.GetValueFromKey("POPUP_MSG"));
+			PrefToolTip.SetToolTip(popUpCheckBox,mngXML.GetValueFromKey("POPUP_MSG"));
 		}
 
 		/// <summary>
@@ -503,7 +503,7 @@ namespace DalriVia
 		private void detStatuscheckBox_MouseHover(object sender, System.EventArgs e)
 		{
 			// Same as above, using the detailed-status message key.
-			PrefTootTip.SetToolTip(detStatuscheckBox,mngXML.GetValueFromKey("DETAIL_MSG"));
+			PrefToolTip.SetToolTip(detStatuscheckBox,mngXML.GetValueFromKey("DETAIL_MSG"));
 		}
 
 
