@@ -14,7 +14,7 @@ namespace CallMonitor
         const int DATE_TIME = 0;
         const int DURATION = 1;
         const int COMMAND_DATA = 2;
-        const int COLOUMN_COUNT = 3;
+        const int COLUMN_COUNT = 3;
 
         string m_strDateTime;
         string m_strDuration;
@@ -97,7 +97,7 @@ namespace CallMonitor
 
             for (int j = 0; j < nTotalItemCount; j++)
             {
-                for (int i = 0; i < COLOUMN_COUNT; i++)
+                for (int i = 0; i < COLUMN_COUNT; i++)
                 {
                     // Each cell is followed by " \t ", so every line ends with a trailing
                     // separator, e.g. "t \t d \t c \t \r\n".
@@ -173,7 +173,7 @@ namespace CallMonitor
                 // SelectedIndices holds positions in the current display order, so the copied rows
                 // follow the current sort.
                 int nIndex = this.SelectedIndices[j];
-                for (int i = 0; i < COLOUMN_COUNT; i++)
+                for (int i = 0; i < COLUMN_COUNT; i++)
                 {
                     strCallMonitorData = strCallMonitorData + this.Items[nIndex].SubItems[i].Text + " \t ";
                 }

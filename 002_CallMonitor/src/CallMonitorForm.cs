@@ -60,8 +60,8 @@ namespace CallMonitor
 		private System.Windows.Forms.MenuItem menuItemTalkerListener;
 		private System.Windows.Forms.MenuItem menuItemInstrumentManager;
 		private System.Windows.Forms.MenuItem menuItemOptions;
-		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItemHelp;
+		private System.Windows.Forms.MenuItem menuItemCallMonitorHelp;
 		private System.Windows.Forms.MenuItem menuItemCustomerSupport;
 		private System.Windows.Forms.MenuItem menuItemAbout;
 		private System.Windows.Forms.PictureBox pictureBoxBeltaraLogo;
@@ -213,8 +213,8 @@ namespace CallMonitor
 			this.menuItemTalkerListener = new System.Windows.Forms.MenuItem();
 			this.menuItemInstrumentManager = new System.Windows.Forms.MenuItem();
 			this.menuItemOptions = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
 			this.menuItemHelp = new System.Windows.Forms.MenuItem();
+			this.menuItemCallMonitorHelp = new System.Windows.Forms.MenuItem();
 			this.menuItemCustomerSupport = new System.Windows.Forms.MenuItem();
 			this.menuItemAbout = new System.Windows.Forms.MenuItem();
 			this.pictureBoxBeltaraLogo = new System.Windows.Forms.PictureBox();
@@ -296,7 +296,7 @@ namespace CallMonitor
 																					 this.menuItemEdit,
 																					 this.menuItemRun,
 																					 this.menuItemTools,
-																					 this.menuItem3});
+																					 this.menuItemHelp});
 			// 
 			// menuItemFile
 			// 
@@ -447,20 +447,20 @@ namespace CallMonitor
 			this.menuItemOptions.Text = "&Options...";
 			this.menuItemOptions.Click += new System.EventHandler(this.menuItemOptions_Click);
 			// 
-			// menuItem3
-			// 
-			this.menuItem3.Index = 4;
-			this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					   this.menuItemHelp,
-																					   this.menuItemCustomerSupport,
-																					   this.menuItemAbout});
-			this.menuItem3.Text = "&Help";
-			// 
 			// menuItemHelp
 			// 
-			this.menuItemHelp.Index = 0;
-			this.menuItemHelp.Text = "Call Monitor Help";
-			this.menuItemHelp.Click += new System.EventHandler(this.menuItemHelp_Click);
+			this.menuItemHelp.Index = 4;
+			this.menuItemHelp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																					   this.menuItemCallMonitorHelp,
+																					   this.menuItemCustomerSupport,
+																					   this.menuItemAbout});
+			this.menuItemHelp.Text = "&Help";
+			// 
+			// menuItemCallMonitorHelp
+			// 
+			this.menuItemCallMonitorHelp.Index = 0;
+			this.menuItemCallMonitorHelp.Text = "Call Monitor Help";
+			this.menuItemCallMonitorHelp.Click += new System.EventHandler(this.menuItemHelp_Click);
 			// 
 			// menuItemCustomerSupport
 			// 
@@ -586,8 +586,7 @@ namespace CallMonitor
 			// shown in the list.
 			if(m_bLogToFile == true)
 			{
-				string StrTempOutput = "Time: "+GetCurrentTime()+" Duration: "+m_strDuration+" Command: "+m_strCommand;
-				WriteToLogFile( StrTempOutput );		
+				WriteToLogFile("Time: "+GetCurrentTime()+" Duration: "+m_strDuration+" Command: "+m_strCommand);
 			}
 		}
 
@@ -1029,19 +1028,19 @@ namespace CallMonitor
 		/// </summary>
 		private void menuItemInstrumentManager_Click(object sender, System.EventArgs e)
 		{
-			System.Diagnostics.Process talkerListenerProc = new System.Diagnostics.Process();
-			talkerListenerProc.StartInfo.UseShellExecute = true;
-			talkerListenerProc.StartInfo.FileName = strBeltaraVisaPath + "DalriVia.exe";
+			System.Diagnostics.Process instrumentManagerProc = new System.Diagnostics.Process();
+			instrumentManagerProc.StartInfo.UseShellExecute = true;
+			instrumentManagerProc.StartInfo.FileName = strBeltaraVisaPath + "DalriVia.exe";
 			try
 			{
 				Cursor = Cursors.WaitCursor;
-				talkerListenerProc.Start();
+				instrumentManagerProc.Start();
 			}
 			catch
 			{
 				Cursor = Cursors.Default;
 				MessageBox.Show("Could Not Start Instrument Manager");
-				talkerListenerProc = null;
+				instrumentManagerProc = null;
 			}
 			Cursor = Cursors.Default;
 		}
