@@ -496,16 +496,9 @@ namespace TalkerListener
 				}
 			}
 
-            char chrValue;
-
-            string strValue;
-
 			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_fDataType.ToString().Equals(VisaAttributeDataType.VisaType_Str.ToString()))
 			{				
-				chrValue = '\0';
-				strValue = new string(chrValue, 256);
-				strValue = m_parentForm.m_objInstrument.GetstrVisaAttribute(AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
-				textBoxGetAttribute.Text = strValue.ToString();
+				textBoxGetAttribute.Text = m_parentForm.m_objInstrument.GetstrVisaAttribute(AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
 			}
 
 			int int32Value ;
@@ -665,7 +658,7 @@ namespace TalkerListener
 		{
 			if ( e.Button.Equals(MouseButtons.Left) )
 			{
-				pictureBoxGetAttribute.Image = (imageListButton.Images[BUTTON_DOWN]);
+				pictureBoxGetAttribute.Image = imageListButton.Images[BUTTON_DOWN];
 			}
 		}
 
@@ -673,7 +666,7 @@ namespace TalkerListener
 		{
 			if ( e.Button.Equals(MouseButtons.Left) )
 			{
-				pictureBoxGetAttribute.Image = (imageListButton.Images[BUTTON_UP]);
+				pictureBoxGetAttribute.Image = imageListButton.Images[BUTTON_UP];
 			}
 		}
 
@@ -681,7 +674,7 @@ namespace TalkerListener
 		{
 			if ( e.Button.Equals(MouseButtons.Left) )
 			{
-				pictureBoxSetAttribute.Image = (imageListButton.Images[BUTTON_DOWN]);
+				pictureBoxSetAttribute.Image = imageListButton.Images[BUTTON_DOWN];
 			}
 		}
 
@@ -689,7 +682,7 @@ namespace TalkerListener
 		{
 			if ( e.Button.Equals(MouseButtons.Left) )
 			{
-				pictureBoxSetAttribute.Image = (imageListButton.Images[BUTTON_UP]);
+				pictureBoxSetAttribute.Image = imageListButton.Images[BUTTON_UP];
 			}
 		}
 		private void AttributeExplorer_HelpRequested(object sender, HelpEventArgs hlpevent)

@@ -490,15 +490,10 @@ namespace TalkerListener
 				}
 			}
 			
-			char	displayAttribute;
-			string	visaString;
 			if (AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_fDataType.ToString().Equals(VisaAttributeDataType.VisaType_Str.ToString()))
 			{
-				displayAttribute = new char();
-				visaString = new string(displayAttribute,256);
-				visaString=m_parentForm.m_objInstrument.GetstrVisaAttribute(
+				this.textBoxGetAttribute.Text = m_parentForm.m_objInstrument.GetstrVisaAttribute(
 					AttributeDefines.Attributes[ComboBoxAttribute.SelectedIndex].m_idAttrib);
-				this.textBoxGetAttribute.Text = visaString.ToString();
 			}
 			int	Int32Data;
 			// An 8-bit reading is held in an int and shown in decimal.
@@ -677,7 +672,7 @@ namespace TalkerListener
 		{
 			if (e.Button.Equals(MouseButtons.Left))
 			{
-				pictureBoxGetAttribute.Image = imageListButton.Images[1];
+				pictureBoxGetAttribute.Image = imageListButton.Images[BUTTON_DOWN];
 			}
 		}
 
@@ -685,7 +680,7 @@ namespace TalkerListener
 		{
 			if(e.Button.Equals(MouseButtons.Left))
 			{
-				pictureBoxGetAttribute.Image = imageListButton.Images[0];
+				pictureBoxGetAttribute.Image = imageListButton.Images[BUTTON_UP];
 			}
 		}
 
@@ -693,7 +688,7 @@ namespace TalkerListener
 		{
 			if(e.Button.Equals(MouseButtons.Left)) 
 			{
-				pictureBoxSetAttribute.Image = imageListButton.Images[1];
+				pictureBoxSetAttribute.Image = imageListButton.Images[BUTTON_DOWN];
 			}
 		}
 
@@ -701,7 +696,7 @@ namespace TalkerListener
 		{
 			if(e.Button.Equals(MouseButtons.Left))
 			{
-				pictureBoxSetAttribute.Image = imageListButton.Images[0];
+				pictureBoxSetAttribute.Image = imageListButton.Images[BUTTON_UP];
 			}
 		}
 

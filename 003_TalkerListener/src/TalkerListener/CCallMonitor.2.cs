@@ -17,15 +17,15 @@ namespace TalkerListener
 		#region
 
 		//Columns of the ListView
-		private const int DATE_TIME_ROW		= 0;
+		private const int DATE_TIME_COLUMN		= 0;
 		/// <summary>
 		/// These constants are column indexes into each item's SubItems, despite the ROW names.
-		/// Index 0 is the item's own text, so COMMAND_TYPE_ROW + 1 gives the 5 fields per row.
+		/// Index 0 is the item's own text, so COMMAND_TYPE_COLUMN + 1 gives the 5 fields per row.
 		/// </summary>
-		private const int DURATION_ROW		= 1;
-		private const int SOURCE_ROW		= 2;
-		private const int COMMAND_DATA_ROW	= 3;
-		private const int COMMAND_TYPE_ROW	= 4;
+		private const int DURATION_COLUMN		= 1;
+		private const int SOURCE_COLUMN		= 2;
+		private const int COMMAND_DATA_COLUMN	= 3;
+		private const int COMMAND_TYPE_COLUMN	= 4;
 
 		private TalkerListenerForm m_parentForm			= null;
 
@@ -343,7 +343,7 @@ namespace TalkerListener
 
 			// There are 5 fields, so one row becomes "time \t dur \t src \t data \t type \t "
 			// followed by CRLF.
-			const int nSubItems = COMMAND_TYPE_ROW + 1;
+			const int nSubItems = COMMAND_TYPE_COLUMN + 1;
 
 			for (int nListIndex = 0; nListIndex < nListCount; nListIndex++)
 			{
@@ -368,10 +368,10 @@ namespace TalkerListener
 			int nListCount = Items.Count;
 			for (int nListIndex = 0; nListIndex < nListCount; nListIndex++)
 			{
-				string strOperation = Items[nListIndex].SubItems[COMMAND_TYPE_ROW].Text;
+				string strOperation = Items[nListIndex].SubItems[COMMAND_TYPE_COLUMN].Text;
 				if (strOperation.Equals("Write"))
 				{
-					strCallMonitorData += Items[nListIndex].SubItems[COMMAND_DATA_ROW].Text;
+					strCallMonitorData += Items[nListIndex].SubItems[COMMAND_DATA_COLUMN].Text;
 					strCallMonitorData += "\r\n";
 				}
 			}
@@ -396,7 +396,7 @@ namespace TalkerListener
 			int nListCount = Items.Count;
 			for (int nListIndex = 0; nListIndex < nListCount; nListIndex++)
 			{
-				strCallMonitorData += Items[nListIndex].SubItems[COMMAND_DATA_ROW].Text;
+				strCallMonitorData += Items[nListIndex].SubItems[COMMAND_DATA_COLUMN].Text;
 				strCallMonitorData += "\r\n";
 			}
 			if (strCallMonitorData.Equals(""))
@@ -432,7 +432,7 @@ namespace TalkerListener
 				return false;
 			}
 
-			const int nSubItems = COMMAND_TYPE_ROW + 1;
+			const int nSubItems = COMMAND_TYPE_COLUMN + 1;
 
 			for (int nSelectedListIndex = 0; nSelectedListIndex < nSelectedCount; nSelectedListIndex++)
 			{

@@ -57,11 +57,11 @@ namespace TalkerListener
 		/// Sub-item indices of the five columns, matching the order in which InitialiseUI adds the
 		/// headers and UpdateData adds the sub-items.
 		/// </summary>
-		private const int DATE_TIME_ROW = 0;
-		private const int DURATION_ROW = 1;
-		private const int SOURCE_ROW = 2;
-		private const int COMMAND_DATA_ROW = 3;
-		private const int COMMAND_TYPE_ROW = 4;
+		private const int DATE_TIME_COLUMN = 0;
+		private const int DURATION_COLUMN = 1;
+		private const int SOURCE_COLUMN = 2;
+		private const int COMMAND_DATA_COLUMN = 3;
+		private const int COMMAND_TYPE_COLUMN = 4;
 
 		/// <summary>
 		/// Staged values for the next row. They persist after UpdateData, so a field not set again
@@ -365,10 +365,10 @@ namespace TalkerListener
 			
 			for(int i = 0; i < iSize; i++)
 			{
-				strCommandType = Items[i].SubItems[COMMAND_TYPE_ROW].Text;
+				strCommandType = Items[i].SubItems[COMMAND_TYPE_COLUMN].Text;
 				if(strCommandType.Equals("Write"))
 				{
-					strCommands += Items[i].SubItems[COMMAND_DATA_ROW].Text;
+					strCommands += Items[i].SubItems[COMMAND_DATA_COLUMN].Text;
 					strCommands += "\r\n";
 				}
 			}
@@ -391,7 +391,7 @@ namespace TalkerListener
 			
 			for(int i = 0; i < iSize; i++)
 			{
-				strCommandData += Items[i].SubItems[COMMAND_DATA_ROW].Text;
+				strCommandData += Items[i].SubItems[COMMAND_DATA_COLUMN].Text;
 				strCommandData += "\r\n";
 			}
 			if(strCommandData.Equals(""))

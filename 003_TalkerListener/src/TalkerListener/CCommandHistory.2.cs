@@ -306,7 +306,7 @@ namespace TalkerListener
 				bResult = true;
 			}
 			else
-				CTalkerListenerDefines.s_nErrorCode = 2;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E102;
 			m_parentForm.DisplayStatus();
 			return (bResult);
 		}
@@ -349,7 +349,7 @@ namespace TalkerListener
 			}
 			else
 			{
-				m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(10));
+				m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage((int)CTalkerListenerDefines.ErrorCodes.E110));
 				m_objInstrument.GetVISAStatus(out strData);
 				m_parentForm.listViewCallMonitor.SetColor(Color.Red);
 			}
@@ -415,7 +415,7 @@ namespace TalkerListener
 			}
 			else
 			{
-				m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(11));
+				m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage((int)CTalkerListenerDefines.ErrorCodes.E111));
 				m_objInstrument.GetVISAStatus(out strData);
 				m_parentForm.listViewCallMonitor.SetColor(Color.Red);
 			}
@@ -768,7 +768,7 @@ namespace TalkerListener
 			}
 			else 
 			{
-				CTalkerListenerDefines.s_nErrorCode = 2;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E102;
 				objNode = null;
 			}
 

@@ -440,7 +440,7 @@ namespace TalkerListener
 
             if (this.SelectedNode != null)
             {
-                // Error code 0 clears the status and 2 is the code set when nothing is selected.
+                // Error code 0 clears the status and E102 is the code set when nothing is selected.
                 // DisplayStatus shows whichever was set, so every check also refreshes the status
                 // bar.
                 CTalkerListenerDefines.s_nErrorCode = 0;
@@ -448,7 +448,7 @@ namespace TalkerListener
             }
             else
             {
-                CTalkerListenerDefines.s_nErrorCode = 2;
+                CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E102;
             }
 
             m_parentForm.DisplayStatus();
@@ -505,7 +505,7 @@ namespace TalkerListener
             {
                 // On failure the row shows an error message and the VISA status text in red
                 // instead of the command.
-                m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(10));
+                m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage((int)CTalkerListenerDefines.ErrorCodes.E110));
                 m_objInstrument.GetVISAStatus(out strStatus);
                 m_parentForm.listViewCallMonitor.SetColor(Color.Red);
                 m_parentForm.DisplayStatus();
@@ -572,7 +572,7 @@ namespace TalkerListener
             }
             else
             {
-                m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(11));
+                m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage((int)CTalkerListenerDefines.ErrorCodes.E111));
                 m_objInstrument.GetVISAStatus(out strResult);
                 m_parentForm.listViewCallMonitor.SetColor(Color.Red);
                 m_parentForm.DisplayStatus();
@@ -605,9 +605,9 @@ namespace TalkerListener
             // execution starts inside the script. An empty header moves on through SelectNextNode
             // and still returns true. Single commands and script children stay selected, and any
             // other node type returns false.
-            int nCommandType = CUtility.GetNodeType(selectedNode);
+            int nNodeType = CUtility.GetNodeType(selectedNode);
 
-            switch (nCommandType)
+            switch (nNodeType)
             {
                 case (int)NodeType.ScriptHeader:
                     if (selectedNode.GetNodeCount(false) != 0)
@@ -720,7 +720,7 @@ namespace TalkerListener
         {
             // The tree, the instrument and the display belong to the form's thread, so this thread
             // only decides when to run: each pass runs on the form's thread through Invoke.
-            int nCommandType = 0;
+            int nNodeType = 0;
             m_parentForm.Invoke((MethodInvoker)delegate
             {
                 m_parentForm.SetPictureBoxLoopToActive();
@@ -730,7 +730,7 @@ namespace TalkerListener
 
                 // The node type is read once, before the loop, so the whole run treats the starting
                 // node as either a script or a single command.
-                nCommandType = CUtility.GetNodeType(GetSelectedNode());
+                nNodeType = CUtility.GetNodeType(GetSelectedNode());
             });
             int nLoopCount = 0;
             m_bLooping = true;
@@ -742,7 +742,7 @@ namespace TalkerListener
                     // One pass over a script: the header is swapped for its first child, then each
                     // child is sent in order. Every query reply is read, whatever the auto-query
                     // option.
-                    if (nCommandType == (int)NodeType.ScriptHeader)
+                    if (nNodeType == (int)NodeType.ScriptHeader)
                     {
                         string strScriptName = GetSelectedNode().Text;
 
@@ -978,7 +978,7 @@ namespace TalkerListener
             }
             else
             {
-                CTalkerListenerDefines.s_nErrorCode = 2;
+                CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E102;
                 selectedNode = null;
             }
 
@@ -1014,9 +1014,9 @@ namespace TalkerListener
             // level; after a single command it is inserted next at the top level; after a script
             // child it is inserted next inside that script; on a script header it is appended to
             // the script. Each path skips text that already exists at that level.
-            int nCommandType = CUtility.GetNodeType(selectedNode);
+            int nNodeType = CUtility.GetNodeType(selectedNode);
 
-            switch (nCommandType)
+            switch (nNodeType)
             {
                 case -1:
                     AddCommandToCommandHistory(strNewCommand);
@@ -1295,9 +1295,9 @@ namespace TalkerListener
         {     
             // A single command is sent once under the auto-query rule; a script header starts
             // RunScript, which goes on from the script to the end of the tree.
-            int nCommandType = CUtility.GetNodeType(GetSelectedNode());
+            int nNodeType = CUtility.GetNodeType(GetSelectedNode());
 
-            switch (nCommandType)
+            switch (nNodeType)
             {
                 case (int)NodeType.SingleCommand:
                 case (int)NodeType.CommandInScript:

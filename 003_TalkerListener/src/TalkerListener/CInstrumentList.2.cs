@@ -151,37 +151,37 @@ namespace TalkerListener
 					switch(nIntfTypeValue)		//Based on the type of interface assign the icon to be displayedd
 					{		
 						case (int)interFaceType.INTF_GPIB:
-							itemAdded.ImageIndex=1;//GPIB icon
+							itemAdded.ImageIndex=CTalkerListenerDefines.GPIB_ICON;
 							break;
 						case (int)interFaceType.INTF_ASRL:
-							itemAdded.ImageIndex=0;
+							itemAdded.ImageIndex=CTalkerListenerDefines.ASRL_ICON;
 							break;
 						case (int)interFaceType.INTF_TCPIP:
 							// TCPIP socket resources get their own icon, told apart by the
 							// interface type string.
 							if(strIntfType=="SOCKET")
 							{
-								itemAdded.ImageIndex=7;
+								itemAdded.ImageIndex=CTalkerListenerDefines.TCPIP_SOCKET_ICON;
 							}
 							else
 							{
-								itemAdded.ImageIndex=2;
+								itemAdded.ImageIndex=CTalkerListenerDefines.TCPIP_ICON;
 							}									
 							break;
 						case (int)interFaceType.INTF_USB:
-							itemAdded.ImageIndex=3;//USB icon
+							itemAdded.ImageIndex=CTalkerListenerDefines.USB_ICON;
 							break;
 						case (int)interFaceType.INTF_VXI:
-							itemAdded.ImageIndex=4;
+							itemAdded.ImageIndex=CTalkerListenerDefines.VXI_ICON;
 							break;
 						case (int)interFaceType.INTF_UNK:
-							itemAdded.ImageIndex=6;
+							itemAdded.ImageIndex=CTalkerListenerDefines.RED_ICON;
 							break;
 						case (int)interFaceType.INTF_TEKLINK:
-							itemAdded.ImageIndex=8;//Teklink icon
+							itemAdded.ImageIndex=CTalkerListenerDefines.TEKLINK_ICON;
 							break;
 						default:
-							itemAdded.ImageIndex=6;
+							itemAdded.ImageIndex=CTalkerListenerDefines.RED_ICON;
 							break;
 					}//End of Switch
 				}//End of for

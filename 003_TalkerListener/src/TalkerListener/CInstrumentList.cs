@@ -97,83 +97,83 @@ internal class CInstrumentList : System.Windows.Forms.ListView
 
         m_parentForm.SetTextBoxUpdateTime("Searching...");
 
-        short vi = 0;
-        string matches;
+        short nResourceCount = 0;
+        string strResList;
         string atRsrcName;
-        string ivi_atRsrcClass;
-        string atAlias;
-        string toParse;
+        string strRsrcClass;
+        string strUnaliasedName;
+        string strAliasName;
 
         int pInterface;
         int boardNum;
 
-        matches = "";
+        strResList = "";
         atRsrcName = "";
-        ivi_atRsrcClass = "";
-        atAlias = "";
-        toParse = "";
+        strRsrcClass = "";
+        strUnaliasedName = "";
+        strAliasName = "";
         pInterface = 0;
         boardNum = 0;
 
 
-        // vi receives the resource count and matches the names joined by semicolons; for example a
-        // count of 2 with the text "X;Y" yields rows X and Y.
-        matches = m_VisaRM.GetResList(ref vi);
+        // nResourceCount receives the resource count and strResList the names joined by
+        // semicolons; for example a count of 2 with the text "X;Y" yields rows X and Y.
+        strResList = m_VisaRM.GetResList(ref nResourceCount);
 
-        string[] pievents0 = matches.Split(';');
+        string[] strResourceNames = strResList.Split(';');
 
         // A negative count leaves the current rows untouched and skips the reselection and the
         // status-text reset.
-        if (vi >= 0)
+        if (nResourceCount >= 0)
         {
             if (this.Items.Count > 0)
             {
                 this.Items.Clear();
             }
 
-            // Only the first vi parts of the split are used, so anything after the last counted
-            // name is ignored.
-            for (int ctr = 0; ctr < vi; ctr++)
+            // Only the first nResourceCount parts of the split are used, so anything after the last
+            // counted name is ignored.
+            for (int ctr = 0; ctr < nResourceCount; ctr++)
             {
                 // Only pInterface is read from the parse; the other out values are overwritten on
                 // each pass and not shown.
-                m_VisaRM.RmParseRsrcEx(pievents0[ctr],
+                m_VisaRM.RmParseRsrcEx(strResourceNames[ctr],
                     ref pInterface,
                     ref boardNum,
-                    ref ivi_atRsrcClass,
-                    ref atAlias,
-                    ref toParse);
+                    ref strRsrcClass,
+                    ref strUnaliasedName,
+                    ref strAliasName);
 
-                atRsrcName = pievents0[ctr];
+                atRsrcName = strResourceNames[ctr];
                 ListViewItem itmX = this.Items.Add(atRsrcName);
 
-                // Serial, GPIB, TCPIP, USB, VXI and Tek-Link get icons 0 to 5; the unknown code
-                // and any unlisted value, including GPIB_VXI, fall to icon 6.
+                // Serial, GPIB, TCPIP, USB and VXI get their icons and Tek-Link the green one; the
+                // unknown code and any unlisted value, including GPIB_VXI, fall to the red icon.
                 switch (pInterface)
                 {
                     case (int)interFaceType.INTF_UNK: // Unknown or Bad Locator
-                        itmX.ImageIndex = 6;
+                        itmX.ImageIndex = CTalkerListenerDefines.RED_ICON;
                         break;
                     case (int)interFaceType.INTF_ASRL: //Serial Interface
-                        itmX.ImageIndex = 0;
+                        itmX.ImageIndex = CTalkerListenerDefines.ASRL_ICON;
                         break;
                     case (int)interFaceType.INTF_GPIB: // GPIB
-                        itmX.ImageIndex = 1;
+                        itmX.ImageIndex = CTalkerListenerDefines.GPIB_ICON;
                         break;
                     case (int)interFaceType.INTF_TCPIP: // TCPIP
-                        itmX.ImageIndex = 2;
+                        itmX.ImageIndex = CTalkerListenerDefines.TCPIP_ICON;
                         break;
                     case (int)interFaceType.INTF_USB: // USB
-                        itmX.ImageIndex = 3;
+                        itmX.ImageIndex = CTalkerListenerDefines.USB_ICON;
                         break;
                     case (int)interFaceType.INTF_VXI: // VXI
-                        itmX.ImageIndex = 4;
+                        itmX.ImageIndex = CTalkerListenerDefines.VXI_ICON;
                         break;
                     case (int)interFaceType.INTF_TEKLINK: // Tek-Link Interface
-                        itmX.ImageIndex = 5;
+                        itmX.ImageIndex = CTalkerListenerDefines.GREEN_ICON;
                         break;
                     default:
-                        itmX.ImageIndex = 6;
+                        itmX.ImageIndex = CTalkerListenerDefines.RED_ICON;
                         break;
                 }
 
@@ -211,11 +211,11 @@ internal class CInstrumentList : System.Windows.Forms.ListView
         strSelectedResource = "";
         bool bRetVal = false;
 
-        // Sets the shared error code to 1 when nothing is selected and 0 otherwise, then refreshes
-        // the parent's status display in both cases.
+        // Sets the shared error code to eErrorNoInstrumentOpen when nothing is selected and 0
+        // otherwise, then refreshes the parent's status display in both cases.
         if (this.SelectedIndices.Count == 0)
         {
-            CTalkerListenerDefines.s_nErrorCode = 1;
+            CTalkerListenerDefines.s_nErrorCode = (int) EErrorEnum.eErrorNoInstrumentOpen;
         }
         else
         {
@@ -353,7 +353,7 @@ internal class CInstrumentList : System.Windows.Forms.ListView
         m_parentForm.listViewCallMonitor.SetDateTime(CUtility.GetCurrentTime(true));
         m_parentForm.listViewCallMonitor.SetDuration(dblElapsedTime.ToString("0.0000") + "s");
         m_parentForm.listViewCallMonitor.SetSource("VISA");
-        // Success records the resource as open; failure logs error message 8 in red and clears the
+        // Success records the resource as open; failure logs error message E108 in red and clears the
         // name, so GetResourceName then returns false.
         if (bRetVal)
         {
@@ -363,7 +363,7 @@ internal class CInstrumentList : System.Windows.Forms.ListView
         }
         else
         {
-            m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage(8));
+            m_parentForm.listViewCallMonitor.SetCommandType(CTalkerListenerDefines.GetErrorMessage((int)CTalkerListenerDefines.ErrorCodes.E108));
             m_parentForm.listViewCallMonitor.SetColor(Color.Red);
             m_strResourceName = "";
         }

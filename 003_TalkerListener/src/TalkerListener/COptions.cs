@@ -588,7 +588,7 @@ namespace TalkerListener
 				}
 			}
 			// Return ENTER key as OK button
-			else if(keyData == ((Keys)Keys.Enter))
+			else if(keyData == Keys.Enter)
 			{
 				if (this.StoreValue())
 				{
@@ -597,7 +597,7 @@ namespace TalkerListener
 				}
 			}
 			// Return ESC key as Cancel button
-			else if(keyData == ((Keys)Keys.Escape))
+			else if(keyData == Keys.Escape)
 			{
 				this.DialogResult = DialogResult.Cancel;
 				Close();

@@ -79,7 +79,7 @@ namespace TalkerListener
 
         internal static int GetCommandType(string strCommand)
         {
-            int bCommandType = -1;
+            int nCommandType = -1;
             // Returns -1 for empty input, otherwise 1 if a '?' appears anywhere ("*IDN?" gives 1)
             // and 0 if none does.
             if (strCommand.Length != 0)
@@ -87,14 +87,14 @@ namespace TalkerListener
                 int iPosn = strCommand.IndexOf("?");
                 if (iPosn == -1)
                 {
-                    bCommandType = 0; //Command
+                    nCommandType = 0; //Command
                 }
                 else
                 {
-                    bCommandType = 1; //Query
+                    nCommandType = 1; //Query
                 }
             }
-            return bCommandType;
+            return nCommandType;
         }
 
         internal static int GetNodeType(TreeNode treeNode)

@@ -112,10 +112,10 @@ namespace TalkerListener
         internal CInstrument m_objInstrument;
 
 		/// <summary>
-		/// This starts at 2 so that a click raised without a mouse press, such as Enter calling
+		/// This starts at MOUSE_BUTTON_LEFT so that a click raised without a mouse press, such as Enter calling
 		/// pictureBoxWrite_Click, is treated as a left click.
 		/// </summary>
-		private int		m_nMouseButton = 2;
+		private int		m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
 
         private bool    m_bEnableCommandHistoryButtons = false;
         private bool    m_bEnableReadWriteQueryButtons = true;
@@ -1176,7 +1176,7 @@ namespace TalkerListener
 					{
 						// Error code 4 is shown for a file whose first line is not a script
 						// header. Nothing from that file is added.
-						CTalkerListenerDefines.s_nErrorCode = 4;
+						CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E104;
 						DisplayStatus();
 					}
 					sr.Close();
@@ -1267,7 +1267,7 @@ namespace TalkerListener
 			catch(Exception ex)
 			{
 				MessageBox.Show(ex.Message);
-				CTalkerListenerDefines.s_nErrorCode = 7;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E107;
 				DisplayStatus();
 			}
 			finally
@@ -1424,11 +1424,10 @@ namespace TalkerListener
 						{
 							IntPtr hwnd = AllProcesses[i].MainWindowHandle;
 
-							//SW_RESTORE = 9
 							//Make sure notepad window is not minimized
 							if(IsIconic(hwnd))
 							{
-								ShowWindowAsync(hwnd, 9);
+								ShowWindowAsync(hwnd, CTalkerListenerDefines.SW_RESTORE);
 							}
 
 							// This headline matches the header that Open Script parses, which is
@@ -1509,7 +1508,7 @@ namespace TalkerListener
 				{
 					// Marking the key as handled keeps the character out of the text box.
 					e.Handled = true;
-					CTalkerListenerDefines.s_nErrorCode = 3; //error code for InvalidHexString
+					CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E103;
 				}
 				DisplayStatus();
 			}
@@ -1538,14 +1537,14 @@ namespace TalkerListener
 				if(textBoxCommand.Text.Length != 0)
 				{
 					// Enter acts as a left click on Write, whichever button last pressed an image button.
-					m_nMouseButton = 2;
+					m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
 					pictureBoxWrite_Click(sender, e);
 				}
 			}
 		}
 		private void pictureBoxUpdate_Click(object sender, System.EventArgs e)
 		{
-			if(m_nMouseButton == 2)
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
 			{
 				this.Cursor = Cursors.WaitCursor;
 				string strName;
@@ -1556,7 +1555,7 @@ namespace TalkerListener
 		}
 		private void pictureBoxReset_Click(object sender, System.EventArgs e)
 		{
-			if(m_nMouseButton == 2)
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
 			{
 				this.Cursor = Cursors.WaitCursor;
 				listViewInstrumentList.ResetConnections();
@@ -1568,7 +1567,7 @@ namespace TalkerListener
 			this.Cursor = Cursors.WaitCursor;
 			if(m_bEnableReadWriteQueryButtons == false)
 			{
-				CTalkerListenerDefines.s_nErrorCode = 5;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E105;
 				DisplayStatus();
 				this.Cursor = Cursors.Default;
 				return;
@@ -1577,7 +1576,7 @@ namespace TalkerListener
 			CTalkerListenerDefines.s_nErrorCode = 0;
 			DisplayStatus();
 
-			if(m_nMouseButton == 2 )
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
 			{
 				// The command goes into the history before the length check.
 				treeViewCommandHistory.AddOrInsertCommand(textBoxCommand.Text);
@@ -1602,7 +1601,7 @@ namespace TalkerListener
 			this.Cursor = Cursors.WaitCursor;
 			if(m_bEnableReadWriteQueryButtons == false)
 			{
-				CTalkerListenerDefines.s_nErrorCode = 5;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E105;
 				DisplayStatus();
 				this.Cursor = Cursors.Default;
 				return;
@@ -1611,7 +1610,7 @@ namespace TalkerListener
 			CTalkerListenerDefines.s_nErrorCode = 0;
 			DisplayStatus();
 
-			if(m_nMouseButton == 2 )
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
 			{
 				treeViewCommandHistory.Read();
 			}
@@ -1622,7 +1621,7 @@ namespace TalkerListener
 			this.Cursor = Cursors.WaitCursor;
 			if(m_bEnableReadWriteQueryButtons == false)
 			{
-				CTalkerListenerDefines.s_nErrorCode = 5;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E105;
 				DisplayStatus();
 				this.Cursor = Cursors.Default;
 				return;
@@ -1630,7 +1629,7 @@ namespace TalkerListener
 			//Turn off the errorcode as soon as query button is clicked
 			CTalkerListenerDefines.s_nErrorCode = 0;
 			DisplayStatus();
-			if(m_nMouseButton == 2 )
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
 			{
 				// Query is a Write followed by a Read. Each call checks the enable flag and clears
 				// the error code again.
@@ -1649,11 +1648,11 @@ namespace TalkerListener
 		private void pictureBoxRun_Click(object sender, System.EventArgs e)
 		{
 			this.Cursor = Cursors.WaitCursor;
-			if(m_nMouseButton == 2 )
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
 			{
 				if(m_bEnableCommandHistoryButtons == false)
 				{
-					CTalkerListenerDefines.s_nErrorCode = 6;
+					CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E106;
 					DisplayStatus();
 					this.Cursor = Cursors.Default;
 					return;
@@ -1669,11 +1668,11 @@ namespace TalkerListener
 		private void pictureBoxSingleStep_Click(object sender, System.EventArgs e)
 		{
 			this.Cursor = Cursors.WaitCursor;
-			if(m_nMouseButton == 2 )
+			if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
 			{
 				if(m_bEnableCommandHistoryButtons == false)
 				{
-					CTalkerListenerDefines.s_nErrorCode = 6;
+					CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E106;
 					DisplayStatus();
 					this.Cursor = Cursors.Default;
 					return;
@@ -1692,11 +1691,11 @@ namespace TalkerListener
 			// selected.
 			if(0 < listViewInstrumentList.SelectedItems.Count)
 			{
-				if(m_nMouseButton == 2)
+				if(m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
 				{
 					if(m_bEnableCommandHistoryButtons == false)
 					{
-						CTalkerListenerDefines.s_nErrorCode = 6;
+						CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E106;
 						DisplayStatus();
 						return;
 					}
@@ -1708,7 +1707,7 @@ namespace TalkerListener
 			}
 			else
 			{
-				CTalkerListenerDefines.s_nErrorCode = 1;
+				CTalkerListenerDefines.s_nErrorCode = (int)CTalkerListenerDefines.ErrorCodes.E101;
 				DisplayStatus();
 			}
 		}
@@ -1722,7 +1721,7 @@ namespace TalkerListener
             {
                 // Only a left press swaps the button image. For Update, images 3 and 2 are the
                 // pressed and idle faces, while the other buttons use 1 and 0.
-                pictureBoxUpdate.Image = imageListForButtons.Images[3];
+                pictureBoxUpdate.Image = imageListForButtons.Images[CTalkerListenerDefines.UPDATE_BUTTON_DOWN];
             }
 		}
 		private void pictureBoxUpdate_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1730,7 +1729,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxUpdate.Image = imageListForButtons.Images[2];
+                pictureBoxUpdate.Image = imageListForButtons.Images[CTalkerListenerDefines.UPDATE_BUTTON_UP];
             }
 		}
 		
@@ -1739,7 +1738,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxReset.Image = imageListForButtons.Images[1];
+                pictureBoxReset.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1748,7 +1747,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxReset.Image = imageListForButtons.Images[0];
+                pictureBoxReset.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		private void pictureBoxWrite_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1756,7 +1755,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxWrite.Image = imageListForButtons.Images[1];
+                pictureBoxWrite.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 
 		}
@@ -1765,7 +1764,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxWrite.Image = imageListForButtons.Images[0];
+                pictureBoxWrite.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		
@@ -1774,7 +1773,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxRead.Image = imageListForButtons.Images[1];
+                pictureBoxRead.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1783,7 +1782,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxRead.Image = imageListForButtons.Images[0];
+                pictureBoxRead.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		
@@ -1792,7 +1791,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxQuery.Image = imageListForButtons.Images[1];
+                pictureBoxQuery.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1801,7 +1800,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxQuery.Image = imageListForButtons.Images[0];
+                pictureBoxQuery.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		
@@ -1810,7 +1809,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxRun.Image = imageListForButtons.Images[1];
+                pictureBoxRun.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1819,7 +1818,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxRun.Image = imageListForButtons.Images[0];
+                pictureBoxRun.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		
@@ -1828,7 +1827,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxSingleStep.Image = imageListForButtons.Images[1];
+                pictureBoxSingleStep.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1837,7 +1836,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxSingleStep.Image = imageListForButtons.Images[0];
+                pictureBoxSingleStep.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		
@@ -1846,7 +1845,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxLoop.Image = imageListForButtons.Images[1];
+                pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
             }
 		}
 		
@@ -1855,7 +1854,7 @@ namespace TalkerListener
 			DetermineMouseClick(e);
             if( e.Button == MouseButtons.Left )
             {
-                pictureBoxLoop.Image = imageListForButtons.Images[0];
+                pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
             }
 		}
 		#endregion
@@ -1937,15 +1936,15 @@ namespace TalkerListener
 
 		public void SetPictureBoxLoopToActive()
 		{
-			// Image 4 marks Loop as running. SetPictureBoxLoopToIdle puts image 0 back.
-			pictureBoxLoop.Image = imageListForButtons.Images[4];
+			// LOOP_BUTTON marks Loop as running. SetPictureBoxLoopToIdle puts RWQ_BUTTON_UP back.
+			pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.LOOP_BUTTON];
 		}
 		public void SetPictureBoxLoopToIdle()
 		{
-			// The image list is checked for emptiness before index 0 is read.
+			// The image list is checked for emptiness before RWQ_BUTTON_UP is read.
 			if(imageListForButtons.Images.Empty == false)
 			{
-				pictureBoxLoop.Image = imageListForButtons.Images[0];
+				pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
 			}
 		}
 		public bool GetDisplayAs()
@@ -2095,15 +2094,15 @@ namespace TalkerListener
 		{
 			if(e.Button == MouseButtons.Left)
 			{
-				m_nMouseButton = 2;
+				m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
 			}
 			else if(e.Button == MouseButtons.Middle)
 			{
-				m_nMouseButton = 1;
+				m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_MIDDLE;
 			}
 			else if(e.Button == MouseButtons.Right)
 			{
-				m_nMouseButton = 0;
+				m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_RIGHT;
 			}
 		}
 
@@ -2137,13 +2136,13 @@ namespace TalkerListener
 			Image image;
 			if(CTalkerListenerDefines.s_nErrorCode == 0)
 			{
-				// Image 5 is the no-error icon and image 6 the error icon. Both come from
+				// GREEN_ICON is the no-error icon and RED_ICON the error icon. Both come from
 				// imageListResource, the list also used as the instrument list's small images.
-				image = imageListResource.Images[5];
+				image = imageListResource.Images[CTalkerListenerDefines.GREEN_ICON];
 			}
 			else
 			{
-				image = imageListResource.Images[6];
+				image = imageListResource.Images[CTalkerListenerDefines.RED_ICON];
 			}
 			sbdevent.Graphics.DrawImage(image, rcClient);
 

@@ -49,11 +49,11 @@ namespace TalkerListener
       private bool m_bASCIIOnly = true;
 
       /// <summary>
-      /// Last mouse button seen on an image button, set by DetermineMouseClick: 2 for left, 1 for
-      /// middle, 0 for right. Click handlers act only on 2, and starting at 2 lets Enter in the
-      /// command box write before any image button has been pressed.
+      /// Last mouse button seen on an image button, set by DetermineMouseClick to one of the
+      /// MOUSE_BUTTON values. Click handlers act only on MOUSE_BUTTON_LEFT, and starting at it lets
+      /// Enter in the command box write before any image button has been pressed.
       /// </summary>
-      private int m_nMouseButton = 2;
+      private int m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
       /// <summary>
       /// Gate checked first by Write, Read and Query. textBoxCommand_KeyUp turns it off while the
       /// command box is empty and on when it holds text.
@@ -1520,7 +1520,6 @@ namespace TalkerListener
             // Notepad's main window exists once it waits for input.
             NotepadProcess.WaitForInputIdle();
             int nProcessId = NotepadProcess.Id;
-            string strProcName = Process.GetCurrentProcess().ProcessName;
             Process[] Processes = Process.GetProcesses();
             if ( Processes.Length > 0 )
             {
@@ -1533,7 +1532,7 @@ namespace TalkerListener
                      // SetForegroundWindow is called on it.
                      if ( IsIconic( ip ) == true )
                      {
-                        ShowWindowAsync( ip, 9 );
+                        ShowWindowAsync( ip, CTalkerListenerDefines.SW_RESTORE );
                      }                  
                      // The header's colon is where menuItemOpen_Click later splits off the script
                      // name. The counter advances once for each header typed.
@@ -1653,7 +1652,7 @@ namespace TalkerListener
          {
             // Enter acts as a left click on Write, so it passes through the same gate in
             // pictureBoxWrite_Click, whichever button last pressed an image button.
-            m_nMouseButton = 2;
+            m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
             pictureBoxWrite_Click( sender, e );
          }
       }
@@ -1663,7 +1662,7 @@ namespace TalkerListener
       /// </summary>
       private void pictureBoxUpdate_Click(object sender, System.EventArgs e)
       {
-         if (m_nMouseButton == 2)
+         if (m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
          {
             // go into the wait cursor state
             this.Cursor = Cursors.WaitCursor;
@@ -1683,7 +1682,7 @@ namespace TalkerListener
       /// </summary>
       private void pictureBoxReset_Click(object sender, System.EventArgs e)
       {
-         if (m_nMouseButton == 2)
+         if (m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
          {
             // go into the wait cursor state
             this.Cursor = Cursors.WaitCursor;
@@ -1710,7 +1709,7 @@ namespace TalkerListener
          }
          CTalkerListenerDefines.s_nErrorCode = 0;
          DisplayStatus();
-         if (m_nMouseButton != 2)
+         if (m_nMouseButton != CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
          {
             this.Cursor = Cursors.Default;
             return;
@@ -1750,7 +1749,7 @@ namespace TalkerListener
          
          CTalkerListenerDefines.s_nErrorCode = 0;
          DisplayStatus();
-         if ( m_nMouseButton == 2 )
+         if ( m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
          {
             treeViewCommandHistory.Read();
          }
@@ -1773,7 +1772,7 @@ namespace TalkerListener
          }
          CTalkerListenerDefines.s_nErrorCode = 0;
          DisplayStatus();
-         if ( m_nMouseButton != 2 )
+         if ( m_nMouseButton != CTalkerListenerDefines.MOUSE_BUTTON_LEFT )
          {
             this.Cursor = Cursors.Default;
             return;
@@ -1792,7 +1791,7 @@ namespace TalkerListener
       private void pictureBoxRun_Click(object sender, System.EventArgs e)
       {
          this.Cursor = Cursors.WaitCursor;
-         if (m_nMouseButton == 2)
+         if (m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
          {
             // first check flags if command buttons are enabled
             if (m_bEnableCommandHistoryButtons == false )
@@ -1816,7 +1815,7 @@ namespace TalkerListener
       private void pictureBoxSingleStep_Click(object sender, System.EventArgs e)
       {
          this.Cursor = Cursors.WaitCursor;
-         if (m_nMouseButton == 2)
+         if (m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
          {
             // first check flags if command buttons are enabled
             if (m_bEnableCommandHistoryButtons == false )
@@ -1841,7 +1840,7 @@ namespace TalkerListener
       {
          if (listViewInstrumentList.SelectedItems.Count > 0)
          {
-            if (m_nMouseButton == 2)
+            if (m_nMouseButton == CTalkerListenerDefines.MOUSE_BUTTON_LEFT)
             {
                // first check flags if command buttons are enabled
                if (m_bEnableCommandHistoryButtons == false )
@@ -1873,7 +1872,7 @@ namespace TalkerListener
          DetermineMouseClick( e );	
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxUpdate.Image = imageListForButtons.Images[3];
+            pictureBoxUpdate.Image = imageListForButtons.Images[CTalkerListenerDefines.UPDATE_BUTTON_DOWN];
          }
       }
       private void pictureBoxUpdate_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1881,7 +1880,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxUpdate.Image = imageListForButtons.Images[2];
+            pictureBoxUpdate.Image = imageListForButtons.Images[CTalkerListenerDefines.UPDATE_BUTTON_UP];
          }
       }
       private void pictureBoxReset_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1889,7 +1888,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxReset.Image = imageListForButtons.Images[1];
+            pictureBoxReset.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxReset_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1897,7 +1896,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxReset.Image = imageListForButtons.Images[0];
+            pictureBoxReset.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxWrite_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1905,7 +1904,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxWrite.Image = imageListForButtons.Images[1];
+            pictureBoxWrite.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxWrite_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1913,7 +1912,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxWrite.Image = imageListForButtons.Images[0];
+            pictureBoxWrite.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxRead_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1921,7 +1920,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxRead.Image = imageListForButtons.Images[1];
+            pictureBoxRead.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxRead_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1929,7 +1928,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxRead.Image = imageListForButtons.Images[0];
+            pictureBoxRead.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxQuery_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1937,7 +1936,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxQuery.Image = imageListForButtons.Images[1];
+            pictureBoxQuery.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxQuery_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1945,7 +1944,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxQuery.Image = imageListForButtons.Images[0];
+            pictureBoxQuery.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxRun_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1953,7 +1952,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxRun.Image = imageListForButtons.Images[1];
+            pictureBoxRun.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxRun_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1961,7 +1960,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxRun.Image = imageListForButtons.Images[0];
+            pictureBoxRun.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxSingleStep_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1969,7 +1968,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxSingleStep.Image = imageListForButtons.Images[1];
+            pictureBoxSingleStep.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxSingleStep_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1977,7 +1976,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxSingleStep.Image = imageListForButtons.Images[0];
+            pictureBoxSingleStep.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       private void pictureBoxLoop_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1985,7 +1984,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxLoop.Image = imageListForButtons.Images[1];
+            pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_DOWN];
          }
       }
       private void pictureBoxLoop_MouseUp(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -1993,7 +1992,7 @@ namespace TalkerListener
          DetermineMouseClick( e );
          if (e.Button == MouseButtons.Left)
          {
-            pictureBoxLoop.Image = imageListForButtons.Images[0];
+            pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
          }
       }
       /// <summary>
@@ -2069,16 +2068,16 @@ namespace TalkerListener
          }
       }
       /// <summary>
-      /// Image 4 marks Loop as active. SetPictureBoxLoopToIdle puts back image 0, the same image
+      /// LOOP_BUTTON marks Loop as active. SetPictureBoxLoopToIdle puts back RWQ_BUTTON_UP, the image
       /// that MouseUp uses.
       /// </summary>
       public void SetPictureBoxLoopToActive() 
       {
-         pictureBoxLoop.Image = imageListForButtons.Images[4];
+         pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.LOOP_BUTTON];
       }
       public void SetPictureBoxLoopToIdle() 
       {
-         pictureBoxLoop.Image = imageListForButtons.Images[0];
+         pictureBoxLoop.Image = imageListForButtons.Images[CTalkerListenerDefines.RWQ_BUTTON_UP];
       }
       /// <summary>
       /// True means ASCII only; false means Hex and ASCII.
@@ -2247,15 +2246,15 @@ namespace TalkerListener
       {
          if (e.Button == MouseButtons.Left)
          {
-            m_nMouseButton = 2;
+            m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_LEFT;
          }
          else if (e.Button == MouseButtons.Middle)
          {
-            m_nMouseButton = 1;
+            m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_MIDDLE;
          }
          else if (e.Button == MouseButtons.Right)
          {
-            m_nMouseButton = 0;
+            m_nMouseButton = CTalkerListenerDefines.MOUSE_BUTTON_RIGHT;
          }
       }
       private void menuItemTools_Popup(object sender, System.EventArgs e)
