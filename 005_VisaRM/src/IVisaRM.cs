@@ -42,36 +42,36 @@ namespace VisaRM
         void SendCommand([MarshalAs(UnmanagedType.BStr)] string command);
         [DispId(15)]
         void CallMonitorCapture(int bCapture);
-        [DispId(0x10)]
+        [DispId(16)]
         bool GetCallMonitorCaptureState();
-        [DispId(0x11)]
+        [DispId(17)]
         int GetResourceProperty([MarshalAs(UnmanagedType.BStr)] string ResourceName, VISA_RESOURCE_PROPERTY property, [MarshalAs(UnmanagedType.BStr)] ref string value);
-        [DispId(0x12)]
+        [DispId(18)]
         int HostSearch([MarshalAs(UnmanagedType.BStr)] string hostName);
-        [DispId(0x13)]
+        [DispId(19)]
         int InitiateSerialSearch();
         [DispId(20)]
         int DetectSerialPortSetting([MarshalAs(UnmanagedType.BStr)] string ResourceName);
-        [DispId(0x15)]
+        [DispId(21)]
         void AbortSerialSettingDetection();
-        [DispId(0x16)]
+        [DispId(22)]
         int ForceUnlock([MarshalAs(UnmanagedType.BStr)] string ResourceName);
-        [DispId(0x17)]
+        [DispId(23)]
         bool IsRmUpdateActive();
-        [DispId(0x18)]
+        [DispId(24)]
         int SetAlias([MarshalAs(UnmanagedType.BStr)] string ResourceName, [MarshalAs(UnmanagedType.BStr)] string alias);
-        [DispId(0x19)]
+        [DispId(25)]
         int RMGetTeklinkOnlineStatus();
-        [DispId(0x1a)]
+        [DispId(26)]
         void RMSetTeklinkOnlineStatus(int Status);
         [return: MarshalAs(UnmanagedType.BStr)]
-        [DispId(0x1b)]
+        [DispId(27)]
         string RmGetTeklinkVersion([MarshalAs(UnmanagedType.BStr)] string ipaddress);
         [return: MarshalAs(UnmanagedType.BStr)]
-        [DispId(0x1c)]
+        [DispId(28)]
         string GetTekVISAVersion();
         [return: MarshalAs(UnmanagedType.BStr)]
-        [DispId(0x1d)]
+        [DispId(29)]
         string GetHiddenResList(ref short count);
     }
 }

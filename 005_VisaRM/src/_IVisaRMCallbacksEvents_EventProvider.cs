@@ -29,8 +29,7 @@ namespace VisaRM
             IConnectionPoint connectionPoint = null;
 
             // This identifies the outgoing callback interface whose connection point is looked up.
-            // The bytes must stay exactly as they are.
-            Guid g = new Guid(new Byte[] { 234, 224, 182, 216, 7, 173, 49, 69, 167, 164, 35, 189, 219, 199, 220, 157 });
+            Guid g = new Guid("D8B6E0EA-AD07-4531-A7A4-23BDDBC7DC9D");
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out connectionPoint);
             m_ConnectionPoint = connectionPoint;
             // Init only runs when m_ConnectionPoint is null. That happens on first use and after
