@@ -23,7 +23,7 @@ namespace VISA64Interop
         /// This delegate is handed to native code as a callback. It must keep pointing at
         /// EventsHandler for as long as any handler installed through it is still active.
         /// </summary>
-        private VISA64InteropLibrary.EventHandlerProcs MainEventHandlerProc;
+        private EventHandlerProcs MainEventHandlerProc;
         private bool m_EventReceived;
         private uint m_vi;
         private uint m_EventType;
@@ -93,8 +93,7 @@ namespace VISA64Interop
         /// </summary>
         public int OpenDefaultRM(out uint Session)
         {
-            int status = VISA64InteropLibrary.viOpenDefaultRM(out Session);
-            return status;
+            return viOpenDefaultRM(out Session);
         }
 
         [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -106,8 +105,7 @@ namespace VISA64Interop
         /// </summary>
         public int Open(uint RMSession, string Resource, uint AccessMode, uint Timeout, out uint Session)
         {
-            int status = VISA64InteropLibrary.viOpen(RMSession, Resource, AccessMode, Timeout, out Session);
-            return status;
+            return viOpen(RMSession, Resource, AccessMode, Timeout, out Session);
         }
 
         [DllImport("visa32.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -119,8 +117,7 @@ namespace VISA64Interop
         /// </summary>
         public int Write(uint Session, string InputBuffer, uint Count, out uint ReturnCount)
         {
-            int status = VISA64InteropLibrary.viWrite(Session, InputBuffer, Count, out ReturnCount);
-            return status;
+            return viWrite(Session, InputBuffer, Count, out ReturnCount);
         }
 
         [DllImport("VISA32.Dll", CallingConvention = CallingConvention.Cdecl)]
@@ -142,7 +139,7 @@ namespace VISA64Interop
                 // writes into it. The pin ends when the block exits.
                 fixed (Byte* outData = data)
                 {
-                    status = VISA64InteropLibrary.viRead(Session, outData, Count, out readCount);
+                    status = viRead(Session, outData, Count, out readCount);
                 }
 
                 // Only the readCount bytes actually received are used. Each byte becomes the char
@@ -150,8 +147,7 @@ namespace VISA64Interop
                 // replaced.
                 for (int i = 0; i < readCount; i++)
                 {
-                    char x = (char)data[i];
-                    output.Append(x);
+                    output.Append((char)data[i]);
                 }
             }
             catch { }
@@ -172,7 +168,7 @@ namespace VISA64Interop
         /// </summary>
         public int Close(uint Session)
         {
-            int status = VISA64InteropLibrary.viClose(Session);
+            int status = viClose(Session);
             foreach (uint jobId in new List<uint>(m_PendingSessions.Keys))
             {
                 if (m_PendingSessions[jobId] == Session)
@@ -211,43 +207,38 @@ namespace VISA64Interop
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viSetAttribute(uint Session, uint AttributeName, uint AttrributeState);
+        private static extern int viSetAttribute(uint Session, uint AttributeName, uint AttributeState);
         public int SetAttribute(uint Session, uint AttributeName, uint AttributeState)
         {
-            int status = VISA64InteropLibrary.viSetAttribute(Session, AttributeName, AttributeState);
-            return status;
+            return viSetAttribute(Session, AttributeName, AttributeState);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viGetAttribute(uint Session, uint AttributeName, out uint AttrState);
         public int GetAttribute(uint Session, uint AttributeName, out uint pAttributeState)
         {
-            int status = VISA64InteropLibrary.viGetAttribute(Session, AttributeName, out pAttributeState);
-            return status;
+            return viGetAttribute(Session, AttributeName, out pAttributeState);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viLock(uint Session, uint AccessMode, uint Timeout, string KeyID, string AccessKeyID);
         public int VisaLock(uint Session, uint AccessMode, uint Timeout, string KeyID, string AccessKeyID)
         {
-            int status = VISA64InteropLibrary.viLock(Session, AccessMode, Timeout, KeyID, null);
-            return status;
+            return viLock(Session, AccessMode, Timeout, KeyID, null);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viUnlock(uint Session);
         public int VisaUnlock(uint Session)
         {
-            int status = VISA64InteropLibrary.viUnlock(Session);
-            return status;
+            return viUnlock(Session);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viUsbControlOut(uint vi, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, string buf);
         public int UsbControlOut(uint Session, short bmRequestType, short bRequest, ushort wValue, ushort wIndex, ushort wLength, string InputBuffer)
         {
-            int status = VISA64InteropLibrary.viUsbControlOut(Session, bmRequestType, bRequest, wValue, wIndex, wLength, InputBuffer);
-            return status;
+            return viUsbControlOut(Session, bmRequestType, bRequest, wValue, wIndex, wLength, InputBuffer);
         }
 
         [DllImport("VISA32.Dll")]
@@ -266,7 +257,7 @@ namespace VISA64Interop
                 {
                     fixed (Byte* outData = data)
                     {
-                        status = VISA64InteropLibrary.viUsbControlIn(Session, bmRequestType, bRequest, wValue, wIndex, wLength, outData, out cnt);
+                        status = viUsbControlIn(Session, bmRequestType, bRequest, wValue, wIndex, wLength, outData, out cnt);
                     }
                 }
                 catch { }
@@ -280,19 +271,17 @@ namespace VISA64Interop
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viAssertTrigger(uint Session, int Prototcol);
-        public int AssertTrigger(uint Session, int Prototcoln)
+        private static extern int viAssertTrigger(uint Session, int Protocol);
+        public int AssertTrigger(uint Session, int Protocol)
         {
-            int status = VISA64InteropLibrary.viAssertTrigger(Session, Prototcoln);
-            return status;
+            return viAssertTrigger(Session, Protocol);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viClear(uint Session);
         public int Clear(uint Session)
         {
-            int status = VISA64InteropLibrary.viClear(Session);
-            return status;
+            return viClear(Session);
         }
 
         [DllImport("VISA32.Dll", CharSet = CharSet.Ansi)]
@@ -307,7 +296,7 @@ namespace VISA64Interop
             // The marshaler gives the native call a buffer sized from this builder's capacity: the
             // 256 chars of VISA's descriptor buffer. It may grow to at most 1024.
             StringBuilder output = new StringBuilder(256, 1024);
-            status = VISA64InteropLibrary.viFindRsrc(RMSession, FindString, out Session, out ReturnCount, output);
+            status = viFindRsrc(RMSession, FindString, out Session, out ReturnCount, output);
             // Any nonzero status gives an empty OutputBuffer. That includes positive VISA
             // completion codes, which are not errors. Session and ReturnCount still come back from
             // the native call.
@@ -331,7 +320,7 @@ namespace VISA64Interop
         {
             int status;
             StringBuilder output = new StringBuilder(256, 1024);
-            status = VISA64InteropLibrary.viFindNext(Session, output);
+            status = viFindNext(Session, output);
             if (status == 0)
             {
                 Resource = output.ToString();
@@ -348,9 +337,7 @@ namespace VISA64Interop
         private static extern int viParseRsrc(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum);
         public int ParseRsrc(uint rmSesn, string rsrcName, out ushort intfType, out ushort intfNum)
         {
-            int status;
-            status = VISA64InteropLibrary.viParseRsrc(rmSesn, rsrcName, out intfType, out intfNum);
-            return status;
+            return viParseRsrc(rmSesn, rsrcName, out intfType, out intfNum);
         }
 
         [DllImport("VISA32.Dll")]
@@ -362,7 +349,7 @@ namespace VISA64Interop
             StringBuilder _rsrcClass = new StringBuilder(256, 1024);
             StringBuilder _expandedUnaliasedName = new StringBuilder(256, 1024);
             StringBuilder _aliasIfExists = new StringBuilder(256, 1024);
-            status = VISA64InteropLibrary.viParseRsrcEx(rmSesn, rsrcName, out intfType, out intfNum, _rsrcClass, _expandedUnaliasedName, _aliasIfExists);
+            status = viParseRsrcEx(rmSesn, rsrcName, out intfType, out intfNum, _rsrcClass, _expandedUnaliasedName, _aliasIfExists);
             // The three strings are filled only on status 0. Otherwise all three are "", while
             // intfType and intfNum keep whatever the native call wrote.
             if (status == 0)
@@ -387,7 +374,7 @@ namespace VISA64Interop
             Byte[] data = new Byte[256];
             fixed (Byte* outData = data)
             {
-                status = VISA64InteropLibrary.viStatusDesc(Session, Status, outData);
+                status = viStatusDesc(Session, Status, outData);
             }
             int length = Array.IndexOf(data, (byte)0);
             outBuf = Encoding.ASCII.GetString(data, 0, length < 0 ? data.Length : length);
@@ -399,7 +386,7 @@ namespace VISA64Interop
         public int Terminate(uint Session, ushort degree, uint jobId)
         {
             int status;
-            status = VISA64InteropLibrary.viTerminate(Session, degree, jobId);
+            status = viTerminate(Session, degree, jobId);
             EndJob(jobId);
             return status;
         }
@@ -409,28 +396,22 @@ namespace VISA64Interop
         private static extern int viEnableEvent(uint Session, uint eventType, ushort mechanism, uint context);
         public int EnableEvent(uint Session, uint eventType, ushort mechanism, uint context)
         {
-            int status;
             // The native call always receives 0 as its context, whatever value the caller passes.
-            status = VISA64InteropLibrary.viEnableEvent(Session, eventType, mechanism, 0);
-            return status;
+            return viEnableEvent(Session, eventType, mechanism, 0);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viDisableEvent(uint Session, uint eventType, ushort mechanism);
         public int DisableEvent(uint Session, uint eventType, ushort mechanism)
         {
-            int status;
-            status = VISA64InteropLibrary.viDisableEvent(Session, eventType, mechanism);
-            return status;
+            return viDisableEvent(Session, eventType, mechanism);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viDiscardEvents(uint Session, uint eventType, ushort mechanism);
         public int DiscardEvents(uint Session, uint eventType, ushort mechanism)
         {
-            int status;
-            status = VISA64InteropLibrary.viDiscardEvents(Session, eventType, mechanism);
-            return status;
+            return viDiscardEvents(Session, eventType, mechanism);
         }
 
         [DllImport("VISA32.Dll")]
@@ -441,37 +422,31 @@ namespace VISA64Interop
         /// </summary>
         public int WaitOnEvent(uint Session, uint eventType, uint timeout, out uint outEventType, out uint outContext)
         {
-            int status;
-            status = VISA64InteropLibrary.viWaitOnEvent(Session, eventType, timeout, out outEventType, out outContext);
-            return status;
+            return viWaitOnEvent(Session, eventType, timeout, out outEventType, out outContext);
         }
 
         private delegate int EventHandlerProcs(uint vi, uint EventType, uint Context, uint UserHandle);
 
         [DllImport("VISA32.Dll")]
-        private static extern int viInstallHandler(uint Session, uint EventType, VISA64InteropLibrary.EventHandlerProcs SrqReceived, uint UserHandle);
+        private static extern int viInstallHandler(uint Session, uint EventType, EventHandlerProcs SrqReceived, uint UserHandle);
         /// <summary>
         /// Registers this component's event recorder for EventType on the session. UserHandle comes
         /// back unchanged in the recorded event.
         /// </summary>
         public int InstallHandler(uint Session, uint EventType, IntPtr SrqReceived, uint UserHandle)
         {
-            int status = 0;
             // The native library is always given this instance's MainEventHandlerProc, so events
             // are reported through EventsHandler and read back with GetEventReceived.
-            status = VISA64InteropLibrary.viInstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
-            return status;
+            return viInstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
         }
 
         [DllImport("VISA32.Dll")]
-        private static extern int viUninstallHandler(uint session, uint EventType, VISA64InteropLibrary.EventHandlerProcs SrqReceived, uint UserHandle);
+        private static extern int viUninstallHandler(uint session, uint EventType, EventHandlerProcs SrqReceived, uint UserHandle);
         public int UnInstallHandler(uint Session, uint EventType, IntPtr Handler, uint UserHandle)
         {
-            int status = 0;
             // The same delegate object that was installed is passed here, so the native library
             // can match it to the registered handler.
-            status = VISA64InteropLibrary.viUninstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
-            return status;
+            return viUninstallHandler(Session, EventType, this.MainEventHandlerProc, UserHandle);
         }
         #endregion
 
@@ -493,7 +468,7 @@ namespace VISA64Interop
             {
                 // Count tells the native call the buffer size, so it must not exceed the buffer's
                 // length. Here both are always equal.
-                status = VISA64InteropLibrary.viReadAsync(Session, (byte*)buffer.ToPointer(), Count, out jid);
+                status = viReadAsync(Session, (byte*)buffer.ToPointer(), Count, out jid);
                 Marshal.Copy(buffer, data, 0, (int)Count);
             }
             catch { }
@@ -508,10 +483,8 @@ namespace VISA64Interop
         private static extern int viReadToFile(uint Session, string fileName, uint Count, out uint retCnt);
         public int ReadToFile(uint Session, string fileName, uint Count, out uint retCnt)
         {
-            int status = 0;
             // The file is written by the native library, and fileName is passed as given.
-            status = VISA64InteropLibrary.viReadToFile(Session, fileName, Count, out retCnt);
-            return status;
+            return viReadToFile(Session, fileName, Count, out retCnt);
         }
 
         [DllImport("VISA32.Dll")]
@@ -523,7 +496,7 @@ namespace VISA64Interop
         {
             int status = 0;
             IntPtr buffer = Marshal.StringToHGlobalAnsi(InputBuffer);
-            status = VISA64InteropLibrary.viWriteAsync(Session, buffer, Count, out jobId);
+            status = viWriteAsync(Session, buffer, Count, out jobId);
             KeepWhilePending(status, Session, jobId, buffer);
             return status;
         }
@@ -532,9 +505,7 @@ namespace VISA64Interop
         public static extern int viWriteFromFile(uint Session, string fileName, uint Count, out uint retCnt);
         public int WriteFromFile(uint Session, string fileName, uint Count, out uint retCnt)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viWriteFromFile(Session, fileName, Count, out retCnt);
-            return status;
+            return viWriteFromFile(Session, fileName, Count, out retCnt);
         }
         #endregion
 
@@ -544,9 +515,7 @@ namespace VISA64Interop
         public int ReadSTB(uint Session, out ushort Status)
         {
             // Status carries the device's status byte in its low eight bits.
-            int status = 0;
-            status = VISA64InteropLibrary.viReadSTB(Session, out Status);
-            return status;
+            return viReadSTB(Session, out Status);
         }
         #endregion
 
@@ -554,9 +523,7 @@ namespace VISA64Interop
         private static extern int viFlush(uint Session, ushort mask);
         public int Flush(uint Session, ushort mask)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viFlush(Session, mask);
-            return status;
+            return viFlush(Session, mask);
         }
 
         #region Low-Level I/O Functions
@@ -564,129 +531,101 @@ namespace VISA64Interop
         private static extern int viIn8(uint Session, ushort space, uint offset, out byte val8);
         public int In8(uint Session, ushort space, uint offset, out byte val8)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viIn8(Session, space, offset, out val8);
-            return status;
+            return viIn8(Session, space, offset, out val8);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viOut8(uint Session, ushort space, uint offset, byte val8);
         public int Out8(uint Session, ushort space, uint offset, byte val8)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viOut8(Session, space, offset, val8);
-            return status;
+            return viOut8(Session, space, offset, val8);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viIn16(uint Session, ushort space, uint offset, out ushort val16);
         public int In16(uint Session, ushort space, uint offset, out ushort val16)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viIn16(Session, space, offset, out val16);
-            return status;
+            return viIn16(Session, space, offset, out val16);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viOut16(uint Session, ushort space, uint offset, ushort val16);
         public int Out16(uint Session, ushort space, uint offset, ushort val16)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viOut16(Session, space, offset, val16);
-            return status;
+            return viOut16(Session, space, offset, val16);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viIn32(uint Session, ushort space, uint offset, out uint val32);
         public int In32(uint Session, ushort space, uint offset, out uint val32)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viIn32(Session, space, offset, out val32);
-            return status;
+            return viIn32(Session, space, offset, out val32);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viOut32(uint Session, ushort space, uint offset, uint val32);
         public int Out32(uint Session, ushort space, uint offset, uint val32)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viOut32(Session, space, offset, val32);
-            return status;
+            return viOut32(Session, space, offset, val32);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveIn8(uint Session, ushort space, uint offset, uint length, [Out] byte[] buf8);
         public int MoveIn8(uint Session, ushort space, uint offset, uint length, out byte[] buf8)
         {
-            int status = 0;
             buf8 = new byte[length];
-            status = VISA64InteropLibrary.viMoveIn8(Session, space, offset, length, buf8);
-            return status;
+            return viMoveIn8(Session, space, offset, length, buf8);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveOut8(uint Session, ushort space, uint offset, uint length, byte[] buf8);
         public int MoveOut8(uint Session, ushort space, uint offset, uint length, byte[] buf8)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMoveOut8(Session, space, offset, length, buf8);
-            return status;
+            return viMoveOut8(Session, space, offset, length, buf8);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveIn16(uint Session, ushort space, uint offset, uint length, [Out] ushort[] buf16);
         public int MoveIn16(uint Session, ushort space, uint offset, uint length, out ushort[] buf16)
         {
-            int status = 0;
             buf16 = new ushort[length];
-            status = VISA64InteropLibrary.viMoveIn16(Session, space, offset, length, buf16);
-            return status;
+            return viMoveIn16(Session, space, offset, length, buf16);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveOut16(uint Session, ushort space, uint offset, uint length, ushort[] buf16);
         public int MoveOut16(uint Session, ushort space, uint offset, uint length, ushort[] buf16)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMoveOut16(Session, space, offset, length, buf16);
-            return status;
+            return viMoveOut16(Session, space, offset, length, buf16);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveIn32(uint Session, ushort space, uint offset, uint length, [Out] uint[] buf32);
         public int MoveIn32(uint Session, ushort space, uint offset, uint length, out uint[] buf32)
         {
-            int status = 0;
             buf32 = new uint[length];
-            status = VISA64InteropLibrary.viMoveIn32(Session, space, offset, length, buf32);
-            return status;
+            return viMoveIn32(Session, space, offset, length, buf32);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveOut32(uint Session, ushort space, uint offset, uint length, uint[] buf32);
         public int MoveOut32(uint Session, ushort space, uint offset, uint length, uint[] buf32)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMoveOut32(Session, space, offset, length, buf32);
-            return status;
+            return viMoveOut32(Session, space, offset, length, buf32);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMove(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength);
         public int Move(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMove(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength);
-            return status;
+            return viMove(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMoveAsync(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength, out uint jobId);
         public int MoveAsync(uint Session, ushort srcSpace, uint srcOffset, ushort srcWidth, ushort destSpace, uint destOffset, ushort destWidth, uint srcLength, out uint jobId)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMoveAsync(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength, out jobId);
-            return status;
+            return viMoveAsync(Session, srcSpace, srcOffset, srcWidth, destSpace, destOffset, destWidth, srcLength, out jobId);
         }
 
         [DllImport("VISA32.Dll")]
@@ -697,18 +636,14 @@ namespace VISA64Interop
         /// </summary>
         public int MapAddress(uint Session, ushort mapSpace, uint mapOffset, uint mapSize, ushort access, IntPtr suggested, out IntPtr address)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMapAddress(Session, mapSpace, mapOffset, mapSize, access, suggested, out address);
-            return status;
+            return viMapAddress(Session, mapSpace, mapOffset, mapSize, access, suggested, out address);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viUnmapAddress(uint Session);
         public int UnmapAddress(uint Session)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viUnmapAddress(Session);
-            return status;
+            return viUnmapAddress(Session);
         }
 
         [DllImport("VISA32.Dll")]
@@ -719,54 +654,42 @@ namespace VISA64Interop
         /// </summary>
         public unsafe int Peek8(uint Session, IntPtr address, out byte val8)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPeek8(Session, address.ToPointer(), out val8);
-            return status;
+            return viPeek8(Session, address.ToPointer(), out val8);
         }
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viPoke8(uint Session, void* address, byte val8);
         public unsafe int Poke8(uint Session, IntPtr address, byte val8)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPoke8(Session, address.ToPointer(), val8);
-            return status;
+            return viPoke8(Session, address.ToPointer(), val8);
         }
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viPeek16(uint Session, void* address, out ushort val16);
         public unsafe int Peek16(uint Session, IntPtr address, out ushort val16)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPeek16(Session, address.ToPointer(), out val16);
-            return status;
+            return viPeek16(Session, address.ToPointer(), out val16);
         }
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viPoke16(uint Session, void* address, ushort val16);
         public unsafe int Poke16(uint Session, IntPtr address, ushort val16)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPoke16(Session, address.ToPointer(), val16);
-            return status;
+            return viPoke16(Session, address.ToPointer(), val16);
         }
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viPeek32(uint Session, void* address, out uint val32);
         public unsafe int Peek32(uint Session, IntPtr address, out uint val32)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPeek32(Session, address.ToPointer(), out val32);
-            return status;
+            return viPeek32(Session, address.ToPointer(), out val32);
         }
 
         [DllImport("VISA32.Dll")]
         private unsafe static extern int viPoke32(uint Session, void* address, uint val32);
         public unsafe int Poke32(uint Session, IntPtr address, uint val32)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viPoke32(Session, address.ToPointer(), val32);
-            return status;
+            return viPoke32(Session, address.ToPointer(), val32);
         }
         #endregion
 
@@ -778,18 +701,14 @@ namespace VISA64Interop
         /// </summary>
         public int MemAlloc(uint Session, uint size, out uint offset)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMemAlloc(Session, size, out offset);
-            return status;
+            return viMemAlloc(Session, size, out offset);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMemFree(uint Session, uint size);
         public int MemFree(uint Session, uint size)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMemFree(Session, size);
-            return status;
+            return viMemFree(Session, size);
         }
 
         #region Controller Functions
@@ -798,9 +717,7 @@ namespace VISA64Interop
         private static extern int viGpibControlREN(uint Session, ushort mode);
         public int GpibControlREN(uint Session, ushort mode)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viGpibControlREN(Session, mode);
-            return status;
+            return viGpibControlREN(Session, mode);
         }
 
         // IEEE 488 Controller-specific functions
@@ -808,18 +725,14 @@ namespace VISA64Interop
         private static extern int viGpibControlATN(uint Session, ushort mode);
         public int GpibControlATN(uint Session, ushort mode)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viGpibControlATN(Session, mode);
-            return status;
+            return viGpibControlATN(Session, mode);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viGpibSendIFC(uint Session);
         public int GpibSendIFC(uint Session)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viGpibSendIFC(Session);
-            return status;
+            return viGpibSendIFC(Session);
         }
         #endregion
 
@@ -829,10 +742,8 @@ namespace VISA64Interop
         private static extern int viGpibCommand(uint Session, string cmd, uint cnt, out uint retCnt);
         public int GpibCommand(uint Session, string cmd, uint cnt, out uint retCnt)
         {
-            int status = 0;
             // cnt is the number of command bytes the native side takes from cmd.
-            status = VISA64InteropLibrary.viGpibCommand(Session, cmd, cnt, out retCnt);
-            return status;
+            return viGpibCommand(Session, cmd, cnt, out retCnt);
         }
 
         // GPIB extended functions
@@ -843,9 +754,7 @@ namespace VISA64Interop
         /// </summary>
         public int GpibPassControl(uint Session, ushort primAddr, ushort secAddr)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viGpibPassControl(Session, primAddr, secAddr);
-            return status;
+            return viGpibPassControl(Session, primAddr, secAddr);
         }
         #endregion
 
@@ -858,9 +767,7 @@ namespace VISA64Interop
         /// </summary>
         public int VxiCommandQuery(uint Session, ushort mode, uint cmd, out uint response)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viVxiCommandQuery(Session, mode, cmd, out response);
-            return status;
+            return viVxiCommandQuery(Session, mode, cmd, out response);
         }
         #endregion
 
@@ -869,27 +776,21 @@ namespace VISA64Interop
         private static extern int viAssertUtilSignal(uint Session, ushort line);
         public int AssertUtilSignal(uint Session, ushort line)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viAssertUtilSignal(Session, line);
-            return status;
+            return viAssertUtilSignal(Session, line);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viAssertIntrSignal(uint Session, ushort mode, uint statusID);
         public int AssertIntrSignal(uint Session, ushort mode, uint statusID)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viAssertIntrSignal(Session, mode, statusID);
-            return status;
+            return viAssertIntrSignal(Session, mode, statusID);
         }
 
         [DllImport("VISA32.Dll")]
         private static extern int viMapTrigger(uint Session, ushort trigSrc, ushort trigDest, ushort mode);
         public int MapTrigger(uint Session, ushort trigSrc, ushort trigDest, ushort mode)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viMapTrigger(Session, trigSrc, trigDest, mode);
-            return status;
+            return viMapTrigger(Session, trigSrc, trigDest, mode);
         }
 
         /// <summary>
@@ -899,9 +800,7 @@ namespace VISA64Interop
         private static extern int viUnmapTrigger(uint Session, ushort trigSrc, ushort trigDest);
         public int UnmapTrigger(uint Session, ushort trigSrc, ushort trigDest)
         {
-            int status = 0;
-            status = VISA64InteropLibrary.viUnmapTrigger(Session, trigSrc, trigDest);
-            return status;
+            return viUnmapTrigger(Session, trigSrc, trigDest);
         }
         #endregion
     }
