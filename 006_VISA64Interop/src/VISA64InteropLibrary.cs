@@ -385,8 +385,7 @@ namespace VISA64Interop
         private static extern int viTerminate(uint Session, ushort degree, uint jobId);
         public int Terminate(uint Session, ushort degree, uint jobId)
         {
-            int status;
-            status = viTerminate(Session, degree, jobId);
+            int status = viTerminate(Session, degree, jobId);
             EndJob(jobId);
             return status;
         }
